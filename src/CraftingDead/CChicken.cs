@@ -1,0 +1,43 @@
+namespace CraftingDead
+{
+    using SolvoTix;
+    using UnityEngine;
+
+
+
+    public sealed class CChicken : CFriendlyNpc
+    {
+        [Tooltip("S jakou pravdepodobnosti snese vejce")]
+        [SerializeField]
+        private float eggProbability = 0.6f;
+
+
+        private void Awake()
+        {
+            base.Awake();
+        }
+
+        private void OnEnable()
+        {
+            base.OnEnable();
+        }
+
+
+        /// <summary>
+        /// Each dawn a living chicken lays an egg with probability eggProbability; at 0.6 that is
+        /// three days in five.
+        /// </summary>
+        public override void OnDayStart()
+        {
+            if (alive && Random.value < this.eggProbability)
+            {
+                LayEgg();
+            }
+        }
+
+
+        private void LayEgg()
+        {
+        }
+    }
+}

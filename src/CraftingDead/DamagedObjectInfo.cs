@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace CraftingDead
+{
+    public struct DamagedObjectInfo
+    {
+        public IDamageable damageable;
+        public GameObject gameObject;
+        public CDamageHandlerBase damageHandler;
+
+        public static readonly DamagedObjectInfo none = new DamagedObjectInfo {damageable = null, gameObject = null, damageHandler = null};
+
+        /// <summary>
+        /// Any one set field makes this true, unlike DamageSource, which needs all three.
+        /// </summary>
+        public static implicit operator bool(DamagedObjectInfo exists)
+        {
+            return exists.damageable != null || exists.damageHandler != null || exists.gameObject.IsNotNull();
+        }
+
+        public override string ToString()
+        {
+            return damageable + "";
+        }
+    }
+}

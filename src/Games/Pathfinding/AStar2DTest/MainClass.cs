@@ -1,0 +1,103 @@
+using System;
+using System.Collections;
+using CraftingDead;
+using Games.Pathfinding.AStar2DTest;
+
+namespace Games.Pathfinding.AStar2DTest
+{
+    class MainClass
+    {
+        public MainClass()
+        {
+        }
+
+        static public int Z { get; set; }
+
+        static public int Height { get; set; }
+
+        // 1 = free space, -1 = wall in 3D space
+        static public int GetMap( int x, int y ) 
+        {
+            // Returns -1 (unwalkable) when neither of the two cells below Z holds a block, so a
+            // walkable cell needs ground within two levels.
+            if (CGameController.Instance.world.GetBlock(new CPosition3(x, y, Z - 1), true) == null && CGameController.Instance.world.GetBlock(new CPosition3(x, y, Z - 2), true) == null )
+                return -1;
+
+            else
+            {
+                // The Height cells from Z upward must all be empty; with Height 0 this check is
+                // skipped.
+                for (int i = Z; i < Height + Z; i++)
+                {
+                    if (CGameController.Instance.world.GetBlock(new CPosition3(x, y, i), true) != null)
+                        return -1;
+                   
+
+                }
+                return 1;
+            }
+
+        }
+
+        /// <summary>
+        /// Draws the 10 by 10 area from (0,0): S marks path cells, X unwalkable ones, dots the
+        /// rest.
+        /// </summary>
+        public static void PrintSolution(ArrayList ASolution)
+        {
+            for (int cy = 0; cy < 10; cy++)
+            {
+                for (int cx = 0; cx < 10; cx++)
+                {
+                    bool solution = false;
+                    foreach (AStarNode2D Node in ASolution)
+                    {
+                        AStarNode2D n = new AStarNode2D ( null, null, 0, cx, cy);
+                        solution = Node.IsSameState(n);
+                        if (solution)
+                            break;
+                    }
+
+                 if (solution)
+                     Console.Write("S ");
+                else if (GetMap (cx, cy) == -1)
+                     Console.Write("X ");
+                    else Console.Write(". ");
+                }
+                    Console.WriteLine ( String.Empty );
+            }
+            
+        }
+       
+
+        [STAThread]
+        static void Main(string[] args)
+        {
+            Console.WriteLine("Starting...");
+
+			AStar aStar = new AStar ();
+
+            AStarNode2D objB = new AStarNode2D(null, null, 0, 9, 9 );
+
+
+            AStarNode2D objA = new AStarNode2D( null, objB, 0, 0, 0);
+            objA.GoalNode = objB;
+
+            aStar.FindPath(objA, objB);
+
+			PrintSolution(aStar.Solution );
+
+			// Waits for Enter so the printed map stays on screen.
+			Console.ReadLine();
+			
+				
+
+
+        }
+
+
+    }
+
+
+
+}

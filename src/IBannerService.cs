@@ -1,0 +1,8 @@
+/// <summary>
+/// Shows or hides a banner ad.
+/// </summary>
+public interface IBannerService
+{
+    void ShowBanner();
+    void HideBanner();
+}
