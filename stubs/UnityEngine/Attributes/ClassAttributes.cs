@@ -1,0 +1,41 @@
+// Stand-in for UnityEngine.RequireComponent and UnityEngine.CreateAssetMenu (Unity engine): editor
+// hints on classes. They only carry their values.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0;
+		public Type m_Type1;
+		public Type m_Type2;
+
+		public RequireComponent(Type requiredComponent)
+		{
+			m_Type0 = requiredComponent;
+		}
+
+		public RequireComponent(Type requiredComponent, Type requiredComponent2)
+		{
+			m_Type0 = requiredComponent;
+			m_Type1 = requiredComponent2;
+		}
+
+		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
+		{
+			m_Type0 = requiredComponent;
+			m_Type1 = requiredComponent2;
+			m_Type2 = requiredComponent3;
+		}
+	}
+
+	/// <summary>Puts a ScriptableObject type in the editor's Create menu.</summary>
+	[AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
+	public sealed class CreateAssetMenuAttribute : Attribute
+	{
+		public string menuName { get; set; }
+		public string fileName { get; set; }
+		public int order { get; set; }
+	}
+}

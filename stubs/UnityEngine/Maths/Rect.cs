@@ -1,0 +1,133 @@
+// Stand-in for UnityEngine.Rect (Unity engine): a 2D rectangle (x, y, width, height) with its
+// derived edges, position, size, center and Contains.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Rect : IEquatable<Rect>
+	{
+		private float m_XMin;
+		private float m_YMin;
+		private float m_Width;
+		private float m_Height;
+
+		public Rect(float x, float y, float width, float height)
+		{
+			m_XMin = x;
+			m_YMin = y;
+			m_Width = width;
+			m_Height = height;
+		}
+
+		public Rect(Vector2 position, Vector2 size)
+		{
+			m_XMin = position.x;
+			m_YMin = position.y;
+			m_Width = size.x;
+			m_Height = size.y;
+		}
+
+		public Rect(Rect source)
+		{
+			m_XMin = source.m_XMin;
+			m_YMin = source.m_YMin;
+			m_Width = source.m_Width;
+			m_Height = source.m_Height;
+		}
+
+		public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
+
+		public float x { get { return m_XMin; } set { m_XMin = value; } }
+		public float y { get { return m_YMin; } set { m_YMin = value; } }
+		public float width { get { return m_Width; } set { m_Width = value; } }
+		public float height { get { return m_Height; } set { m_Height = value; } }
+
+		public Vector2 position
+		{
+			get { return new Vector2(m_XMin, m_YMin); }
+			set { m_XMin = value.x; m_YMin = value.y; }
+		}
+
+		public Vector2 size
+		{
+			get { return new Vector2(m_Width, m_Height); }
+			set { m_Width = value.x; m_Height = value.y; }
+		}
+
+		/// <summary>Moves the rectangle so that its centre is at value; the size stays.</summary>
+		public Vector2 center
+		{
+			get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); }
+			set { m_XMin = value.x - m_Width / 2f; m_YMin = value.y - m_Height / 2f; }
+		}
+
+		/// <summary>Setting an edge keeps the opposite edge where it was.</summary>
+		public float xMin
+		{
+			get { return m_XMin; }
+			set { float oldMax = xMax; m_XMin = value; m_Width = oldMax - m_XMin; }
+		}
+
+		public float yMin
+		{
+			get { return m_YMin; }
+			set { float oldMax = yMax; m_YMin = value; m_Height = oldMax - m_YMin; }
+		}
+
+		public float xMax
+		{
+			get { return m_Width + m_XMin; }
+			set { m_Width = value - m_XMin; }
+		}
+
+		public float yMax
+		{
+			get { return m_Height + m_YMin; }
+			set { m_Height = value - m_YMin; }
+		}
+
+		/// <summary>Min edges inclusive, max edges exclusive (false for a negative size).</summary>
+		public bool Contains(Vector2 point)
+		{
+			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+		}
+
+		/// <summary>Uses x and y of the point only.</summary>
+		public bool Contains(Vector3 point)
+		{
+			return Contains(new Vector2(point.x, point.y));
+		}
+
+		public static bool operator ==(Rect lhs, Rect rhs)
+		{
+			return lhs.m_XMin == rhs.m_XMin && lhs.m_YMin == rhs.m_YMin && lhs.m_Width == rhs.m_Width && lhs.m_Height == rhs.m_Height;
+		}
+
+		public static bool operator !=(Rect lhs, Rect rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public bool Equals(Rect other)
+		{
+			return m_XMin.Equals(other.m_XMin) && m_YMin.Equals(other.m_YMin) && m_Width.Equals(other.m_Width) && m_Height.Equals(other.m_Height);
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Rect r && Equals(r);
+		}
+
+		public override int GetHashCode()
+		{
+			return m_XMin.GetHashCode() ^ (m_Width.GetHashCode() << 2) ^ (m_YMin.GetHashCode() >> 2) ^ (m_Height.GetHashCode() >> 1);
+		}
+
+		public override string ToString()
+		{
+			CultureInfo c = CultureInfo.InvariantCulture;
+			return "(x:" + x.ToString("F2", c) + ", y:" + y.ToString("F2", c) + ", width:" + width.ToString("F2", c) + ", height:" + height.ToString("F2", c) + ")";
+		}
+	}
+}

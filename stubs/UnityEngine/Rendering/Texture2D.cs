@@ -1,0 +1,120 @@
+// Stand-in for UnityEngine.Texture2D (Unity engine): a pixel array kept in memory, shown nowhere.
+// Pixels are stored only once set: until then the texture is all clear (0,0,0,0) and holds no
+// array, so a big blank placeholder costs nothing.
+using System;
+
+namespace UnityEngine
+{
+	public class Texture2D : Texture
+	{
+		/// <summary>Size of the blank placeholder that Resources.Load makes for missing art.</summary>
+		internal const int PlaceholderSize = 1024;
+
+		private int textureWidth;
+		private int textureHeight;
+		// Row by row from the bottom-left; null while all clear.
+		private Color[] pixels;
+
+		/// <summary>Blank placeholder (Resources.Load of missing art): 1024×1024, all clear.</summary>
+		internal Texture2D() : this(PlaceholderSize, PlaceholderSize)
+		{
+		}
+
+		public Texture2D(int width, int height)
+		{
+			if (width < 0 || height < 0)
+			{
+				throw new ArgumentException("Texture width and height must not be negative.");
+			}
+			textureWidth = width;
+			textureHeight = height;
+		}
+
+		public override int width
+		{
+			get { return textureWidth; }
+		}
+
+		public override int height
+		{
+			get { return textureHeight; }
+		}
+
+		public Color[] GetPixels()
+		{
+			return GetPixels(0, 0, textureWidth, textureHeight);
+		}
+
+		/// <summary>The block's pixels row by row from its bottom-left; the block must lie inside the texture.</summary>
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+		{
+			if (x < 0 || y < 0 || blockWidth < 0 || blockHeight < 0
+				|| x + blockWidth > textureWidth || y + blockHeight > textureHeight)
+			{
+				throw new ArgumentException(string.Format(
+					"Texture rectangle is out of bounds ({0}, {1}, {2}, {3} in a {4}x{5} texture).",
+					x, y, blockWidth, blockHeight, textureWidth, textureHeight));
+			}
+			var result = new Color[blockWidth * blockHeight];
+			if (pixels != null)
+			{
+				for (int row = 0; row < blockHeight; row++)
+				{
+					Array.Copy(pixels, (y + row) * textureWidth + x, result, row * blockWidth, blockWidth);
+				}
+			}
+			return result;
+		}
+
+		/// <summary>Sets all pixels; colors needs width×height entries.</summary>
+		public void SetPixels(Color[] colors)
+		{
+			if (colors == null)
+			{
+				throw new ArgumentNullException(nameof(colors));
+			}
+			int count = textureWidth * textureHeight;
+			if (colors.Length < count)
+			{
+				throw new ArgumentException("Array size must be at least width*height.");
+			}
+			pixels = new Color[count];
+			Array.Copy(colors, pixels, count);
+		}
+
+		/// <summary>Coordinates outside the texture wrap around (Unity's default repeat mode).</summary>
+		public Color GetPixel(int x, int y)
+		{
+			if (pixels == null || textureWidth == 0 || textureHeight == 0)
+			{
+				return default(Color);
+			}
+			return pixels[Wrap(y, textureHeight) * textureWidth + Wrap(x, textureWidth)];
+		}
+
+		/// <summary>Pixels outside the texture are ignored.</summary>
+		public void SetPixel(int x, int y, Color color)
+		{
+			if (x < 0 || y < 0 || x >= textureWidth || y >= textureHeight)
+			{
+				return;
+			}
+			if (pixels == null)
+			{
+				pixels = new Color[textureWidth * textureHeight];
+			}
+			pixels[y * textureWidth + x] = color;
+		}
+
+		/// <summary>Uploads to the graphics card in Unity; nothing here.</summary>
+		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
+		{
+		}
+
+		private static int Wrap(int value, int size)
+		{
+			int r = value % size;
+			return r < 0 ? r + size : r;
+		}
+	}
+}
