@@ -60,7 +60,7 @@ namespace CraftingDead
                 }
                 else
                 {
-                    SetAttackingTarget(damageInfo.damageable);
+                    SetAttackingTarget(damageInfo.damageable, damageInfo.damageable is CBlock);
                 }
                 return false;
             }

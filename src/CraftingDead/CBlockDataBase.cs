@@ -77,7 +77,7 @@ namespace CraftingDead
                 {
                     try
                     {
-                        _sprite = CGameController.Instance.spriteCache.GetSprite(spriteRect);
+                        _sprite = CGameController.Instance.spriteCache.GetSprite(spriteRect, SpriteMeshType.FullRect);
                     }
                     catch (Exception e)
                     {
@@ -178,16 +178,16 @@ namespace CraftingDead
             }
         }
 
-        public virtual void FaceDataUp(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light) { }
-        public virtual void FaceDataDown(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light) { }
-        public virtual void FaceDataNorth(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light) { }
-        public virtual void FaceDataSouth(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light) { }
-        public virtual void FaceDataEast(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light) { }
-        public virtual void FaceDataWest(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light) { }
-        public virtual void FaceDataLeftFrontDiagonal(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light) { }
-        public virtual void FaceDataLeftBackDiagonal(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light) { }
-        public virtual void FaceDataRightFrontDiagonal(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light) { }
-        public virtual void FaceDataRightBackDiagonal(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light) { }
+        public virtual void FaceDataUp(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light = 1f) { }
+        public virtual void FaceDataDown(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light = 1f) { }
+        public virtual void FaceDataNorth(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light = 1f) { }
+        public virtual void FaceDataSouth(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light = 1f) { }
+        public virtual void FaceDataEast(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light = 1f) { }
+        public virtual void FaceDataWest(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light = 1f) { }
+        public virtual void FaceDataLeftFrontDiagonal(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light = 1f) { }
+        public virtual void FaceDataLeftBackDiagonal(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light = 1f) { }
+        public virtual void FaceDataRightFrontDiagonal(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light = 1f) { }
+        public virtual void FaceDataRightBackDiagonal(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders, float light = 1f) { }
         public virtual void FaceDataUpCollider(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders) { }
         public virtual void FaceDataDownCollider(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders) { }
         public virtual void FaceDataNorthCollider(Vector3 pos, CMeshData pMeshData, ref SDirectionInfo pDirections, bool pGenerateColliders) { }
@@ -209,6 +209,56 @@ namespace CraftingDead
             pUV2 = new Vector2() { x = x, y = y + 0.0625f };
             pUV3 = new Vector2() { x = x + 0.0625f, y = y + 0.0625f };
             pUV4 = new Vector2() { x = x + 0.0625f, y = y };
+        }
+
+        /// <summary>
+        /// The left or right half of the face's cell (full height), for a quad half as wide as a
+        /// face. The corners keep FaceUVs' order.
+        /// </summary>
+        protected void FaceHalfHorizontalUVs(EDirection pDirection, out Vector2 pUV1, out Vector2 pUV2, out Vector2 pUV3, out Vector2 pUV4, bool pRightHalf)
+        {
+            FacePartUVs(pDirection, pRightHalf ? 0.5f : 0f, pRightHalf ? 1f : 0.5f, 0f, 1f, out pUV1, out pUV2, out pUV3, out pUV4);
+        }
+
+        /// <summary>
+        /// The bottom or top half of the face's cell (full width), for a quad half as high as a
+        /// face. The corners keep FaceUVs' order.
+        /// </summary>
+        protected void FaceHalfVerticalUVs(EDirection pDirection, out Vector2 pUV1, out Vector2 pUV2, out Vector2 pUV3, out Vector2 pUV4, bool pBottomHalf)
+        {
+            FacePartUVs(pDirection, 0f, 1f, pBottomHalf ? 0f : 0.5f, pBottomHalf ? 0.5f : 1f, out pUV1, out pUV2, out pUV3, out pUV4);
+        }
+
+        /// <summary>
+        /// One quarter of the face's cell: the left or right half crossed with the bottom or top
+        /// half.
+        /// </summary>
+        protected void FaceQuarterUVs(EDirection pDirection, out Vector2 pUV1, out Vector2 pUV2, out Vector2 pUV3, out Vector2 pUV4, bool pRightHalf, bool pBottomHalf)
+        {
+            FacePartUVs(pDirection, pRightHalf ? 0.5f : 0f, pRightHalf ? 1f : 0.5f, pBottomHalf ? 0f : 0.5f, pBottomHalf ? 0.5f : 1f, out pUV1, out pUV2, out pUV3, out pUV4);
+        }
+
+        /// <summary>
+        /// Cuts the part from pFromU to pToU and pFromV to pToV (0 to 1 within the cell) out of the
+        /// cell FaceUVs gives, so the subclasses' cached UVs are used too.
+        /// </summary>
+        private void FacePartUVs(EDirection pDirection, float pFromU, float pToU, float pFromV, float pToV, out Vector2 pUV1, out Vector2 pUV2, out Vector2 pUV3, out Vector2 pUV4)
+        {
+            Vector2 bottomLeft;
+            Vector2 topLeft;
+            Vector2 topRight;
+            Vector2 bottomRight;
+            FaceUVs(pDirection, out bottomLeft, out topLeft, out topRight, out bottomRight);
+            float width = topRight.x - bottomLeft.x;
+            float height = topRight.y - bottomLeft.y;
+            float left = bottomLeft.x + width * pFromU;
+            float right = bottomLeft.x + width * pToU;
+            float bottom = bottomLeft.y + height * pFromV;
+            float top = bottomLeft.y + height * pToV;
+            pUV1 = new Vector2() { x = left, y = bottom };
+            pUV2 = new Vector2() { x = left, y = top };
+            pUV3 = new Vector2() { x = right, y = top };
+            pUV4 = new Vector2() { x = right, y = bottom };
         }
     }
 }

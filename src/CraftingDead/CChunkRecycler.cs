@@ -50,7 +50,7 @@ namespace CraftingDead
             chunksToRemove = new HashQueue<CChunk>();
             oneUnitPositions = CUtility.GetNearPositionsToRange(CPosition2.zero, 1);
             // The first generator comes from the debug biome, or Field when that is Invalid.
-            actualChunkGenerator = biomeController.Init(new CPosition2(playerTransform.position.x, playerTransform.position.z), 15, (CConfigDebug.Instance.biome != EBiomeType.Invalid ? CConfigDebug.Instance.biome : EBiomeType.Field));
+            actualChunkGenerator = biomeController.Init(new CPosition2(playerTransform.position.x, playerTransform.position.z), 15, (CConfigDebug.Instance.biome != EBiomeType.Invalid ? CConfigDebug.Instance.biome : EBiomeType.Field), CConfigTerrain.CHANCE_TO_BIOTOP_CHANGE);
             CAssert.AutoCheck(this);
             
         }

@@ -102,7 +102,9 @@ namespace CraftingDead
       CreativeMode,
       EditorPoi,
       EditorMap,
-      None
+      None,
+      // Old names of SurvivalMode that callers still use.
+      Classic = SurvivalMode, ArcadeMode = SurvivalMode, FirstPersonView = SurvivalMode, Default = SurvivalMode
     }
 
     public enum EGameScene

@@ -51,7 +51,7 @@ namespace CraftingDead
         /// </summary>
         public virtual void Damage(int pRawDamage)
         {
-            if(CSingleton<CGameController>.Instance.gameMode != EGameMode.Default) 
+            if(CSingleton<CGameController>.Instance.gameMode != CCraftingDead.EGameMode.Default) 
             {
             	pRawDamage = health;
             }

@@ -1,5 +1,4 @@
 using SolvoTix;
-using LZ4.PCL;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1111,7 +1111,7 @@ namespace CraftingDead
         {
             return CFenceUtility.ComputeFenceDirection(this, pPos, ref pDirection, pIsRemoving);
         }
-        public int ComputeFenceDirection(CPosition3 pPos, ref SDirectionInfo pDirection, bool pIsRemoving)
+        public int ComputeFenceDirection(CPosition3 pPos, ref SDirectionInfo pDirection, bool pIsRemoving = false)
         {
             return CFenceUtility.ComputeFenceDirection(this, pPos, ref pDirection, pIsRemoving);
         }

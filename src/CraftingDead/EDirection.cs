@@ -21,7 +21,12 @@ namespace CraftingDead {
 		/// <summary>
 		/// Count must stay last: it equals the number of directions.
 		/// </summary>
-		Count
+		Count,
+		// Diagonals follow Count, so Count and the opposite rule cover only the six sides.
+		LeftFrontDiag,
+		LeftBackDiag,
+		RightBackDiag,
+		RightFrontDiag
 	}
 
 	/// <summary>

@@ -78,6 +78,18 @@ public static class LeanTween
 		return Add(tween);
 	}
 
+	/// <summary>Drops every tween on pGameObject without calling onComplete.</summary>
+	public static void cancel(GameObject gameObject)
+	{
+		foreach (LTDescr tween in running.ToArray())
+		{
+			if (tween.hasTarget && tween.target == gameObject)
+			{
+				Remove(tween);
+			}
+		}
+	}
+
 	private static LTDescr Add(LTDescr pTween)
 	{
 		running.Add(pTween);

@@ -87,6 +87,21 @@ namespace UnityEngine
 		}
 
 		/// <summary>Plays the clip from its beginning (also after Pause).</summary>
+		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
+		public float minDistance = 1f;
+		public float maxDistance = 500f;
+		private AnimationCurve rolloffCurve = new AnimationCurve();
+
+		public AnimationCurve GetCustomCurve(AudioSourceCurveType type)
+		{
+			return rolloffCurve;
+		}
+
+		public void SetCustomCurve(AudioSourceCurveType type, AnimationCurve curve)
+		{
+			rolloffCurve = curve;
+		}
+
 		public void Play()
 		{
 			PlayDelayed(0f);

@@ -41,6 +41,20 @@ namespace UnityEngine
 			return owner.GetComponent<T>();
 		}
 
+		/// <summary>The first T on this object or a parent, of active objects only.</summary>
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				T found = t.gameObject.activeInHierarchy ? t.gameObject.GetComponent<T>() : default(T);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return default(T);
+		}
+
 		public Component GetComponent(Type type)
 		{
 			return owner.GetComponent(type);

@@ -58,6 +58,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Opens nothing: logs "OpenURL: url".</summary>
+		/// <summary>The application's bundle identifier (Unity's default for a new project).</summary>
+		public static string identifier = "com.DefaultCompany.CraftingDead";
+
 		public static void OpenURL(string url)
 		{
 			Debug.Log("OpenURL: " + url);

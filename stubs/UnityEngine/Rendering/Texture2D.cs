@@ -107,6 +107,38 @@ namespace UnityEngine
 		}
 
 		/// <summary>Uploads to the graphics card in Unity; nothing here.</summary>
+		/// <summary>Takes the size of a PNG or JPEG image (its pixels stay blank); false for other data.</summary>
+		public bool LoadImage(byte[] data)
+		{
+			int w = 0, h = 0;
+			if (data != null && data.Length > 24 && data[0] == 0x89 && data[1] == (byte)'P')
+			{
+				w = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+				h = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+			}
+			else if (data != null && data.Length > 4 && data[0] == 0xFF && data[1] == 0xD8)
+			{
+				// walk the JPEG segments to a start-of-frame marker
+				for (int i = 2; i + 8 < data.Length && data[i] == 0xFF; i += 2 + ((data[i + 2] << 8) | data[i + 3]))
+				{
+					if (data[i + 1] >= 0xC0 && data[i + 1] <= 0xC3)
+					{
+						h = (data[i + 5] << 8) | data[i + 6];
+						w = (data[i + 7] << 8) | data[i + 8];
+						break;
+					}
+				}
+			}
+			if (w <= 0 || h <= 0)
+			{
+				return false;
+			}
+			textureWidth = w;
+			textureHeight = h;
+			pixels = null;
+			return true;
+		}
+
 		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
 		{
 		}

@@ -1,0 +1,16 @@
+namespace CraftingDead
+{
+    /// <summary>
+    /// Kind of an item: how it is shown in hand and in the inventory, and what using it does.
+    /// </summary>
+    public enum EBlockCategory
+    {
+        None,
+        Block,
+        Tool,
+        Weapon,
+        Food,
+        CraftItem,
+        Armor
+    }
+}

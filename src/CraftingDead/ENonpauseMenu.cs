@@ -1,0 +1,11 @@
+namespace CraftingDead
+{
+    /// <summary>
+    /// Menus that open over the running game without pausing it.
+    /// </summary>
+    public enum ENonpauseMenu
+    {
+        Chestmenu,
+        Crossmenu
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace SolvoTix
+{
+    /// <summary>
+    /// Marks a RangedFloat field and gives the limits its inspector slider may take.
+    /// </summary>
+    public class MinMaxRangeAttribute : PropertyAttribute
+    {
+        public readonly float min;
+        public readonly float max;
+
+        public MinMaxRangeAttribute(float pMin, float pMax)
+        {
+            min = pMin;
+            max = pMax;
+        }
+    }
+}
