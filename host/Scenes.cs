@@ -5,6 +5,7 @@ namespace CraftingDeadHost
     {
         public static void Register()
         {
+            Prefabs.Register();
         }
     }
 }

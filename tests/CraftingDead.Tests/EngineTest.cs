@@ -21,6 +21,7 @@ namespace CraftingDead.Tests
             Directory.CreateDirectory(dataDir);
             EngineHost.Reset();
             EngineHost.SetDataPath(dataDir);
+            CraftingDeadHost.Scenes.Register();
         }
 
         /// <summary>
