@@ -287,7 +287,6 @@ namespace SolvoTix
             {
                 public readonly string name;
                 public readonly string bundleId;
-                public readonly string url;
                 public readonly string urlMoreGames;
                 public readonly string imagePath;
 
@@ -295,7 +294,6 @@ namespace SolvoTix
                 {
                     name = pName;
                     bundleId = pBundleId;
-                    url = pUrl;
                     urlMoreGames = pUrlMoreGames;
                     imagePath = pImagePath;
                 }

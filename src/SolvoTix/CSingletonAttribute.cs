@@ -13,21 +13,18 @@ namespace SolvoTix
         /// </summary>
         public string resourcesPath { get; private set; }
 
-        /// <summary>
-        /// The optional second argument, kept as given. No code reads it: every object that
-        /// Instance makes is kept across scenes whatever its value.
-        /// </summary>
-        public bool flag { get; private set; }
-
         public CSingletonAttribute(string pResourcesPath)
             : this(pResourcesPath, false)
         {
         }
 
+        /// <summary>
+        /// pFlag is not used: every object that Instance makes is kept across scenes whatever its
+        /// value.
+        /// </summary>
         public CSingletonAttribute(string pResourcesPath, bool pFlag)
         {
             resourcesPath = pResourcesPath;
-            flag = pFlag;
         }
     }
 }

@@ -7,13 +7,8 @@ namespace SolvoTix
     /// </summary>
     public class MinMaxRangeAttribute : PropertyAttribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public MinMaxRangeAttribute(float pMin, float pMax)
         {
-            min = pMin;
-            max = pMax;
         }
     }
 }

@@ -1,9 +1,9 @@
 // Stand-in for the Unity player's frame loop (not part of Unity's API): the host program and the
 // tests drive the engine through these members. A frame runs, in order: FrameStarting, a pending
 // scene load, Start for new scripts, the fixed steps (FixedUpdate messages, then PhysicsStep, one
-// per EngineHost.FixedStep of scaled time), Start for scripts made meanwhile, Update, coroutines
-// and Invoke, AfterUpdate, LateUpdate, WaitForEndOfFrame coroutines, the destroy queue,
-// FrameEnded. SceneManager.LoadScene always waits for the start of the next frame, as in Unity;
+// per EngineHost.FixedStep of scaled time), Start for scripts made meanwhile, Update, coroutines,
+// AfterUpdate, LateUpdate, WaitForEndOfFrame coroutines, the destroy queue, FrameEnded.
+// SceneManager.LoadScene always waits for the start of the next frame, as in Unity;
 // EngineHost.LoadScene loads at once when called between frames.
 using System;
 using System.Collections.Generic;
@@ -120,7 +120,6 @@ namespace UnityEngine
 				RunStarts();
 				RunScripts(ScriptPass.Update);
 				RunCoroutines();
-				RunInvokes();
 				RaiseAfterUpdate();
 				RunScripts(ScriptPass.LateUpdate);
 				RunEndOfFrame();
@@ -188,35 +187,6 @@ namespace UnityEngine
 				if (coroutine.DueAfterUpdate(frameCount, frameStartTime))
 				{
 					coroutine.Step();
-				}
-			}
-		}
-
-		static void RunInvokes()
-		{
-			if (invokes.Count == 0)
-			{
-				return;
-			}
-			var due = new List<PendingInvoke>();
-			for (int i = 0; i < invokes.Count; i++)
-			{
-				var pending = invokes[i];
-				if (pending.target.isDestroyed)
-				{
-					invokes.RemoveAt(i--);
-				}
-				else if (pending.frame < frameCount && pending.time <= frameStartTime + 1e-5)
-				{
-					due.Add(pending);
-					invokes.RemoveAt(i--);
-				}
-			}
-			foreach (var pending in due)
-			{
-				if (!pending.target.isDestroyed && !ScriptMessages.Send(pending.target, pending.method, null, false))
-				{
-					Debug.LogError("Trying to Invoke method: " + pending.target.GetType().Name + "." + pending.method + " couldn't be called.");
 				}
 			}
 		}
@@ -374,7 +344,6 @@ namespace UnityEngine
 			scripts.Clear();
 			startQueue.Clear();
 			coroutines.Clear();
-			invokes.Clear();
 			destroyQueue.Clear();
 			scriptableObjects.Clear();
 			Resources.ResetState();
@@ -394,7 +363,6 @@ namespace UnityEngine
 			sceneBuildDepth = 0;
 			cloneDepth = 0;
 			FrameTime = 1f / 30f;
-			LastException = null;
 			ExceptionCount = 0;
 
 			RaiseResetting();

@@ -13,20 +13,10 @@ public class EventHitBuilder
 		return this;
 	}
 
-	public string GetEventCategory()
-	{
-		return eventCategory;
-	}
-
 	public EventHitBuilder SetEventAction(string eventAction)
 	{
 		this.eventAction = eventAction;
 		return this;
-	}
-
-	public string GetEventAction()
-	{
-		return eventAction;
 	}
 
 	public EventHitBuilder SetEventLabel(string eventLabel)
@@ -35,19 +25,9 @@ public class EventHitBuilder
 		return this;
 	}
 
-	public string GetEventLabel()
-	{
-		return eventLabel;
-	}
-
 	public EventHitBuilder SetEventValue(long eventValue)
 	{
 		this.eventValue = eventValue;
 		return this;
-	}
-
-	public long GetEventValue()
-	{
-		return eventValue;
 	}
 }

@@ -81,7 +81,7 @@ namespace GoogleMobileAds.Api
 				{
 					return;
 				}
-				OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 });
+				OnAdRewarded?.Invoke(this, new Reward());
 				OnAdClosed?.Invoke(this, EventArgs.Empty);
 			});
 		}

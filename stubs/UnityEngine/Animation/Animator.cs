@@ -14,7 +14,6 @@
 //   gameObject.SendMessage(method, DontRequireReceiver); events due after the state's length are
 //   dropped with the state.
 // - ResetTrigger does nothing: triggers are used at once, so none is ever left pending.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -62,10 +61,6 @@ namespace UnityEngine
 			EngineHost.AfterUpdate += TickAll;
 		}
 
-		public Animator()
-		{
-		}
-
 		/// <summary>Playback speed; 1 by default, 0 pauses the state and its events.</summary>
 		public float speed
 		{
@@ -111,18 +106,9 @@ namespace UnityEngine
 			return id;
 		}
 
-		public void SetTrigger(string name)
-		{
-			EnterState(name);
-		}
-
 		public void SetTrigger(int id)
 		{
 			EnterState(TriggerName(id));
-		}
-
-		public void ResetTrigger(string name)
-		{
 		}
 
 		public void ResetTrigger(int id)

@@ -24,9 +24,5 @@ namespace UnityEngine.Assertions
 	/// <summary>Thrown by a failed assertion.</summary>
 	public class AssertionException : Exception
 	{
-		public AssertionException(string message, string userMessage)
-			: base(userMessage == null ? message : message + "\n" + userMessage)
-		{
-		}
 	}
 }

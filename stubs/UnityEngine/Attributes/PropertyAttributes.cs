@@ -8,7 +8,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public abstract class PropertyAttribute : Attribute
 	{
-		public int order { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
@@ -37,11 +36,6 @@ namespace UnityEngine
 	public class SpaceAttribute : PropertyAttribute
 	{
 		public readonly float height;
-
-		public SpaceAttribute()
-		{
-			height = 8f;
-		}
 
 		public SpaceAttribute(float height)
 		{

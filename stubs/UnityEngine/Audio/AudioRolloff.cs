@@ -4,17 +4,12 @@ namespace UnityEngine
 {
 	public enum AudioRolloffMode
 	{
-		Logarithmic,
-		Linear,
-		Custom
+		Logarithmic
 	}
 
 	public enum AudioSourceCurveType
 	{
-		CustomRolloff,
-		SpatialBlend,
-		ReverbZoneMix,
-		Spread
+		CustomRolloff
 	}
 
 	public class AnimationCurve

@@ -9,22 +9,15 @@ namespace UnityEngine
 	{
 		private AudioClip sourceClip;
 		private float sourceVolume = 1f;
-		private float sourcePitch = 1f;
 		private bool sourceLoop;
-		private bool sourceMute;
 		private float sourceSpatialBlend;
 		private AudioMixerGroup mixerGroup;
 
 		private bool started;
-		private bool paused;
 		// Time.time when the clip (re)started from its beginning; later than now while delayed.
 		private float startTime;
 		// Time.time when the last one-shot ends.
 		private float oneShotEnd = float.NegativeInfinity;
-
-		public AudioSource()
-		{
-		}
 
 		public AudioClip clip
 		{
@@ -38,22 +31,10 @@ namespace UnityEngine
 			set { sourceVolume = value < 0f ? 0f : (value > 1f ? 1f : value); }
 		}
 
-		public float pitch
-		{
-			get { return sourcePitch; }
-			set { sourcePitch = value; }
-		}
-
 		public bool loop
 		{
 			get { return sourceLoop; }
 			set { sourceLoop = value; }
-		}
-
-		public bool mute
-		{
-			get { return sourceMute; }
-			set { sourceMute = value; }
 		}
 
 		/// <summary>0 = 2D, 1 = 3D.</summary>
@@ -78,7 +59,7 @@ namespace UnityEngine
 				{
 					return true;
 				}
-				if (!started || paused || sourceClip == null)
+				if (!started || sourceClip == null)
 				{
 					return false;
 				}
@@ -86,7 +67,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Plays the clip from its beginning (also after Pause).</summary>
 		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
 		public float minDistance = 1f;
 		public float maxDistance = 500f;
@@ -102,6 +82,7 @@ namespace UnityEngine
 			rolloffCurve = curve;
 		}
 
+		/// <summary>Plays the clip from its beginning.</summary>
 		public void Play()
 		{
 			PlayDelayed(0f);
@@ -110,29 +91,13 @@ namespace UnityEngine
 		public void PlayDelayed(float delay)
 		{
 			started = true;
-			paused = false;
 			startTime = Time.time + (delay > 0f ? delay : 0f);
 		}
 
 		public void Stop()
 		{
 			started = false;
-			paused = false;
 			oneShotEnd = float.NegativeInfinity;
-		}
-
-		public void Pause()
-		{
-			if (started && !paused)
-			{
-				paused = true;
-			}
-		}
-
-		/// <summary>Plays clip once over whatever plays, leaving clip and the playing state alone.</summary>
-		public void PlayOneShot(AudioClip clip)
-		{
-			PlayOneShot(clip, 1f);
 		}
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)
@@ -153,15 +118,9 @@ namespace UnityEngine
 			return SecondsOf(sourceClip);
 		}
 
-		// Real time a clip takes at this pitch.
-		private float SecondsOf(AudioClip pClip)
+		private static float SecondsOf(AudioClip pClip)
 		{
-			if (pClip == null || pClip.length <= 0f)
-			{
-				return 0f;
-			}
-			float p = sourcePitch < 0f ? -sourcePitch : sourcePitch;
-			return p < 1e-6f ? float.PositiveInfinity : pClip.length / p;
+			return pClip == null ? 0f : pClip.length;
 		}
 	}
 }

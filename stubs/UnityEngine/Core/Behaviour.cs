@@ -6,10 +6,6 @@ namespace UnityEngine
 	{
 		internal bool enabledFlag = true;
 
-		public Behaviour()
-		{
-		}
-
 		public bool enabled
 		{
 			get { return enabledFlag; }

@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine.Component (Unity engine): something attached to a GameObject, with the
-// forwards to its GameObject (transform, tag, GetComponent*, SendMessage).
-using System;
-
+// forwards to its GameObject (transform, CompareTag, GetComponent*).
 namespace UnityEngine
 {
 	public class Component : Object
@@ -11,10 +9,6 @@ namespace UnityEngine
 		/// <summary>Index in the engine's per-type list of live components (-1 when not in it).</summary>
 		internal int registryIndex = -1;
 
-		public Component()
-		{
-		}
-
 		public GameObject gameObject
 		{
 			get { return owner; }
@@ -23,12 +17,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return owner != null ? owner.transformComponent : null; }
-		}
-
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
 		}
 
 		public bool CompareTag(string tag)
@@ -53,41 +41,6 @@ namespace UnityEngine
 				}
 			}
 			return default(T);
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return owner.GetComponents<T>();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return owner.GetComponents(type);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			owner.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			owner.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, value, options);
 		}
 	}
 }

@@ -35,17 +35,8 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
 		static readonly List<PendingDestroy> destroyQueue = new List<PendingDestroy>();
 		static readonly List<ScriptableObject> scriptableObjects = new List<ScriptableObject>();
-
-		struct PendingInvoke
-		{
-			public MonoBehaviour target;
-			public string method;
-			public double time;
-			public int frame;
-		}
 
 		struct PendingDestroy
 		{
@@ -53,15 +44,11 @@ namespace UnityEngine
 			public double time;
 		}
 
-		/// <summary>The last exception a script threw (logged and swallowed, as Unity does); null after Reset.</summary>
-		public static Exception LastException { get; private set; }
-
-		/// <summary>How many exceptions scripts threw since the last Reset.</summary>
+		/// <summary>How many exceptions scripts threw (logged and swallowed, as Unity does) since the last Reset.</summary>
 		public static int ExceptionCount { get; private set; }
 
 		internal static void ReportException(Exception exception)
 		{
-			LastException = exception;
 			ExceptionCount++;
 			Debug.LogException(exception);
 		}
@@ -386,33 +373,22 @@ namespace UnityEngine
 				var script = (MonoBehaviour)component;
 				if (!script.isDestroyed && script.awoken && script.owner.activeInHierarchyFlag)
 				{
-					ScriptMessages.Send(script, message, arg, true);
+					ScriptMessages.Send(script, message, arg);
 				}
 			}
 		}
 
-		// ---- coroutines and Invoke ----
+		// ---- coroutines ----
 
 		internal static void AddCoroutine(Coroutine coroutine)
 		{
 			coroutines.Add(coroutine);
 		}
 
-		internal static void AddInvoke(MonoBehaviour target, string method, float delay)
-		{
-			invokes.Add(new PendingInvoke { target = target, method = method, time = frameStartTime + delay, frame = frameCount });
-		}
-
-		internal static void CancelInvokes(MonoBehaviour target)
-		{
-			invokes.RemoveAll(pending => ReferenceEquals(pending.target, target));
-		}
-
 		// ---- destruction ----
 
 		internal static void QueueDestroy(Object target, float delay)
 		{
-			target.destroyQueued = true;
 			destroyQueue.Add(new PendingDestroy { target = target, time = delay > 0f ? frameStartTime + delay : double.MinValue });
 		}
 

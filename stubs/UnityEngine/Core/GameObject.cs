@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject (Unity engine): a list of components (the Transform first),
-// active state with hierarchy, layer, tag, SendMessage, Find/FindWithTag. Objects made while a
+// active state with hierarchy, layer, tag, SendMessage, FindWithTag. Objects made while a
 // prefab is built (EngineHost.RegisterPrefab) are assets: no messages, never in the scene.
 using System;
 using System.Collections.Generic;
@@ -25,10 +25,6 @@ namespace UnityEngine
 		int layerValue;
 		string tagValue = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -38,26 +34,9 @@ namespace UnityEngine
 			Attach(transformComponent);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			if (components == null)
-			{
-				return;
-			}
-			foreach (var type in components)
-			{
-				AddComponent(type);
-			}
-		}
-
 		public Transform transform
 		{
 			get { return transformComponent; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public int layer
@@ -214,43 +193,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			var result = new List<T>();
-			for (int i = 0; i < components.Count; i++)
-			{
-				if (components[i] is T found)
-				{
-					result.Add(found);
-				}
-			}
-			return result.ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			var result = new List<Component>();
-			for (int i = 0; i < components.Count; i++)
-			{
-				if (type.IsInstanceOfType(components[i]))
-				{
-					result.Add(components[i]);
-				}
-			}
-			return result.ToArray();
-		}
-
 		// ---- messages ----
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
 
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
@@ -273,7 +216,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (ScriptMessages.Send(script, methodName, value, true))
+				if (ScriptMessages.Send(script, methodName, value))
 				{
 					receivers++;
 				}
@@ -285,39 +228,6 @@ namespace UnityEngine
 		}
 
 		// ---- finding ----
-
-		/// <summary>An active GameObject by name, or by a path such as "Canvas/Panel" ("/Root" for a root).</summary>
-		public static GameObject Find(string name)
-		{
-			if (name == null)
-			{
-				return null;
-			}
-			bool rooted = name.StartsWith("/", StringComparison.Ordinal);
-			string[] parts = name.Trim('/').Split('/');
-			foreach (var go in EngineHost.SceneObjects())
-			{
-				if (go.activeInHierarchyFlag && MatchesPath(go, parts, rooted))
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
-		static bool MatchesPath(GameObject go, string[] parts, bool rooted)
-		{
-			var current = go.transformComponent;
-			for (int i = parts.Length - 1; i >= 0; i--)
-			{
-				if (current == null || current.owner.name != parts[i])
-				{
-					return false;
-				}
-				current = current.parentTransform;
-			}
-			return !rooted || current == null;
-		}
 
 		public static GameObject FindWithTag(string tag)
 		{
@@ -334,19 +244,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var result = new List<GameObject>();
-			foreach (var go in EngineHost.SceneObjects())
-			{
-				if (go.activeInHierarchyFlag && go.tagValue == tag)
-				{
-					result.Add(go);
-				}
-			}
-			return result.ToArray();
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.MonoBehaviour (Unity engine): the base of scripts. The engine finds the
 // messages (Awake, OnEnable, Start, Update, ...) by reflection (ScriptMessages.cs) and calls them
-// from the frame loop (EngineHost.Loop.cs). Coroutines and Invoke are run by the same loop.
+// from the frame loop (EngineHost.Loop.cs). Coroutines are run by the same loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,10 +17,6 @@ namespace UnityEngine
 		internal bool startQueued;
 		internal bool inScriptList;
 		internal List<Coroutine> coroutines;
-
-		public MonoBehaviour()
-		{
-		}
 
 		internal ScriptMessages Messages
 		{
@@ -94,20 +90,6 @@ namespace UnityEngine
 			{
 				coroutine.Stop();
 			}
-		}
-
-		// ---- Invoke ----
-
-		/// <summary>Calls methodName (no parameters, any visibility) time seconds (scaled) from now.</summary>
-		public void Invoke(string methodName, float time)
-		{
-			EngineHost.AddInvoke(this, methodName, time);
-		}
-
-		/// <summary>Cancels every pending Invoke of this behaviour.</summary>
-		public void CancelInvoke()
-		{
-			EngineHost.CancelInvokes(this);
 		}
 	}
 }

@@ -17,27 +17,12 @@ namespace UnityEngine
 	{
 		public static Object Instantiate(Object original)
 		{
-			return Cloner.Clone(original, null, false, false, default(Vector3), default(Quaternion));
+			return Cloner.Clone(original, null);
 		}
 
 		public static Object Instantiate(Object original, Transform parent)
 		{
-			return Cloner.Clone(original, parent, false, false, default(Vector3), default(Quaternion));
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Cloner.Clone(original, parent, instantiateInWorldSpace, false, default(Vector3), default(Quaternion));
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Clone(original, null, false, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Cloner.Clone(original, parent, false, true, position, rotation);
+			return Cloner.Clone(original, parent);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
@@ -48,21 +33,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
 			return (T)Instantiate((Object)original, parent);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent, worldPositionStays);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation, parent);
 		}
 
 		/// <summary>Gives an object made without its constructor a fresh instance id.</summary>
@@ -81,7 +51,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, FieldInfo[]> allFieldCache = new Dictionary<Type, FieldInfo[]>();
 		static readonly Dictionary<Type, bool> plainStructCache = new Dictionary<Type, bool>();
 
-		public static Object Clone(Object original, Transform parent, bool worldPositionStays, bool placed, Vector3 position, Quaternion rotation)
+		public static Object Clone(Object original, Transform parent)
 		{
 			if (!original)
 			{
@@ -117,12 +87,7 @@ namespace UnityEngine
 				}
 				if (parent != null)
 				{
-					target.SetParent(parent, worldPositionStays);
-				}
-				if (placed)
-				{
-					target.position = position;
-					target.rotation = rotation;
+					target.SetParent(parent, false);
 				}
 			}
 			finally

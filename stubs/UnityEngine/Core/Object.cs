@@ -1,9 +1,6 @@
 // Stand-in for UnityEngine.Object (Unity engine): name, instance id, Unity's null semantics (a
 // destroyed object == null and is false), Destroy at the end of the frame, DontDestroyOnLoad and
 // FindObjectOfType. Instantiate is in Object.Instantiate.cs.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public partial class Object
@@ -13,7 +10,6 @@ namespace UnityEngine
 		// Engine bookkeeping (never copied by Instantiate).
 		internal int instanceId;
 		internal bool isDestroyed;
-		internal bool destroyQueued;
 		/// <summary>Being destroyed right now (its OnDisable/OnDestroy run): no more messages.</summary>
 		internal bool dying;
 		string objectName = "";
@@ -73,11 +69,6 @@ namespace UnityEngine
 				return "null";
 			}
 			return name + " (" + GetType().FullName + ")";
-		}
-
-		internal bool IsAlive
-		{
-			get { return !isDestroyed; }
 		}
 
 		static bool Compare(Object a, Object b)
@@ -183,17 +174,6 @@ namespace UnityEngine
 				return (T)found;
 			}
 			return null;
-		}
-
-		/// <summary>Every object of type T on active live GameObjects.</summary>
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			var result = new List<T>();
-			foreach (var found in EngineHost.FindLive(typeof(T)))
-			{
-				result.Add((T)found);
-			}
-			return result.ToArray();
 		}
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.RectTransform (Unity engine): the Transform of a UI element. Layout is
-// plain stored values: sizeDelta and anchoredPosition, a centred pivot, and rect/offsetMax derived
-// from them as Unity does when the anchors meet. A GameObject gets one through
-// AddComponent<RectTransform>() or new GameObject(name, typeof(RectTransform)).
+// plain stored values: sizeDelta and the anchored position, a centred pivot, and rect/offsetMax
+// derived from them as Unity does when the anchors meet. A GameObject gets one through
+// AddComponent<RectTransform>().
 namespace UnityEngine
 {
 	public sealed class RectTransform : Transform
@@ -30,12 +30,6 @@ namespace UnityEngine
 		{
 			get { return sizeDeltaValue; }
 			set { sizeDeltaValue = value; }
-		}
-
-		public Vector2 anchoredPosition
-		{
-			get { return anchoredPositionValue; }
-			set { anchoredPositionValue = value; }
 		}
 
 		/// <summary>The upper right corner's offset: anchoredPosition + sizeDelta * (1 - pivot).</summary>

@@ -34,11 +34,6 @@ namespace UnityEngine
 			return (T)Load(path, typeof(T));
 		}
 
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (path == null || systemTypeInstance == null)

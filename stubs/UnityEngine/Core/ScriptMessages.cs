@@ -1,7 +1,7 @@
 // Part of the stand-in for Unity's script messages (not a Unity API): finds a script type's message
 // methods (Awake, OnEnable, Start, Update, ...) by reflection as Unity does (any visibility,
 // declared in the class or a base class, no parameters) and caches them per type. Also finds the
-// targets of SendMessage and Invoke (0 or 1 parameter).
+// targets of SendMessage (0 or 1 parameter).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -146,12 +146,12 @@ namespace UnityEngine
 		/// Calls methodName on target with value (when the method takes one parameter) or without.
 		/// Returns whether the target has such a method.
 		/// </summary>
-		public static bool Send(Object target, string methodName, object value, bool allowParameter)
+		public static bool Send(Object target, string methodName, object value)
 		{
 			var found = For(target.GetType()).FindTarget(methodName);
 			MethodInfo method = null;
 			object[] arguments = null;
-			if (allowParameter && found.one != null && Accepts(found.one.GetParameters()[0].ParameterType, value))
+			if (found.one != null && Accepts(found.one.GetParameters()[0].ParameterType, value))
 			{
 				method = found.one;
 				arguments = new[] { value };

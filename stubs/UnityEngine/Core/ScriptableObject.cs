@@ -8,10 +8,6 @@ namespace UnityEngine
 	{
 		internal bool scriptEnabled;
 
-		public ScriptableObject()
-		{
-		}
-
 		public static T CreateInstance<T>() where T : ScriptableObject
 		{
 			return (T)CreateInstance(typeof(T));

@@ -91,11 +91,6 @@ namespace UnityEngine
 			get { return rotation * Vector3.right; }
 		}
 
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-		}
-
 		// ---- conversions ----
 
 		/// <summary>A point from this transform's local space to world space.</summary>
@@ -116,17 +111,6 @@ namespace UnityEngine
 		static float Divide(float value, float scale)
 		{
 			return scale == 0f ? 0f : value / scale;
-		}
-
-		/// <summary>A direction from local to world space (rotation only).</summary>
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
 		}
 
 		// ---- movement ----

@@ -20,8 +20,5 @@ namespace UnityEngine
 	/// <summary>Resumes after LateUpdate of the current frame.</summary>
 	public sealed class WaitForEndOfFrame : YieldInstruction
 	{
-		public WaitForEndOfFrame()
-		{
-		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Events.UnityEvent (Unity engine): a list of listeners that Invoke calls
-// in the order they were added. Listeners added or removed during Invoke count from the next Invoke.
+// in the order they were added. Listeners added during Invoke count from the next Invoke.
 // Listeners added at run time are not serialized in Unity, so Instantiate does not copy them: they
 // live in a holder class that is not [Serializable], which the engine's cloner leaves alone.
 using System;
@@ -18,10 +18,6 @@ namespace UnityEngine.Events
 	{
 		private CallList<UnityAction> listeners;
 
-		public UnityEvent()
-		{
-		}
-
 		public void AddListener(UnityAction call)
 		{
 			if (listeners == null)
@@ -29,19 +25,6 @@ namespace UnityEngine.Events
 				listeners = new CallList<UnityAction>();
 			}
 			listeners.calls.Add(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			if (listeners != null)
-			{
-				listeners.calls.RemoveAll(c => c == call);
-			}
-		}
-
-		public void RemoveAllListeners()
-		{
-			listeners = null;
 		}
 
 		public void Invoke()
@@ -53,50 +36,6 @@ namespace UnityEngine.Events
 			foreach (var call in listeners.calls.ToArray())
 			{
 				call();
-			}
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0>
-	{
-		private CallList<UnityAction<T0>> listeners;
-
-		public UnityEvent()
-		{
-		}
-
-		public void AddListener(UnityAction<T0> call)
-		{
-			if (listeners == null)
-			{
-				listeners = new CallList<UnityAction<T0>>();
-			}
-			listeners.calls.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			if (listeners != null)
-			{
-				listeners.calls.RemoveAll(c => c == call);
-			}
-		}
-
-		public void RemoveAllListeners()
-		{
-			listeners = null;
-		}
-
-		public void Invoke(T0 arg0)
-		{
-			if (listeners == null)
-			{
-				return;
-			}
-			foreach (var call in listeners.calls.ToArray())
-			{
-				call(arg0);
 			}
 		}
 	}

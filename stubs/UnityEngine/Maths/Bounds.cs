@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Bounds (Unity engine): an axis-aligned box given by its center and
-// extents (half the size), with the containment and overlap tests.
+// extents (half the size).
 using System;
 
 namespace UnityEngine
@@ -19,44 +19,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-
-		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-
-		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-
-		public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
-
-		public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
-
-		public void SetMinMax(Vector3 min, Vector3 max)
-		{
-			m_Extents = (max - min) * 0.5f;
-			m_Center = min + m_Extents;
-		}
-
-		/// <summary>Inclusive on the faces.</summary>
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = min, hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
-		/// <summary>True when the boxes overlap or touch.</summary>
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
-			return aMin.x <= bMax.x && aMax.x >= bMin.x && aMin.y <= bMax.y && aMax.y >= bMin.y && aMin.z <= bMax.z && aMax.z >= bMin.z;
-		}
-
-		public static bool operator ==(Bounds lhs, Bounds rhs)
-		{
-			return lhs.center == rhs.center && lhs.extents == rhs.extents;
-		}
-
-		public static bool operator !=(Bounds lhs, Bounds rhs)
-		{
-			return !(lhs == rhs);
-		}
 
 		public bool Equals(Bounds other)
 		{

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Color (Unity engine): an RGBA colour of floats (0..1), with the named
-// colours, Lerp and the component-wise operators.
+// Stand-in for UnityEngine.Color (Unity engine): an RGBA colour of floats (0..1), with named
+// colours and Lerp.
 using System;
 using System.Globalization;
 
@@ -31,104 +31,13 @@ namespace UnityEngine
 		}
 
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
 		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-		public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return r;
-					case 1: return g;
-					case 2: return b;
-					case 3: return a;
-					default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: r = value; break;
-					case 1: g = value; break;
-					case 2: b = value; break;
-					case 3: a = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-				}
-			}
-		}
 
 		/// <summary>Linear interpolation of every channel, t clamped to 0..1.</summary>
 		public static Color Lerp(Color a, Color b, float t)
 		{
 			t = Mathf.Clamp01(t);
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
-
-		public static Color LerpUnclamped(Color a, Color b, float t)
-		{
-			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
-
-		public static Color operator +(Color a, Color b)
-		{
-			return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-		}
-
-		public static Color operator -(Color a, Color b)
-		{
-			return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-		}
-
-		public static Color operator *(Color a, Color b)
-		{
-			return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-		}
-
-		public static Color operator *(Color a, float f)
-		{
-			return new Color(a.r * f, a.g * f, a.b * f, a.a * f);
-		}
-
-		public static Color operator *(float f, Color a)
-		{
-			return new Color(a.r * f, a.g * f, a.b * f, a.a * f);
-		}
-
-		public static Color operator /(Color a, float f)
-		{
-			return new Color(a.r / f, a.g / f, a.b / f, a.a / f);
-		}
-
-		/// <summary>Approximate, like Vector4's ==.</summary>
-		public static bool operator ==(Color lhs, Color rhs)
-		{
-			return (Vector4)lhs == (Vector4)rhs;
-		}
-
-		public static bool operator !=(Color lhs, Color rhs)
-		{
-			return !(lhs == rhs);
-		}
-
-		public static implicit operator Vector4(Color c)
-		{
-			return new Vector4(c.r, c.g, c.b, c.a);
-		}
-
-		public static implicit operator Color(Vector4 v)
-		{
-			return new Color(v.x, v.y, v.z, v.w);
 		}
 
 		public bool Equals(Color other)
@@ -143,7 +52,7 @@ namespace UnityEngine
 
 		public override int GetHashCode()
 		{
-			return ((Vector4)this).GetHashCode();
+			return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
 		}
 
 		public override string ToString()

@@ -25,32 +25,6 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
 		/// <summary>Euler angles in degrees, each in 0..360 (Z, then X, then Y convention).</summary>
 		public Vector3 eulerAngles
 		{
@@ -69,14 +43,6 @@ namespace UnityEngine
 				}
 				return new Quaternion((float)(x / m), (float)(y / m), (float)(z / m), (float)(w / m));
 			}
-		}
-
-		public void Set(float newX, float newY, float newZ, float newW)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-			w = newW;
 		}
 
 		public static Quaternion Euler(float x, float y, float z)
@@ -146,18 +112,6 @@ namespace UnityEngine
 			return new Quaternion(-rotation.x / n, -rotation.y / n, -rotation.z / n, rotation.w / n);
 		}
 
-		public static float Dot(Quaternion a, Quaternion b)
-		{
-			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		}
-
-		/// <summary>Angle in degrees between two rotations (0..180).</summary>
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return dot > 1f - kEpsilon ? 0f : (float)(Math.Acos(dot) * 2.0 * (180.0 / Math.PI));
-		}
-
 		/// <summary>Applies rhs first, then lhs.</summary>
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
 		{
@@ -179,17 +133,6 @@ namespace UnityEngine
 				(1f - (yy + zz)) * point.x + (xy - wz) * point.y + (xz + wy) * point.z,
 				(xy + wz) * point.x + (1f - (xx + zz)) * point.y + (yz - wx) * point.z,
 				(xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
-		}
-
-		/// <summary>Approximate: true when both describe (almost) the same rotation.</summary>
-		public static bool operator ==(Quaternion lhs, Quaternion rhs)
-		{
-			return Dot(lhs, rhs) > 1f - kEpsilon;
-		}
-
-		public static bool operator !=(Quaternion lhs, Quaternion rhs)
-		{
-			return !(lhs == rhs);
 		}
 
 		public bool Equals(Quaternion other)

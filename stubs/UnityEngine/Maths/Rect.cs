@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Rect (Unity engine): a 2D rectangle (x, y, width, height) with its
-// derived edges, position, size, center and Contains.
+// derived edges and Contains.
 using System;
 using System.Globalization;
 
@@ -28,39 +28,10 @@ namespace UnityEngine
 			m_Height = size.y;
 		}
 
-		public Rect(Rect source)
-		{
-			m_XMin = source.m_XMin;
-			m_YMin = source.m_YMin;
-			m_Width = source.m_Width;
-			m_Height = source.m_Height;
-		}
-
-		public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
 		public float x { get { return m_XMin; } set { m_XMin = value; } }
 		public float y { get { return m_YMin; } set { m_YMin = value; } }
 		public float width { get { return m_Width; } set { m_Width = value; } }
 		public float height { get { return m_Height; } set { m_Height = value; } }
-
-		public Vector2 position
-		{
-			get { return new Vector2(m_XMin, m_YMin); }
-			set { m_XMin = value.x; m_YMin = value.y; }
-		}
-
-		public Vector2 size
-		{
-			get { return new Vector2(m_Width, m_Height); }
-			set { m_Width = value.x; m_Height = value.y; }
-		}
-
-		/// <summary>Moves the rectangle so that its centre is at value; the size stays.</summary>
-		public Vector2 center
-		{
-			get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); }
-			set { m_XMin = value.x - m_Width / 2f; m_YMin = value.y - m_Height / 2f; }
-		}
 
 		/// <summary>Setting an edge keeps the opposite edge where it was.</summary>
 		public float xMin
@@ -91,22 +62,6 @@ namespace UnityEngine
 		public bool Contains(Vector2 point)
 		{
 			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		/// <summary>Uses x and y of the point only.</summary>
-		public bool Contains(Vector3 point)
-		{
-			return Contains(new Vector2(point.x, point.y));
-		}
-
-		public static bool operator ==(Rect lhs, Rect rhs)
-		{
-			return lhs.m_XMin == rhs.m_XMin && lhs.m_YMin == rhs.m_YMin && lhs.m_Width == rhs.m_Width && lhs.m_Height == rhs.m_Height;
-		}
-
-		public static bool operator !=(Rect lhs, Rect rhs)
-		{
-			return !(lhs == rhs);
 		}
 
 		public bool Equals(Rect other)

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.BoxCollider (Unity engine): an oriented box (center, size in local space).
-using System;
-
 namespace UnityEngine
 {
 	public class BoxCollider : Collider

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		private float m_fieldOfView = 60f;
 		private float m_nearClipPlane = 0.3f;
-		private float m_farClipPlane = 1000f;
 
 		protected Camera()
 		{
@@ -36,18 +35,6 @@ namespace UnityEngine
 		{
 			get { return m_fieldOfView; }
 			set { m_fieldOfView = value; }
-		}
-
-		public float nearClipPlane
-		{
-			get { return m_nearClipPlane; }
-			set { m_nearClipPlane = value; }
-		}
-
-		public float farClipPlane
-		{
-			get { return m_farClipPlane; }
-			set { m_farClipPlane = value; }
 		}
 
 		/// <summary>Screen.width / Screen.height.</summary>

@@ -1,7 +1,5 @@
-// Stand-in for UnityEngine.Collider (Unity engine): the base of the box, sphere, capsule and mesh
+// Stand-in for UnityEngine.Collider (Unity engine): the base of the box, capsule and mesh
 // colliders. Physics queries and the trigger/collision step read its world shape from the transform.
-using System;
-
 namespace UnityEngine
 {
 	public class Collider : Component

@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine.Collision (Unity engine): the argument of OnCollisionEnter, describing the
 // other object of the contact.
-using System;
-
 namespace UnityEngine
 {
 	public class Collision
@@ -17,12 +15,6 @@ namespace UnityEngine
 		public Collider collider
 		{
 			get { return m_collider; }
-		}
-
-		/// <summary>The other collider's Rigidbody, or null.</summary>
-		public Rigidbody rigidbody
-		{
-			get { return m_collider != null ? m_collider.attachedRigidbody : null; }
 		}
 
 		/// <summary>As in Unity: the other rigidbody's transform, else the other collider's.</summary>

@@ -26,13 +26,6 @@ namespace UnityEngine
 			return RaycastCore(origin, direction, maxDistance, layerMask, queryTriggerInteraction, null, out hitInfo);
 		}
 
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-			QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			RaycastHit hit;
-			return RaycastCore(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction, null, out hit);
-		}
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
 			int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{

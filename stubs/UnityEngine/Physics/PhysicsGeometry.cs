@@ -116,14 +116,6 @@ namespace UnityEngine
 			return b;
 		}
 
-		public PhysAabb Union(PhysAabb o)
-		{
-			PhysAabb b;
-			b.min = new Vector3(Math.Min(min.x, o.min.x), Math.Min(min.y, o.min.y), Math.Min(min.z, o.min.z));
-			b.max = new Vector3(Math.Max(max.x, o.max.x), Math.Max(max.y, o.max.y), Math.Max(max.z, o.max.z));
-			return b;
-		}
-
 		/// <summary>Ray against the box: the entry distance within [0, maxT] (0 when the origin is inside).</summary>
 		public bool Ray(Vector3 o, Vector3 d, float maxT, out float tEnter)
 		{

@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine.RaycastHit (Unity engine): what a raycast or sweep hit. default(RaycastHit)
 // is "no hit" (collider null).
-using System;
-
 namespace UnityEngine
 {
 	public struct RaycastHit

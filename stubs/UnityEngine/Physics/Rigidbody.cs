@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Rigidbody (Unity engine): keeps a velocity and moves its transform by it in
 // every fixed physics step (no gravity solver, no contact response). Its colliders get
 // OnTriggerEnter/OnCollisionEnter from Physics' step and can be swept with SweepTest.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,7 +14,6 @@ namespace UnityEngine
 		private bool m_isKinematic;
 		private bool m_freezeRotation;
 		private float m_drag;
-		private float m_mass = 1f;
 
 		protected Rigidbody()
 		{
@@ -27,12 +25,6 @@ namespace UnityEngine
 		{
 			get { return transform.position; }
 			set { transform.position = value; }
-		}
-
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
 		}
 
 		public Vector3 velocity
@@ -69,38 +61,14 @@ namespace UnityEngine
 			set { m_drag = value; }
 		}
 
-		public float mass
-		{
-			get { return m_mass; }
-			set { m_mass = value; }
-		}
-
-		public void AddForce(Vector3 force)
-		{
-			AddForce(force, ForceMode.Force);
-		}
-
-		/// <summary>Changes the velocity in the next step: Force F/m*dt, Acceleration a*dt, Impulse F/m, VelocityChange v.</summary>
+		/// <summary>Changes the velocity in the next step by a*dt (ForceMode.Acceleration).</summary>
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (m_isKinematic)
 			{
 				return;
 			}
-			float dt = EngineHost.FixedStep;
-			float m = Math.Max(m_mass, 1e-7f);
-			switch (mode)
-			{
-				case ForceMode.Force: m_pendingVelocity += force * (dt / m); break;
-				case ForceMode.Acceleration: m_pendingVelocity += force * dt; break;
-				case ForceMode.Impulse: m_pendingVelocity += force / m; break;
-				case ForceMode.VelocityChange: m_pendingVelocity += force; break;
-			}
-		}
-
-		public void MovePosition(Vector3 position)
-		{
-			transform.position = position;
+			m_pendingVelocity += force * EngineHost.FixedStep;
 		}
 
 		/// <summary>One fixed step: forces, drag, then the move by velocity.</summary>

@@ -1,16 +1,12 @@
 // Stand-in for the Unity player's device settings: not part of Unity's API. The host and the tests
-// set the data folder, the screen size, the platform and the network state here, and read log lines
-// through Logged. These settings survive EngineHost.Reset (set them again if a test needs others).
-using System;
+// set the data folder, the screen size, the platform and the network state here. These settings
+// survive EngineHost.Reset (set them again if a test needs others).
 using System.IO;
 
 namespace UnityEngine
 {
 	public static partial class EngineHost
 	{
-		/// <summary>Raised for every Debug.Log* line (the text without the "Warning: "/"Error: " prefix).</summary>
-		public static event Action<LogType, string> Logged;
-
 		/// <summary>Application.platform; LinuxPlayer by default.</summary>
 		public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
 
@@ -35,11 +31,6 @@ namespace UnityEngine
 		{
 			Screen.screenWidth = width;
 			Screen.screenHeight = height;
-		}
-
-		internal static void RaiseLogged(LogType type, string text)
-		{
-			Logged?.Invoke(type, text);
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.PlayerPrefs (Unity engine): int/float/string values by key, kept in
 // playerprefs.json under Application.persistentDataPath. Loaded lazily (again when the data folder
-// changes or after EngineHost.Reset), written through on every Set/Delete.
+// changes or after EngineHost.Reset), written through on every Set.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -68,20 +68,10 @@ namespace UnityEngine
 			return e != null && e.Kind == "int" ? e.Int : defaultValue;
 		}
 
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
-		}
-
 		public static float GetFloat(string key, float defaultValue)
 		{
 			Entry e = Get(key);
 			return e != null && e.Kind == "float" ? e.Float : defaultValue;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
 		}
 
 		public static string GetString(string key, string defaultValue)
@@ -90,34 +80,9 @@ namespace UnityEngine
 			return e != null && e.Kind == "string" ? e.String : defaultValue;
 		}
 
-		public static string GetString(string key)
-		{
-			return GetString(key, "");
-		}
-
 		public static bool HasKey(string key)
 		{
 			return Get(key) != null;
-		}
-
-		public static void DeleteKey(string key)
-		{
-			lock (sync)
-			{
-				if (Load().Remove(key))
-				{
-					WriteFile();
-				}
-			}
-		}
-
-		public static void DeleteAll()
-		{
-			lock (sync)
-			{
-				Load().Clear();
-				WriteFile();
-			}
 		}
 
 		/// <summary>Every change is already on disk; this writes the file once more.</summary>

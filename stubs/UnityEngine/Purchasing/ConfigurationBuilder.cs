@@ -21,7 +21,7 @@ namespace UnityEngine.Purchasing
 		{
 			string storeId = storeIDs == null ? null : storeIDs.ForStore(GooglePlay.Name);
 			definitions.RemoveAll(d => d.id == id);
-			definitions.Add(new ProductDefinition(id, storeId ?? id, type));
+			definitions.Add(new ProductDefinition(id, storeId ?? id));
 			return this;
 		}
 	}

@@ -6,7 +6,5 @@ namespace UnityEngine.Purchasing
 		ProductCollection products { get; }
 
 		void InitiatePurchase(string productId);
-
-		void InitiatePurchase(Product product);
 	}
 }

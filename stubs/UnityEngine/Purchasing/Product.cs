@@ -13,8 +13,5 @@ namespace UnityEngine.Purchasing
 
 		/// <summary>Every configured product is on sale here.</summary>
 		public bool availableToPurchase { get; private set; }
-
-		/// <summary>False until a purchase of it went through (only when a test set the store to paid).</summary>
-		public bool hasReceipt { get; internal set; }
 	}
 }

@@ -3,11 +3,10 @@ namespace UnityEngine.Purchasing
 {
 	public class ProductDefinition
 	{
-		internal ProductDefinition(string pId, string pStoreSpecificId, ProductType pType)
+		internal ProductDefinition(string pId, string pStoreSpecificId)
 		{
 			id = pId;
 			storeSpecificId = pStoreSpecificId;
-			type = pType;
 		}
 
 		/// <summary>The game's id for the product.</summary>
@@ -15,7 +14,5 @@ namespace UnityEngine.Purchasing
 
 		/// <summary>The product's id in this store (Google Play).</summary>
 		public string storeSpecificId { get; private set; }
-
-		public ProductType type { get; private set; }
 	}
 }

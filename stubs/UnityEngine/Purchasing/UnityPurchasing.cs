@@ -118,7 +118,6 @@ namespace UnityEngine.Purchasing
 					purchasing = false;
 					if (storePaid)
 					{
-						product.hasReceipt = true;
 						listener.ProcessPurchase(new PurchaseEventArgs(product));
 					}
 					else

@@ -9,7 +9,6 @@ namespace UnityEngine
 		private static readonly int ColorId = Shader.PropertyToID("_Color");
 		private static readonly int MainTexId = Shader.PropertyToID("_MainTex");
 
-		private Shader materialShader;
 		private Dictionary<int, float> floats = new Dictionary<int, float>();
 		private Dictionary<int, Color> colors = new Dictionary<int, Color>();
 		private Dictionary<int, Texture> textures = new Dictionary<int, Texture>();
@@ -23,15 +22,9 @@ namespace UnityEngine
 		{
 		}
 
-		public Material(Shader shader)
-		{
-			materialShader = shader;
-		}
-
-		/// <summary>A copy of source's shader and property values.</summary>
+		/// <summary>A copy of source's property values.</summary>
 		public Material(Material source)
 		{
-			materialShader = source.materialShader;
 			floats = new Dictionary<int, float>(source.floats);
 			colors = new Dictionary<int, Color>(source.colors);
 			textures = new Dictionary<int, Texture>(source.textures);
@@ -67,19 +60,9 @@ namespace UnityEngine
 			floats[nameID] = value;
 		}
 
-		public void SetColor(string name, Color value)
-		{
-			colors[Shader.PropertyToID(name)] = value;
-		}
-
 		public void SetTexture(string name, Texture value)
 		{
 			textures[Shader.PropertyToID(name)] = value;
-		}
-
-		public Texture GetTexture(string name)
-		{
-			return GetTexture(Shader.PropertyToID(name));
 		}
 
 		public void SetTextureOffset(string name, Vector2 value)

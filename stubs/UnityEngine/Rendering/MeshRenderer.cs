@@ -3,8 +3,5 @@ namespace UnityEngine
 {
 	public class MeshRenderer : Renderer
 	{
-		public MeshRenderer()
-		{
-		}
 	}
 }

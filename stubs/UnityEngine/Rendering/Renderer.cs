@@ -8,16 +8,9 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		private Material[] materialSlots = Array.Empty<Material>();
-		private bool isEnabled = true;
 
 		protected Renderer()
 		{
-		}
-
-		public bool enabled
-		{
-			get { return isEnabled; }
-			set { isEnabled = value; }
 		}
 
 		public Material sharedMaterial

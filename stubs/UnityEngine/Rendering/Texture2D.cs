@@ -8,7 +8,7 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		/// <summary>Size of the blank placeholder that Resources.Load makes for missing art.</summary>
-		internal const int PlaceholderSize = 1024;
+		private const int PlaceholderSize = 1024;
 
 		private int textureWidth;
 		private int textureHeight;
@@ -38,11 +38,6 @@ namespace UnityEngine
 		public override int height
 		{
 			get { return textureHeight; }
-		}
-
-		public Color[] GetPixels()
-		{
-			return GetPixels(0, 0, textureWidth, textureHeight);
 		}
 
 		/// <summary>The block's pixels row by row from its bottom-left; the block must lie inside the texture.</summary>
@@ -82,31 +77,6 @@ namespace UnityEngine
 			Array.Copy(colors, pixels, count);
 		}
 
-		/// <summary>Coordinates outside the texture wrap around (Unity's default repeat mode).</summary>
-		public Color GetPixel(int x, int y)
-		{
-			if (pixels == null || textureWidth == 0 || textureHeight == 0)
-			{
-				return default(Color);
-			}
-			return pixels[Wrap(y, textureHeight) * textureWidth + Wrap(x, textureWidth)];
-		}
-
-		/// <summary>Pixels outside the texture are ignored.</summary>
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x < 0 || y < 0 || x >= textureWidth || y >= textureHeight)
-			{
-				return;
-			}
-			if (pixels == null)
-			{
-				pixels = new Color[textureWidth * textureHeight];
-			}
-			pixels[y * textureWidth + x] = color;
-		}
-
-		/// <summary>Uploads to the graphics card in Unity; nothing here.</summary>
 		/// <summary>Takes the size of a PNG or JPEG image (its pixels stay blank); false for other data.</summary>
 		public bool LoadImage(byte[] data)
 		{
@@ -139,14 +109,9 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// <summary>Uploads to the graphics card in Unity; nothing here.</summary>
 		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
 		{
-		}
-
-		private static int Wrap(int value, int size)
-		{
-			int r = value % size;
-			return r < 0 ? r + size : r;
 		}
 	}
 }
