@@ -81,6 +81,11 @@ namespace CraftingDeadHost
         /// </summary>
         private static Type FindType(string pName)
         {
+            // The game and the plug-ins load lazily: load every assembly the host references first
+            foreach (var reference in typeof(Commands).Assembly.GetReferencedAssemblies())
+            {
+                Assembly.Load(reference);
+            }
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type[] types;
@@ -162,7 +167,7 @@ namespace CraftingDeadHost
             for (var i = first; i < parts.Length; i++)
             {
                 var current = value == null ? type : value.GetType();
-                const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+                const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;
                 var field = current.GetField(parts[i], flags);
                 var property = field == null ? current.GetProperty(parts[i], flags) : null;
                 if (field == null && property == null)
