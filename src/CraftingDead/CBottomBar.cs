@@ -83,6 +83,16 @@ namespace CraftingDead
             Refresh();
         }
 
+        public int SelectedSlot
+        {
+            get { return selectedSlot; }
+        }
+
+        public EBlockType GetItem(int pSlot)
+        {
+            return items[pSlot];
+        }
+
         public bool Contains(EBlockType pType)
         {
             for (int i = 0; i < SLOT_COUNT; i++)

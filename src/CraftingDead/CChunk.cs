@@ -114,10 +114,12 @@ namespace CraftingDead
         /// Set by the save thread as well, hence volatile.
         /// </summary>
         private volatile SaveState currentSaveState;
+        private readonly object saveStateLock = new object();
         public SaveState saveState
         {
             get { return currentSaveState; }
-            set { currentSaveState = value; }
+            // The save thread's Saved only ends a save still Saving; a change queued meanwhile (WantsToSave) stays queued.
+            set { lock (saveStateLock) { if (value != SaveState.Saved || currentSaveState == SaveState.Saving) currentSaveState = value; } }
         }
 
         /// <summary>
@@ -179,7 +181,7 @@ namespace CraftingDead
             notCreated = false;
             visible = false;
             needsToLoad = false;
-            saveState = SaveState.Saved;
+            currentSaveState = SaveState.Saved;
             poiY = -1;
             biomeType = EBiomeType.None;
             neighbours = new SNeighbours();
@@ -265,8 +267,8 @@ namespace CraftingDead
         }
 
         /// <summary>
-        /// Puts a block into the cell at a local position, replacing what was there; null when the
-        /// position is outside the chunk. The caller queues the mesh update and the save.
+        /// Puts a block into the empty cell at a local position; null when the position is outside
+        /// the chunk or the cell is taken. The caller queues the mesh update and the save.
         /// </summary>
         public CBlock SetBlock(CBlockDataBase pBlockData, CPosition3 pLocalPosition, SDirectionInfo pDirections, ESource pSource, short pHealth)
         {
@@ -285,10 +287,8 @@ namespace CraftingDead
             CBlock block = blocks[pLocalPosition.x][pLocalPosition.y][pLocalPosition.z];
             if (block.type != EBlockType.None)
             {
-                // The old block's light and collider go before the new block comes.
-                RemoveLight(pLocalPosition);
-                block.SetEmpty();
-                blocksCount--;
+                // CWorld empties a cell it means to overwrite; any other occupied cell keeps its block.
+                return null;
             }
 
             block.SetBlock(pBlockData, pDirections, pSource, pHealth);
@@ -745,12 +745,12 @@ namespace CraftingDead
         #region Save
         /// <summary>
         /// Writes the chunk file through the storage: into the save folder, or the map folder while
-        /// a map is edited. A chunk still waiting for its saved blocks is not written, so its file
-        /// is not overwritten with part of it.
+        /// a map is edited. A chunk still waiting for its saved blocks, or a stand-in for buried
+        /// ground, is not written, so its file is not overwritten with part of it or with nothing.
         /// </summary>
         public void Save(bool pAsync = true)
         {
-            if (world == null || needsToLoad)
+            if (world == null || needsToLoad || notCreated)
             {
                 return;
             }

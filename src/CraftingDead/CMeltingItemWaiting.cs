@@ -164,7 +164,7 @@ namespace CraftingDead
         /// </summary>
         public void ResetTimer(bool pStopTimer)
         {
-            if (pStopTimer && timer != null && !IsTimerDone())
+            if (pStopTimer && timer != null)
             {
                 CSingleton<CGameController>.Instance.playerManager.StopCoroutine(timer);
             }

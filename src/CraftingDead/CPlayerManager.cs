@@ -194,17 +194,13 @@ namespace CraftingDead
                 data.inventoryItemsValues.Add(item.Value);
             }
 
-            // The types on the bottom bar, in inventory order.
+            // The bottom bar slot by slot, and the selected slot.
             CBottomBar bottomBar = CSingleton<CGameController>.Instance.bottomBar;
-            int slot = 0;
-            foreach (KeyValuePair<EBlockType, SInventoryItem> item in GetInventoryItems())
+            for (int slot = 0; slot < data.bottomBarItems.Length; slot++)
             {
-                if (slot < data.bottomBarItems.Length && bottomBar.Contains(item.Key))
-                {
-                    data.bottomBarItems[slot++] = item.Key;
-                }
+                data.bottomBarItems[slot] = bottomBar.GetItem(slot);
             }
-            data.bottomBarItemSelected = 0;
+            data.bottomBarItemSelected = bottomBar.SelectedSlot;
             return data;
         }
 
