@@ -20,7 +20,7 @@ namespace Games.Pathfinding.AStar2DTest
         {
             // Returns -1 (unwalkable) when neither of the two cells below Z holds a block, so a
             // walkable cell needs ground within two levels.
-            if (CGameController.Instance.world.GetBlock(new CPosition3(x, y, Z - 1), true) == null && CGameController.Instance.world.GetBlock(new CPosition3(x, y, Z - 2), true) == null )
+            if (CGameController.Instance.world.GetBlock(new CPosition3(x, Z - 1, y), true) == null && CGameController.Instance.world.GetBlock(new CPosition3(x, Z - 2, y), true) == null )
                 return -1;
 
             else
@@ -29,7 +29,7 @@ namespace Games.Pathfinding.AStar2DTest
                 // skipped.
                 for (int i = Z; i < Height + Z; i++)
                 {
-                    if (CGameController.Instance.world.GetBlock(new CPosition3(x, y, i), true) != null)
+                    if (CGameController.Instance.world.GetBlock(new CPosition3(x, i, y), true) != null)
                         return -1;
                    
 
