@@ -1,0 +1,106 @@
+using SolvoTixExample;
+using UnityEngine;
+using Xunit;
+
+namespace CraftingDead.Tests
+{
+    /// <summary>
+    /// The SolvoTix parts that the game does not use, through the example's subclasses and scene.
+    /// </summary>
+    public class SolvoTixLibraryTests : EngineTest
+    {
+        [Fact]
+        public void BindingsSurviveASaveAndReloadAndARebindMovesTheButton()
+        {
+            var input = new CExampleInput();
+            input.Init();
+            input.ChangeButtonKey(CExampleInput.C_JUMP, KeyCode.J);
+            input.SaveChanges();
+
+            var reloaded = new CExampleInput();
+            reloaded.Init();
+            Assert.Equal(KeyCode.D, reloaded.GetKeyCode(CExampleInput.C_STRAFE, true));
+            EngineHost.SetKey(KeyCode.Space, true);
+            EngineHost.RunFrame();
+            Assert.False(reloaded.GetKey(CExampleInput.C_JUMP));
+            EngineHost.SetKey(KeyCode.J, true);
+            EngineHost.RunFrame();
+            Assert.True(reloaded.GetKey(CExampleInput.C_JUMP));
+        }
+
+        [Fact]
+        public void MouseLookPitchStaysWithinItsClamp()
+        {
+            ExampleScene.Load();
+            EngineHost.SetKey(KeyCode.Mouse0, true);
+            EngineHost.RunFrame();
+            EngineHost.ClearInput();
+
+            EngineHost.SetAxis("Mouse Y", 10f);
+            EngineHost.RunFrames(10);
+            Assert.InRange(ExampleScene.look.Pitch, -90.01f, -89f);
+        }
+
+        [Fact]
+        public void CrosshairSpreadReturnsToItsMinimumAfterAnImpulse()
+        {
+            ExampleScene.Load();
+            var crosshair = ExampleScene.crosshair;
+            crosshair.EnableCrosshair(0);
+            crosshair.SetMinimumSpread(0.2f);
+            EngineHost.RunSeconds(4f);
+            var rest = ExampleScene.crosshairPart.rect.localPosition.x;
+
+            crosshair.AddImpulse(10f);
+            EngineHost.RunSeconds(0.3f);
+            Assert.True(ExampleScene.crosshairPart.rect.localPosition.x > rest + 10f);
+            EngineHost.RunSeconds(4f);
+            Assert.Equal(rest, ExampleScene.crosshairPart.rect.localPosition.x, 2);
+            Assert.Equal(0.2f, crosshair.AddImpulse(0f), 2);
+        }
+
+        [Fact]
+        public void SwitchButtonWrapsRoundItsOptions()
+        {
+            ExampleScene.Load();
+            ExampleScene.switchButton.UpdateComponent(0);
+
+            ExampleScene.previous.onClick.Invoke();
+            Assert.Equal(2, ExampleScene.switchButton.applied);
+            Assert.Equal("High", ExampleScene.optionText.text);
+            ExampleScene.next.onClick.Invoke();
+            Assert.Equal(0, ExampleScene.switchButton.applied);
+            Assert.Equal("Low", ExampleScene.optionText.text);
+        }
+
+        [Fact]
+        public void UIEffectsImageReturnsToThePoolWhenItsTweenCompletes()
+        {
+            ExampleScene.Load();
+            ExampleScene.effects.CallParticleEffect();
+            EngineHost.RunFrames(2);
+            Assert.Equal(3, ExampleScene.FlyingParticles());
+
+            EngineHost.RunSeconds(2f);
+            Assert.Equal(0, ExampleScene.FlyingParticles());
+            Assert.Equal(ExampleScene.score.transform.position.x, ExampleScene.particles.GetChild(0).position.x, 2);
+            ExampleScene.effects.CallParticleEffect();
+            EngineHost.RunFrames(2);
+            Assert.Equal(3, ExampleScene.FlyingParticles());
+            Assert.Equal(3, ExampleScene.particles.childCount);
+        }
+
+        [Fact]
+        public void ProjectileReportsTheHitColliderAndDistance()
+        {
+            ExampleScene.Load();
+            var projectile = ExampleScene.projectile;
+            projectile.Shoot(Vector3.zero, Vector3.forward, ExampleScene.look.transform);
+            EngineHost.RunSeconds(0.5f);
+
+            Assert.Equal("Target", projectile.hitCollider.name);
+            Assert.Equal(19f, projectile.hitDistance, 2);
+            Assert.False(projectile.gameObject.activeSelf);
+        }
+    }
+}
