@@ -1,6 +1,7 @@
 // The prefabs the scripts load from Resources, built in code from the project's own components; their art is a
 // blank placeholder.
 using CraftingDead;
+using SolvoTix;
 using UnityEngine;
 
 namespace CraftingDeadHost
@@ -16,12 +17,132 @@ namespace CraftingDeadHost
             "Flag", "Hammer", "Knife", "PickAxe", "Shovel", "Spear", "Spikes", "Sword", "Table", "Torch"
         };
 
+        /// <summary>
+        /// Prefabs that the scenes reference (Unity keeps them as assets; here they are registered under these paths).
+        /// </summary>
+        public const string Chunk = "Host/Chunk", Light = "Host/Light", Npc = "Host/Npc/", Arrow = "Host/Arrow",
+            InventoryItem = "Host/InventoryItem", ArmorItem = "Host/ArmorItem", MeltingItem = "Host/MeltingItem";
+
+        /// <summary>
+        /// The NPC classes by type, as each NPC prefab carries its own.
+        /// </summary>
+        private static readonly System.Collections.Generic.Dictionary<ENpcType, System.Type> npcClasses = new System.Collections.Generic.Dictionary<ENpcType, System.Type>
+        {
+            { ENpcType.Zombie, typeof(CEnemyNpc) },
+            { ENpcType.Skeleton, typeof(CShootingEnemy) }
+        };
+
         public static void Register()
         {
             foreach (var name in blockModels)
             {
                 EngineHost.RegisterPrefab("Prefabs/" + name, () => BlockModel(name));
             }
+            EngineHost.RegisterPrefab("Singletons/#CCraftingDead", Game);
+            EngineHost.RegisterPrefab("Singletons/#CraftingDead.CGoogleAnalytics", Analytics);
+            EngineHost.RegisterPrefab(Chunk, ChunkPiece);
+            Item<CGameObjectArrow>(Arrow);
+            Item<CInventoryItemComponent>(InventoryItem);
+            Item<CArmorItemComponent>(ArmorItem);
+            Item<CMeltingItemComponent>(MeltingItem);
+            EngineHost.RegisterPrefab(Light, TorchLight);
+            foreach (var npc in npcClasses)
+            {
+                EngineHost.RegisterPrefab(Npc + npc.Key, () => NpcBody(npc.Key, npc.Value));
+            }
+        }
+
+        /// <summary>
+        /// A prefab of one script and the blank parts it shows.
+        /// </summary>
+        private static void Item<T>(string pPath) where T : Component
+        {
+            EngineHost.RegisterPrefab(pPath, () =>
+            {
+                var item = Parts.Add<T>(pPath.Substring(pPath.LastIndexOf('/') + 1)).gameObject;
+                Parts.Fill(item, false);
+                return item;
+            });
+        }
+
+        /// <summary>
+        /// The game's singleton with the services it takes from its own object.
+        /// </summary>
+        private static GameObject Game()
+        {
+            var game = new GameObject("#CCraftingDead");
+            game.AddComponent<CCraftingDead>();
+            game.AddComponent<CGooglePlayInAppBilling>();
+            game.AddComponent<CAdController>();
+            game.AddComponent<CThreadController>();
+            game.AddComponent<CSoundManager>();
+            Parts.Fill(game, false);
+            return game;
+        }
+
+        private static GameObject Analytics()
+        {
+            var analytics = new GameObject("#CraftingDead.CGoogleAnalytics");
+            analytics.AddComponent<GoogleAnalyticsV4>();
+            analytics.AddComponent<CGoogleAnalytics>();
+            return analytics;
+        }
+
+        /// <summary>
+        /// A piece of the world: its blocks' mesh and collider on the Chunk layer.
+        /// </summary>
+        private static GameObject ChunkPiece()
+        {
+            var chunk = new GameObject("Chunk");
+            chunk.layer = Layer.Chunk;
+            chunk.AddComponent<MeshFilter>();
+            chunk.AddComponent<MeshRenderer>();
+            chunk.AddComponent<MeshCollider>();
+            chunk.AddComponent<CChunk>();
+            return chunk;
+        }
+
+        /// <summary>
+        /// A torch's light, on the Light layer that the player's aim ignores.
+        /// </summary>
+        private static GameObject TorchLight()
+        {
+            var light = new GameObject("TorchLight");
+            light.layer = Layer.Light;
+            light.AddComponent<Light>();
+            light.AddComponent<CObjectsPoolId>();
+            return light;
+        }
+
+        /// <summary>
+        /// An NPC of a type: its class, body, collider, animator and model, with the values its inspector holds.
+        /// </summary>
+        private static GameObject NpcBody(ENpcType pType, System.Type pClass)
+        {
+            var npc = new GameObject(pType.ToString());
+            npc.layer = Layer.NPC;
+            npc.AddComponent<CNpcPoolId>();
+            npc.AddComponent<Rigidbody>();
+            npc.AddComponent<Animator>();
+            var collider = npc.AddComponent<BoxCollider>();
+            collider.size = new Vector3(0.8f, 1.8f, 0.8f);
+            collider.center = new Vector3(0, 0.9f, 0);
+            var model = new GameObject("Model");
+            model.transform.SetParent(npc.transform, false);
+            var script = (CNpcBase)npc.AddComponent(pClass);
+            script.mainCollider = collider;
+            script.size = new CPosition3(1, 2, 1);
+            script.raycastPivot = new Vector3(0, 0.5f, 0);
+            Parts.Set(script, "meshRenderer", model.AddComponent<MeshRenderer>());
+            Parts.Set(script, "npcType", pType);
+            Parts.Set(script, "maxHealth", (short)100);
+            Parts.Set(script, "walkMovement", 0.03f);
+            Parts.Set(script, "runMovement", 0.06f);
+            Parts.Set(script, "baseSpeedAnim", 1f);
+            Parts.Set(script, "runningSpeedAnim", 1f);
+            Parts.Set(script, "jumpSpeed", 5f);
+            Parts.Fill(npc, false);
+            return npc;
         }
 
         /// <summary>

@@ -1,4 +1,11 @@
-// The scenes and prefabs of the game, built in code from the project's own components (step 5 fills them in).
+// The game's scenes, built in code from the project's own components, as the Unity editor's scene files hold
+// them: MainMenu and MainGame, whose game controller is handed every part of the game scene.
+using System;
+using CraftingDead;
+using SolvoTix;
+using UnityEngine;
+using UnityEngine.UI;
+
 namespace CraftingDeadHost
 {
     public static class Scenes
@@ -6,6 +13,114 @@ namespace CraftingDeadHost
         public static void Register()
         {
             Prefabs.Register();
+            EngineHost.RegisterScene(CCraftingDead.mainMenuSceneName, MainMenu);
+            EngineHost.RegisterScene(CCraftingDead.mainGameSceneName, MainGame);
+        }
+
+        private static void MainMenu()
+        {
+            Parts.Add<CMainMenuController>("MainMenuController");
+        }
+
+        private static void MainGame()
+        {
+            var scene = new GameObject("GameController");
+            var game = scene.AddComponent<CGameController>();
+            Parts.Set(scene.AddComponent<CAutosaveController>(), "autoSaveTimer", 60f);
+
+            // The player: a body on the Player layer, its camera at eye height.
+            game.playerManager = Parts.Add<CPlayerManager>("Player", scene.transform);
+            var player = game.playerManager.gameObject;
+            player.tag = "Player";
+            player.layer = Layer.Player;
+            var body = player.AddComponent<CapsuleCollider>();
+            body.height = 1.8f;
+            body.center = new Vector3(0, 0.9f, 0);
+            game.firstPersonController = player.AddComponent<CFirstPersonController>();
+            var camera = Parts.Add<Camera>("Main Camera", player.transform);
+            camera.gameObject.tag = "MainCamera";
+            camera.transform.localPosition = new Vector3(0, 1.6f, 0);
+            Parts.Set(game.playerManager, "bodyCollider", body);
+            Parts.Set(game.playerManager, "cameraTransform", camera.transform);
+
+            // The world before the chunk recycler: the recycler's generators read the world's limits.
+            game.world = Parts.Add<CWorld>("World", scene.transform);
+            Parts.Set(game.world, "chunkPrefabGO", Resources.Load<GameObject>(Prefabs.Chunk));
+            Parts.Set(game.world, "poolManager", Pool("Lights", game.world.transform, 68, Resources.Load<GameObject>(Prefabs.Light)));
+            game.chunkRecycler = Parts.Add<CChunkRecycler>("ChunkRecycler", scene.transform);
+            // It runs once the world is generated (OnDynamicWorldGenerated).
+            game.chunkRecycler.enabled = false;
+            game.levelGenerator = Parts.Add<CLevelGenerator>("LevelGenerator", scene.transform);
+            var helpers = Parts.Add<Transform>("EditorHelpers", game.levelGenerator.transform);
+            Parts.Objects("Axis", 3, helpers);
+            helpers.gameObject.SetActive(false);
+            Parts.Set(game.levelGenerator, "editorHelpers", helpers.gameObject);
+            foreach (var wall in new[] { "northCollider", "southCollider", "eastCollider", "westCollider" })
+            {
+                var collider = Parts.Add<BoxCollider>(wall, game.levelGenerator.transform);
+                collider.size = new Vector3(1, 1000, 1);
+                Parts.Set(game.levelGenerator, wall, collider);
+            }
+
+            game.npcManager = Parts.Add<CNpcManager>("NpcManager", scene.transform);
+            var npcs = Parts.Add<CPoolControllerBase>("NpcPool", game.npcManager.transform);
+            foreach (var type in CConfigNPC.npcGeneratorData.Keys)
+            {
+                AddToPool(npcs, (int)type, Resources.Load<GameObject>(Prefabs.Npc + type));
+            }
+            Parts.Set(game.npcManager, "poolManager", npcs);
+
+            game.dayController = Parts.Add<CDayController>("DayController", scene.transform);
+            game.spriteCache = Parts.Add<CSpriteCache>("SpriteCache", scene.transform);
+            game.handItemController = Parts.Add<CHandItemController>("HandItem", camera.transform);
+            game.handPicker = Parts.Add<CHandPicker>("HandPicker", camera.transform);
+            Parts.Set(game.handPicker, "cameraTransform", camera.transform);
+            Parts.Set(game.handItemController, "cameraPos", camera.transform);
+            Parts.Set(game.handItemController, "arrowPrefab", Resources.Load<GameObject>(Prefabs.Arrow));
+
+            // The user interface: HUD, bottom bar, menus and screens on one canvas.
+            var canvas = Parts.Add<RectTransform>("Canvas", scene.transform);
+            game.hudMenu = Parts.Add<CUIHud>("Hud", canvas);
+            Parts.Set(game.hudMenu, "canvasRectTransform", canvas);
+            game.bottomBar = Parts.Add<CBottomBar>("BottomBar", canvas);
+            Parts.Set(game.bottomBar, "slotIcons", Parts.Many<Image>("Icon", CBottomBar.SLOT_COUNT, game.bottomBar.transform));
+            Parts.Set(game.bottomBar, "slotFrames", Parts.Many<Image>("Frame", CBottomBar.SLOT_COUNT, game.bottomBar.transform));
+            game.tooltipController = Parts.Add<CTooltipController>("Tooltips", canvas);
+            game.uItemPickedManager = Parts.Add<CUIItemPickedManager>("ItemPicked", canvas);
+            game.crossMenu = Parts.Add<CCrossMenuManager>("CrossMenu", canvas);
+            var inventory = Parts.Add<CInventoryMenuScript>("Inventory", game.crossMenu.transform);
+            Parts.Set(inventory, "inventoryItemPrefab", Resources.Load<GameObject>(Prefabs.InventoryItem));
+            var armor = Parts.Add<CArmorManager>("Armor", game.crossMenu.transform);
+            Parts.Set(armor, "armorItemPrefab", Resources.Load<GameObject>(Prefabs.ArmorItem));
+            Parts.Set(Parts.Add<CMeltingManager>("Melting", game.crossMenu.transform), "meltingItemPrefab", Resources.Load<GameObject>(Prefabs.MeltingItem));
+            game.chestMenu = Parts.Add<CChestMenuManager>("ChestMenu", canvas);
+            foreach (var list in new[] { typeof(CChestChestMenuScript), typeof(CInventoryChestMenuScript) })
+            {
+                Parts.Set(Parts.Add(list, list.Name, game.chestMenu.transform), "inventoryItemPrefab", Resources.Load<GameObject>(Prefabs.InventoryItem));
+            }
+            game.menuManager = Parts.Add<CInGameMenuManager>("Menus", canvas);
+            Parts.Set(game.menuManager, "menus", Parts.Objects("Menu", Enum.GetValues(typeof(EGameMenuId)).Length, game.menuManager.transform));
+            game.NonPauseMenuManager = Parts.Add<CNonPauseMenuManagerCD>("NonPauseMenus", canvas);
+            Parts.Set(game.NonPauseMenuManager, "menus", new[] { game.chestMenu.gameObject, game.crossMenu.gameObject });
+            game.commercialBreakScreen = Parts.Add<CCommercialBreakScreen>("CommercialBreak", canvas);
+            game.commercialBreakScreen.gameObject.SetActive(false);
+            game.loadingScreen = Parts.Add<CLoadingScreen>("LoadingScreen", canvas);
+
+            Parts.Fill(scene);
+        }
+
+        private static CPoolControllerBase Pool(string pName, Transform pParent, int pId, GameObject pPrefab)
+        {
+            var pool = Parts.Add<CPoolControllerBase>(pName, pParent);
+            AddToPool(pool, pId, pPrefab);
+            return pool;
+        }
+
+        private static void AddToPool(CPoolControllerBase pPool, int pId, GameObject pPrefab)
+        {
+            var prefabs = (System.Collections.Generic.List<CPoolControllerBase.SPoolPrefab>)typeof(CPoolControllerBase)
+                .GetField("prefabs", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pPool);
+            prefabs.Add(new CPoolControllerBase.SPoolPrefab { id = pId, prefab = pPrefab });
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using SolvoTix;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -139,6 +140,59 @@ namespace CraftingDead
         {
             base.Awake();
             CAssert.AutoCheck(this);
+        }
+
+        /// <summary>
+        /// The game's world is loaded from its save, or made anew, and generated around the player
+        /// with the loading screen's progress (an editor map waits for CWorld.StartGenerate); then
+        /// what waits for a generated world starts, and the player stands on the ground.
+        /// </summary>
+        private IEnumerator Start()
+        {
+            CCraftingDead game = CCraftingDead.Instance;
+            int visibility = (int)game.settings.RenderDistance / CChunk.blockAxisSize;
+            levelGenerator.SetChunkVisibility(visibility);
+            chunkRecycler.SetChunkVisibility(visibility);
+            game.storage.SetWorldName(game.worldName);
+            world.SetName(game.worldName, game.gameMode, game.selectedTexturePack);
+            spriteCache.SetTexturePack(game.selectedTexturePack);
+            if (game.loadAtStartup)
+            {
+                game.storage.LoadWorld(game.worldName);
+                game.storage.LoadPlayer(game.worldName);
+            }
+            // The other parts' Start runs first (the level generator takes its generator there).
+            yield return null;
+            while (gameMode == CCraftingDead.EGameMode.EditorMap && !world.EditorCanGenerateMap)
+            {
+                yield return null;
+            }
+            game.storage.CreateWorldFolder(game.worldName, !world.EditorLoadMap);
+            levelGenerator.ComputeBorders();
+            levelGenerator.SetEditorHelpers();
+            Vector3 start = playerTransform.position;
+            IEnumerator generation = levelGenerator.GenerateLevel((int)start.x, (int)start.z, game.loadAtStartup ? ESource.InitDiskLoader : ESource.InitWorldGenerator);
+            while (generation.MoveNext())
+            {
+                loadingScreen.SetText((int)(float)generation.Current + " %");
+                yield return null;
+            }
+            if (!game.loadAtStartup)
+            {
+                start.y = world.GetHighestBlockHeight((int)start.x, (int)start.z) + 1;
+                playerTransform.position = start;
+                game.storage.OnWorldGenerated(game.worldName, !world.EditorLoadMap);
+            }
+            else
+            {
+                game.storage.LoadNPCs(game.worldName, world.version);
+            }
+            chunkRecycler.OnDynamicWorldGenerated();
+            npcManager.OnWorldGenerated();
+            dayController.StartTimer();
+            GetComponent<CAutosaveController>().StartTimer();
+            game.adController.SetInGame();
+            loadingScreen.gameObject.SetActive(false);
         }
 
         private void Update()

@@ -8,6 +8,14 @@ namespace CraftingDead
     public class CMainMenuController : CSingleton<CMainMenuController>
     {
         /// <summary>
+        /// The game's singleton lives across the scenes; the main menu, the first scene, brings it up.
+        /// </summary>
+        protected override void Init()
+        {
+            _ = CSingleton<CCraftingDead>.Instance;
+        }
+
+        /// <summary>
         /// The player bought "no ads" (the purchase is already stored in the prefs): ads stop at
         /// once, without waiting for the settings to be read again.
         /// </summary>

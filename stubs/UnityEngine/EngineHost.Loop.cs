@@ -364,6 +364,7 @@ namespace UnityEngine
 			cloneDepth = 0;
 			FrameTime = 1f / 30f;
 			ExceptionCount = 0;
+			ErrorCount = 0;
 
 			RaiseResetting();
 		}

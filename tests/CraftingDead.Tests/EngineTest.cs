@@ -35,6 +35,30 @@ namespace CraftingDead.Tests
             return UnityEngine.Object.FindObjectOfType<T>();
         }
 
+        /// <summary>
+        /// Starts the game as the host does, then plays a new world of pMode until it is generated.
+        /// </summary>
+        protected void StartNewWorld(CCraftingDead.EGameMode pMode = CCraftingDead.EGameMode.SurvivalMode, string pWorld = "MyWorld")
+        {
+            CraftingDeadHost.Game.Start(dataDir);
+            CCraftingDead.Instance.SetNewGame(pMode, pWorld);
+            CCraftingDead.Instance.LoadGameScene();
+            PlayUntilGenerated();
+        }
+
+        /// <summary>
+        /// Runs frames until the game scene's world is generated and its loading screen is gone.
+        /// </summary>
+        protected static void PlayUntilGenerated()
+        {
+            EngineHost.RunFrame();
+            for (int i = 0; i < 2000 && CGameController.Instance.loadingScreen.gameObject.activeSelf; i++)
+            {
+                EngineHost.RunFrame();
+            }
+            Assert.False(CGameController.Instance.loadingScreen.gameObject.activeSelf);
+        }
+
         public void Dispose()
         {
             EngineHost.Reset();

@@ -47,6 +47,9 @@ namespace UnityEngine
 		/// <summary>How many exceptions scripts threw (logged and swallowed, as Unity does) since the last Reset.</summary>
 		public static int ExceptionCount { get; private set; }
 
+		/// <summary>How many errors were logged (Debug.LogError) since the last Reset.</summary>
+		public static int ErrorCount { get; internal set; }
+
 		internal static void ReportException(Exception exception)
 		{
 			ExceptionCount++;

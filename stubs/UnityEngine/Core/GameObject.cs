@@ -193,6 +193,27 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>The components of type on this object and all below it, depth first (inactive ones too when asked).</summary>
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		{
+			var found = new List<Component>();
+			CollectComponents(type, includeInactive, found);
+			return found.ToArray();
+		}
+
+		void CollectComponents(Type type, bool includeInactive, List<Component> found)
+		{
+			if (!includeInactive && !activeInHierarchyFlag)
+			{
+				return;
+			}
+			found.AddRange(components.FindAll(type.IsInstanceOfType));
+			foreach (var child in transformComponent.children)
+			{
+				child.owner.CollectComponents(type, includeInactive, found);
+			}
+		}
+
 		// ---- messages ----
 
 		public void SendMessage(string methodName, SendMessageOptions options)

@@ -29,12 +29,13 @@ namespace UnityEngine
 
 		public static void LogError(object message)
 		{
+			EngineHost.ErrorCount++;
 			Write("Error: ", ToText(message));
 		}
 
 		public static void LogError(object message, Object context)
 		{
-			Write("Error: ", ToText(message));
+			LogError(message);
 		}
 
 		/// <summary>One line: the exception's type and message, and where it was thrown.</summary>
