@@ -178,6 +178,14 @@ namespace CraftingDead
                     new CBlockDataBase.SBlockInfo(1, true, true, false, false, false, 9f, false)
                 )
             },{
+                EBlockType.Snow,
+                new C1TextureBlockData
+                (
+                    new CPosition2(0, 15),
+                    new CPosition2(0, 15),
+                    new CBlockDataBase.SBlockInfo(1, true, true, false, false, false, 9f, false)
+                )
+            },{
                 EBlockType.CementgreyDirt,
                 new C1TextureBlockData
                 (
@@ -544,6 +552,16 @@ namespace CraftingDead
             // 3 TEXTURES
             {
                 EBlockType.Furnace,
+                new C3TexturesBlockData
+                (
+                    new CPosition2(1, 1),
+                    new CPosition2(0, 0),
+                    new CPosition2(1, 0),
+                    new CPosition2(0, 0),
+                    new CBlockDataBase.SBlockInfo(5, true, true, false, false, false, 9f, false)
+                )
+            },{
+                EBlockType.Chest,
                 new C3TexturesBlockData
                 (
                     new CPosition2(1, 1),
@@ -921,6 +939,36 @@ namespace CraftingDead
                 (
                     new CPosition2(15, 6),
                     new CPosition2(15, 3),
+                    0,
+                    3f,
+                    EBlockCategory.CraftItem
+                )
+            },{
+                EBlockType.Ruby,
+                new C1BillboardBlockData
+                (
+                    new CPosition2(15, 6),
+                    new CPosition2(15, 3),
+                    0,
+                    3f,
+                    EBlockCategory.CraftItem
+                )
+            },{
+                EBlockType.Gold,
+                new C1BillboardBlockData
+                (
+                    new CPosition2(15, 9),
+                    new CPosition2(15, 6),
+                    0,
+                    3f,
+                    EBlockCategory.CraftItem
+                )
+            },{
+                EBlockType.Iron,
+                new C1BillboardBlockData
+                (
+                    new CPosition2(15, 9),
+                    new CPosition2(15, 6),
                     0,
                     3f,
                     EBlockCategory.CraftItem
@@ -1567,6 +1615,42 @@ namespace CraftingDead
                 )
             },
             {
+                EBlockType.GrassPlant,
+                new C1DiagonalTexturesBlockData
+                (
+                    new CPosition2(10, 6),
+                    new CPosition2(10, 6),
+                    new CBlockDataBase.SBlockInfo(1, false, true, true, true, true, 9f, false)
+                )
+            },
+            {
+                EBlockType.SnowPlant,
+                new C1DiagonalTexturesBlockData
+                (
+                    new CPosition2(10, 6),
+                    new CPosition2(10, 6),
+                    new CBlockDataBase.SBlockInfo(1, false, true, true, true, true, 9f, false)
+                )
+            },
+            {
+                EBlockType.SnowPlant2,
+                new C1DiagonalTexturesBlockData
+                (
+                    new CPosition2(10, 6),
+                    new CPosition2(10, 6),
+                    new CBlockDataBase.SBlockInfo(1, false, true, true, true, true, 9f, false)
+                )
+            },
+            {
+                EBlockType.Deadbush,
+                new C1DiagonalTexturesBlockData
+                (
+                    new CPosition2(10, 6),
+                    new CPosition2(10, 6),
+                    new CBlockDataBase.SBlockInfo(1, false, true, true, true, true, 9f, false)
+                )
+            },
+            {
                 EBlockType.Empty,
                 new CEmptyBlockData()
             }
@@ -1634,11 +1718,17 @@ namespace CraftingDead
             { EBlockType.Dirt, EBlockCategory.Block },
             { EBlockType.GrassDirt, EBlockCategory.Block },
             { EBlockType.Sand, EBlockCategory.Block },
+            { EBlockType.Snow, EBlockCategory.Block },
             { EBlockType.CementgreyDirt, EBlockCategory.Block },
             { EBlockType.CementGrass, EBlockCategory.Block },
             { EBlockType.Furnace, EBlockCategory.Block },
+            { EBlockType.Chest, EBlockCategory.Block },
             { EBlockType.TheDevilsDoorFill, EBlockCategory.Block },
             { EBlockType.TheDevilsDoorClose, EBlockCategory.Block },
+            { EBlockType.GrassPlant, EBlockCategory.Block },
+            { EBlockType.SnowPlant, EBlockCategory.Block },
+            { EBlockType.SnowPlant2, EBlockCategory.Block },
+            { EBlockType.Deadbush, EBlockCategory.Block },
             { EBlockType.GrassDirtCollider, EBlockCategory.Block },
             { EBlockType.Cactus, EBlockCategory.Block },
             { EBlockType.OakLog, EBlockCategory.Block },
@@ -1751,6 +1841,9 @@ namespace CraftingDead
             { EBlockType.StickDiamond, EBlockCategory.CraftItem },
             { EBlockType.Diamond, EBlockCategory.CraftItem },
             { EBlockType.Coal, EBlockCategory.CraftItem },
+            { EBlockType.Ruby, EBlockCategory.CraftItem },
+            { EBlockType.Gold, EBlockCategory.CraftItem },
+            { EBlockType.Iron, EBlockCategory.CraftItem },
             { EBlockType.CottonSeed, EBlockCategory.CraftItem },
             { EBlockType.Grain, EBlockCategory.CraftItem },
             { EBlockType.CarrotSeed, EBlockCategory.CraftItem },
@@ -1767,12 +1860,18 @@ namespace CraftingDead
             { EBlockType.Dirt, EDamageType.Good },
             { EBlockType.GrassDirt, EDamageType.Good },
             { EBlockType.Sand, EDamageType.Good },
+            { EBlockType.Snow, EDamageType.Good },
             { EBlockType.CementgreyDirt, EDamageType.Good },
             { EBlockType.CementGrass, EDamageType.Good },
             { EBlockType.PlanksOak, EDamageType.Good },
             { EBlockType.Furnace, EDamageType.Good },
+            { EBlockType.Chest, EDamageType.Good },
             { EBlockType.TheDevilsDoorFill, EDamageType.Good },
             { EBlockType.TheDevilsDoorClose, EDamageType.Good },
+            { EBlockType.GrassPlant, EDamageType.Good },
+            { EBlockType.SnowPlant, EDamageType.Good },
+            { EBlockType.SnowPlant2, EDamageType.Good },
+            { EBlockType.Deadbush, EDamageType.Good },
             { EBlockType.SandstoneBriksDiagonalLeft, EDamageType.Good },
             { EBlockType.SandstoneBriksDiagonalRight, EDamageType.Good },
             { EBlockType.StoneBriksDiagonalLeft, EDamageType.Good },
