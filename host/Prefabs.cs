@@ -133,7 +133,9 @@ namespace CraftingDeadHost
             script.mainCollider = collider;
             script.size = new CPosition3(1, 2, 1);
             script.raycastPivot = new Vector3(0, 0.5f, 0);
-            Parts.Set(script, "meshRenderer", model.AddComponent<MeshRenderer>());
+            var renderer = model.AddComponent<MeshRenderer>();
+            renderer.sharedMaterial = Resources.Load<Material>("Materials/" + pType);
+            Parts.Set(script, "meshRenderer", renderer);
             Parts.Set(script, "npcType", pType);
             Parts.Set(script, "maxHealth", (short)100);
             Parts.Set(script, "walkMovement", 0.03f);

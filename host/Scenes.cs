@@ -69,6 +69,8 @@ namespace CraftingDeadHost
                 AddToPool(npcs, (int)type, Resources.Load<GameObject>(Prefabs.Npc + type));
             }
             Parts.Set(game.npcManager, "poolManager", npcs);
+            Parts.Set(game.npcManager, "spawningTimer", 10f);
+            Parts.Set(game.npcManager, "spawningBlocks", new[] { EBlockType.Grass, EBlockType.Ground, EBlockType.Sand, EBlockType.SnowGround, EBlockType.Snow });
 
             game.dayController = Parts.Add<CDayController>("DayController", scene.transform);
             game.spriteCache = Parts.Add<CSpriteCache>("SpriteCache", scene.transform);
@@ -87,17 +89,28 @@ namespace CraftingDeadHost
             Parts.Set(game.bottomBar, "slotFrames", Parts.Many<Image>("Frame", CBottomBar.SLOT_COUNT, game.bottomBar.transform));
             game.tooltipController = Parts.Add<CTooltipController>("Tooltips", canvas);
             game.uItemPickedManager = Parts.Add<CUIItemPickedManager>("ItemPicked", canvas);
+            // The menus are closed at the start; the inventory they show lives on.
             game.crossMenu = Parts.Add<CCrossMenuManager>("CrossMenu", canvas);
+            var inventoryManager = Parts.Add<CInventoryManager>("InventoryManager", canvas);
+            Parts.Set(game.crossMenu, "inventoryManager", inventoryManager);
             var inventory = Parts.Add<CInventoryMenuScript>("Inventory", game.crossMenu.transform);
             Parts.Set(inventory, "inventoryItemPrefab", Resources.Load<GameObject>(Prefabs.InventoryItem));
+            Parts.Set(inventoryManager, "inventoryMenuScript", inventory);
+            var crafting = Parts.Add<CCraftingManager>("Crafting", game.crossMenu.transform);
             var armor = Parts.Add<CArmorManager>("Armor", game.crossMenu.transform);
             Parts.Set(armor, "armorItemPrefab", Resources.Load<GameObject>(Prefabs.ArmorItem));
-            Parts.Set(Parts.Add<CMeltingManager>("Melting", game.crossMenu.transform), "meltingItemPrefab", Resources.Load<GameObject>(Prefabs.MeltingItem));
+            var melting = Parts.Add<CMeltingManager>("Melting", game.crossMenu.transform);
+            Parts.Set(melting, "meltingItemPrefab", Resources.Load<GameObject>(Prefabs.MeltingItem));
+            var tabs = Parts.Add<CBookmarks>("Tabs", game.crossMenu.transform);
+            Parts.Set(tabs, "bookmarks", new[] { armor.gameObject, crafting.gameObject, inventory.gameObject, melting.gameObject });
+            Parts.Set(game.crossMenu, "tabsManager", tabs);
+            game.crossMenu.gameObject.SetActive(false);
             game.chestMenu = Parts.Add<CChestMenuManager>("ChestMenu", canvas);
             foreach (var list in new[] { typeof(CChestChestMenuScript), typeof(CInventoryChestMenuScript) })
             {
                 Parts.Set(Parts.Add(list, list.Name, game.chestMenu.transform), "inventoryItemPrefab", Resources.Load<GameObject>(Prefabs.InventoryItem));
             }
+            game.chestMenu.gameObject.SetActive(false);
             game.menuManager = Parts.Add<CInGameMenuManager>("Menus", canvas);
             Parts.Set(game.menuManager, "menus", Parts.Objects("Menu", Enum.GetValues(typeof(EGameMenuId)).Length, game.menuManager.transform));
             game.NonPauseMenuManager = Parts.Add<CNonPauseMenuManagerCD>("NonPauseMenus", canvas);

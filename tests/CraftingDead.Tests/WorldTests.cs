@@ -31,5 +31,19 @@ namespace CraftingDead.Tests
             Assert.NotNull(game.storage);
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
         }
+
+        [Fact]
+        public void NewWorldIsGeneratedAroundThePlayerStandingOnTheGround()
+        {
+            StartNewWorld();
+
+            Vector3 feet = player.position;
+            Assert.NotNull(world.GetBlock(new CPosition3((int)feet.x, (int)feet.y - 1, (int)feet.z)));
+            Assert.Null(world.GetBlock(new CPosition3((int)feet.x, (int)feet.y, (int)feet.z)));
+            Assert.True(world.currentChunks.Count > 9);
+            Assert.True(CGameController.Instance.chunkRecycler.enabled);
+            Assert.True(File.Exists(Path.Combine(CStorage.saveFolderName, "MyWorld", "ok")));
+            Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
     }
 }
