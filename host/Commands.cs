@@ -265,6 +265,12 @@ namespace CraftingDeadHost
                 return "no player in the scene";
             }
             player.position = pPosition;
+            if (!CraftingDead.CGameController.IsNull)
+            {
+                // As a respawn does: the column the player lands in is loaded or generated at once; the chunk
+                // recycler then streams the ones around it.
+                CraftingDead.CGameController.Instance.chunkRecycler.ActualChunkGenerator.GenerateVerticalChunks((int)pPosition.x, (int)pPosition.z, CraftingDead.ESource.RespawnLoader);
+            }
             var body = player.GetComponent<Rigidbody>();
             if (body)
             {

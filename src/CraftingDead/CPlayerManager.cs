@@ -163,8 +163,13 @@ namespace CraftingDead
             {
                 CPosition3 cell = new CPosition3(pPosition.x, pPosition.y + i, pPosition.z);
                 CChunk chunk;
-                // A chunk not loaded or not generated yet, or buried ground, leaves no room.
-                if (!world.GetChunkByWorldPosition(cell, out chunk) || !chunk.processed || chunk.notCreated)
+                CPosition3 piece = CWorld.GetClosestChunkPosition(cell);
+                List<GeneratorStatus> column;
+                // Above a known column's pieces only the blocks set there (a tree's crown) take
+                // room; elsewhere a chunk not loaded or not generated yet, or buried ground, leaves
+                // no room.
+                bool above = world.allChunks2D.TryGetValue(new CPosition2(piece.x / CChunk.blockAxisSize, piece.z / CChunk.blockAxisSize), out column) && piece.y / CChunk.blockAxisSize >= column.Count;
+                if (!above && (!world.GetChunkByWorldPosition(cell, out chunk) || !chunk.processed || chunk.notCreated))
                 {
                     return false;
                 }

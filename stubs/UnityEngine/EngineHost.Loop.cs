@@ -301,6 +301,7 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			SendToAll("OnApplicationQuit", null);
+			PlayerPrefs.Save();
 		}
 
 		// ---- reset ----

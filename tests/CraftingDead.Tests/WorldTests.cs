@@ -45,5 +45,37 @@ namespace CraftingDead.Tests
             Assert.True(File.Exists(Path.Combine(CStorage.saveFolderName, "MyWorld", "ok")));
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
         }
+
+        /// <summary>
+        /// The block types of the column at x, z, bottom up to its highest block.
+        /// </summary>
+        private static string Column(int x, int z)
+        {
+            return string.Join(",", Enumerable.Range(0, world.GetHighestBlockHeight(x, z) + 1)
+                .Select(y => world.GetBlock(new CPosition3(x, y, z), true)?.type.ToString()));
+        }
+
+        private static void Goto(int x, int z)
+        {
+            new CraftingDeadHost.Commands().Run("goto " + x + " 60 " + z);
+            EngineHost.RunFrames(150);
+        }
+
+        [Fact]
+        public void ChunksStreamAroundThePlayerAndComeBackTheSame()
+        {
+            StartNewWorld();
+            string home = Column(3, 3);
+
+            Goto(100, 0);
+            Assert.True(world.GetHighestBlockHeight(100, 0) > 0);
+            Assert.True(world.GetHighestBlockHeight(110, 10) > 0);
+            Assert.Equal(-1, world.GetHighestBlockHeight(3, 3));
+            Assert.True(File.Exists(Path.Combine(CStorage.saveFolderName, "MyWorld", "chunk_0,0,0")));
+
+            Goto(0, 0);
+            Assert.Equal(home, Column(3, 3));
+            Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
     }
 }

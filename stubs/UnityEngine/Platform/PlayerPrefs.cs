@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.PlayerPrefs (Unity engine): int/float/string values by key, kept in
 // playerprefs.json under Application.persistentDataPath. Loaded lazily (again when the data folder
-// changes or after EngineHost.Reset), written through on every Set.
+// changes or after EngineHost.Reset), written by Save and when the application quits, as Unity does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -85,7 +85,7 @@ namespace UnityEngine
 			return Get(key) != null;
 		}
 
-		/// <summary>Every change is already on disk; this writes the file once more.</summary>
+		/// <summary>Writes the values to disk (EngineHost.Quit does too).</summary>
 		public static void Save()
 		{
 			lock (sync)
@@ -116,7 +116,6 @@ namespace UnityEngine
 			lock (sync)
 			{
 				Load()[key] = entry;
-				WriteFile();
 			}
 		}
 
