@@ -122,6 +122,11 @@ namespace CraftingDeadHost
         {
             var dot = pTarget.LastIndexOf('.');
             var type = FindType(pTarget.Substring(0, dot));
+            // The engine host is driven by the commands above; its test-only calls (a paying store) stay out of reach.
+            if (type == typeof(EngineHost))
+            {
+                return "EngineHost is not called from the host";
+            }
             var name = pTarget.Substring(dot + 1);
             var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
                 .FirstOrDefault(m => m.Name == name && m.GetParameters().Count(p => !p.IsOptional) <= pArgs.Length

@@ -82,6 +82,7 @@ namespace CraftingDeadHost
 
             // The user interface: HUD, bottom bar, menus and screens on one canvas.
             var canvas = Parts.Add<RectTransform>("Canvas", scene.transform);
+            canvas.sizeDelta = new Vector2(Screen.width, Screen.height);
             game.hudMenu = Parts.Add<CUIHud>("Hud", canvas);
             Parts.Set(game.hudMenu, "canvasRectTransform", canvas);
             game.bottomBar = Parts.Add<CBottomBar>("BottomBar", canvas);
@@ -112,7 +113,13 @@ namespace CraftingDeadHost
             }
             game.chestMenu.gameObject.SetActive(false);
             game.menuManager = Parts.Add<CInGameMenuManager>("Menus", canvas);
-            Parts.Set(game.menuManager, "menus", Parts.Objects("Menu", Enum.GetValues(typeof(EGameMenuId)).Length, game.menuManager.transform));
+            // The pausing menus in the order of CInGameMenuManager.EMenu, closed at the start.
+            var promoMenu = Parts.Add<CPromoMenu>("PromoMenu", game.menuManager.transform).gameObject;
+            var rateMenu = Parts.Add<CRateMenuPopup>("RateMenu", game.menuManager.transform);
+            Parts.Set(rateMenu, "Id", EGameMenuId.RateUs);
+            Parts.Set(game.menuManager, "menus", new[] { promoMenu, rateMenu.gameObject });
+            promoMenu.SetActive(false);
+            rateMenu.gameObject.SetActive(false);
             game.NonPauseMenuManager = Parts.Add<CNonPauseMenuManagerCD>("NonPauseMenus", canvas);
             Parts.Set(game.NonPauseMenuManager, "menus", new[] { game.chestMenu.gameObject, game.crossMenu.gameObject });
             game.commercialBreakScreen = Parts.Add<CCommercialBreakScreen>("CommercialBreak", canvas);

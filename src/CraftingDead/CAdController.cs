@@ -117,10 +117,10 @@ namespace CraftingDead {
 		}
 
 		public void StopDisplayingAds () {
-			state = EState.Disabled;
 			// Resets the saved wait progress. It also clears the -1 marker, so turning ads back on
-			// starts the initial wait again.
-			lastAdTime = 0;
+			// starts the initial wait again. Ads that never ran (Start) keep what Awake loaded.
+			if (state != EState.Disabled) lastAdTime = 0;
+			state = EState.Disabled;
 			HideBanner();
 		}
 
@@ -250,13 +250,17 @@ namespace CraftingDead {
 
 		IEnumerator ShowPromoCoroutine () {
 			var gm = CSingleton<CGameController>.Instance;
-			if (gm.paused || gm.NonPauseMenuManager || !canShowAds) yield break;
+			if (gm.paused || gm.NonPauseMenuManager.IsInNotPausedMenu || !canShowAds) {
+				state = EState.WaitingBetweenAds;
+				yield break;
+			}
 			HideBanner();
 			var inGameManager = gm.menuManager;
 			inGameManager.OpenMenu(CInGameMenuManager.EMenu.Promo, true, true);
 			while (inGameManager.IsInPromoMenu) yield return null;
 			ShowBanner();
 			time = 0;
+			state = EState.WaitingBetweenAds;
 		}
 
 		public void OnAdShown () {

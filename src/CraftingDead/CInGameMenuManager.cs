@@ -13,7 +13,8 @@ namespace CraftingDead
     {
         public enum EMenu
         {
-            Promo
+            Promo,
+            RateUs
         }
 
         [SerializeField, Tooltip("Povinne. Objekty menu v poradi EMenu")]

@@ -6,7 +6,7 @@ using SolvoTix;
 
 namespace CraftingDead {
 
-    public class CUnityAds {
+    public class CUnityAds : IInterstitialService {
 
         private const string C_ANDROID_GAME_ID = "YOUR_UNITY_ADS_GAME_ID";
 

@@ -1,5 +1,5 @@
 // Stand-in for EventHitBuilder (Google Analytics v4 plug-in for Unity): an analytics event
-// (category, action, label, value) built by chained setters.
+// (category, action, label, value) built by chained setters and read by its getters.
 public class EventHitBuilder
 {
 	private string eventCategory = "";
@@ -29,5 +29,20 @@ public class EventHitBuilder
 	{
 		this.eventValue = eventValue;
 		return this;
+	}
+
+	public string GetEventCategory()
+	{
+		return eventCategory;
+	}
+
+	public string GetEventAction()
+	{
+		return eventAction;
+	}
+
+	public string GetEventLabel()
+	{
+		return eventLabel;
 	}
 }
