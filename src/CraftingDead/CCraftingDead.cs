@@ -162,6 +162,8 @@ namespace CraftingDead
       worldName = CScriptableSingleton<CConfigDebug>.Instance.randomWorldName ? "World_" + UnityEngine.Random.Range(0, Int32.MaxValue) : CTranslation.Instance.GetText("CreateNewGameMenu.DefaultWorld");
 
       facebook = new CFacebook().Init();
+      // The start of the game is the first hit analytics get.
+      ga.FirstStartGameHit();
 
       storage = new CStorage();
 

@@ -192,6 +192,7 @@ namespace CraftingDead
             dayController.StartTimer();
             GetComponent<CAutosaveController>().StartTimer();
             game.adController.SetInGame();
+            game.ga.SendScreenHit(CCraftingDead.mainGameSceneName);
             loadingScreen.gameObject.SetActive(false);
         }
 

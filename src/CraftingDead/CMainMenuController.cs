@@ -8,11 +8,12 @@ namespace CraftingDead
     public class CMainMenuController : CSingleton<CMainMenuController>
     {
         /// <summary>
-        /// The game's singleton lives across the scenes; the main menu, the first scene, brings it up.
+        /// The game's singleton lives across the scenes; the main menu, the first scene, brings it up
+        /// and reports its screen to analytics.
         /// </summary>
         protected override void Init()
         {
-            _ = CSingleton<CCraftingDead>.Instance;
+            CSingleton<CCraftingDead>.Instance.ga.SendScreenHit(CCraftingDead.mainMenuSceneName);
         }
 
         /// <summary>

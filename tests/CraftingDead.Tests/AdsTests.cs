@@ -57,6 +57,34 @@ namespace CraftingDead.Tests
             return pOwner.gameObject.GetComponentsInChildren(typeof(T), true).OfType<T>().First(c => pName == null || c.name == pName);
         }
 
+        /// <summary>
+        /// Plays frames until pDone, for at most 5 seconds of the machine's time: the promo server answers off
+        /// the main thread.
+        /// </summary>
+        public static bool PlayUntilAnswered(Func<bool> pDone)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!pDone())
+            {
+                if (clock.Elapsed.TotalSeconds > 5)
+                {
+                    return false;
+                }
+                EngineHost.RunFrame();
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The game reads its online settings again and the test waits for them.
+        /// </summary>
+        public static void Refresh()
+        {
+            bool refreshed = false;
+            CCraftingDead.Instance.RefreshOnlineSettings(() => refreshed = true);
+            Assert.True(PlayUntilAnswered(() => refreshed));
+        }
+
         public static string[] Events(string pCategory)
         {
             return CGoogleAnalytics.Instance.GetComponent<GoogleAnalyticsV4>().events
@@ -123,22 +151,15 @@ namespace CraftingDead.Tests
             CConfigDebug.Instance.noShowAds = false;
 
             CPlayerPrefsX.SetBool("AdsDisabled", true);
-            Reload();
+            Online.Refresh();
             Assert.False(ads.TryShowInterstitial());
             Assert.Empty(MobileAdsStandIn.Shown);
 
             CPlayerPrefsX.SetBool("AdsDisabled", false);
-            Reload();
+            Online.Refresh();
             Assert.True(ads.TryShowInterstitial());
             EngineHost.RunFrame();
             Assert.Contains(Interstitial, MobileAdsStandIn.Shown);
-        }
-
-        private static void Reload()
-        {
-            bool reloaded = false;
-            CCraftingDead.Instance.RefreshOnlineSettings(() => reloaded = true);
-            Assert.True(Online.PlayUntil(() => reloaded, 1f));
         }
 
         [Fact]
