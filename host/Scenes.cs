@@ -19,7 +19,13 @@ namespace CraftingDeadHost
 
         private static void MainMenu()
         {
-            Parts.Add<CMainMenuController>("MainMenuController");
+            var menu = Parts.Add<CMainMenuController>("MainMenuController");
+            // The hour bonus button: locked with its countdown until the bonus is due.
+            var hourBonus = Parts.Add<CHourBonusButton>("HourBonusButton", menu.transform);
+            hourBonus.gameObject.AddComponent<CScaleAnimationComponent>();
+            Parts.Set(hourBonus, "thisButton", hourBonus.GetComponent<Button>());
+            Parts.Set(hourBonus, "finalTextId", "MainMenu.HourBonus");
+            Parts.Fill(menu.gameObject);
         }
 
         private static void MainGame()
