@@ -19,7 +19,13 @@ namespace CraftingDeadHost
 
         private static void MainMenu()
         {
-            Parts.Add<CMainMenuController>("MainMenuController");
+            var menu = Parts.Add<CMainMenuController>("MainMenuController");
+            // The hour bonus button: locked with its countdown until the bonus is due.
+            var hourBonus = Parts.Add<CHourBonusButton>("HourBonusButton", menu.transform);
+            hourBonus.gameObject.AddComponent<CScaleAnimationComponent>();
+            Parts.Set(hourBonus, "thisButton", hourBonus.GetComponent<Button>());
+            Parts.Set(hourBonus, "finalTextId", "MainMenu.HourBonus");
+            Parts.Fill(menu.gameObject);
         }
 
         private static void MainGame()
@@ -82,6 +88,7 @@ namespace CraftingDeadHost
 
             // The user interface: HUD, bottom bar, menus and screens on one canvas.
             var canvas = Parts.Add<RectTransform>("Canvas", scene.transform);
+            canvas.sizeDelta = new Vector2(Screen.width, Screen.height);
             game.hudMenu = Parts.Add<CUIHud>("Hud", canvas);
             Parts.Set(game.hudMenu, "canvasRectTransform", canvas);
             game.bottomBar = Parts.Add<CBottomBar>("BottomBar", canvas);
@@ -112,7 +119,13 @@ namespace CraftingDeadHost
             }
             game.chestMenu.gameObject.SetActive(false);
             game.menuManager = Parts.Add<CInGameMenuManager>("Menus", canvas);
-            Parts.Set(game.menuManager, "menus", Parts.Objects("Menu", Enum.GetValues(typeof(EGameMenuId)).Length, game.menuManager.transform));
+            // The pausing menus in the order of CInGameMenuManager.EMenu, closed at the start.
+            var promoMenu = Parts.Add<CPromoMenu>("PromoMenu", game.menuManager.transform).gameObject;
+            var rateMenu = Parts.Add<CRateMenuPopup>("RateMenu", game.menuManager.transform);
+            Parts.Set(rateMenu, "Id", EGameMenuId.RateUs);
+            Parts.Set(game.menuManager, "menus", new[] { promoMenu, rateMenu.gameObject });
+            promoMenu.SetActive(false);
+            rateMenu.gameObject.SetActive(false);
             game.NonPauseMenuManager = Parts.Add<CNonPauseMenuManagerCD>("NonPauseMenus", canvas);
             Parts.Set(game.NonPauseMenuManager, "menus", new[] { game.chestMenu.gameObject, game.crossMenu.gameObject });
             game.commercialBreakScreen = Parts.Add<CCommercialBreakScreen>("CommercialBreak", canvas);
