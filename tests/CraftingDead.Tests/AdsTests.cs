@@ -31,6 +31,7 @@ namespace CraftingDead.Tests
             File.WriteAllText(Path.Combine(pDataDir, pFile), answer);
             File.Copy(Path.Combine(shipped, "promo.png"), Path.Combine(pDataDir, "promo.png"), true);
             PlayerPrefs.SetString("PromoServerUrl", Path.Combine(pDataDir, pFile));
+            PlayerPrefs.Save();
         }
 
         /// <summary>
