@@ -200,8 +200,10 @@ namespace CraftingDead
 				}
 				catch
 				{
+					// Tried again in a later frame: true ends this one, so a file that keeps failing
+					// does not hold the queue loop in CWorld.Update.
 					world.AddPositionToGenerateQueue(pChunkPos, pSource, pGeneratorStatus, this, false);
-					return false;
+					return true;
 				}
 			}
 

@@ -252,8 +252,8 @@ namespace CraftingDead
 
         void CreateNewChunksVertical(CPosition3 chunkPosition)
         {
-            // The player's own column uses whichever generator was chosen last, not a new biome
-            // pick.
+            // The player's own column uses the generator of its own biome.
+            actualChunkGenerator = biomeController.GetRandomGenerator(new CPosition2(chunkPosition.x, chunkPosition.z));
             actualChunkGenerator.GenerateVerticalChunks(chunkPosition.x, chunkPosition.z, ESource.ChunkRecycler);
             for (int i = 1; i < oneUnitPositions.Length; i++)
             {

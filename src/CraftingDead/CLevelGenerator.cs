@@ -113,8 +113,8 @@ namespace CraftingDead
 
         public void SetEditorHelpers()
         {
-            if (CConfigDebug.Instance.gameMode == CCraftingDead.EGameMode.EditorPoi ||
-                CConfigDebug.Instance.gameMode == CCraftingDead.EGameMode.EditorMap)
+            if (world.GameMode == CCraftingDead.EGameMode.EditorPoi ||
+                world.GameMode == CCraftingDead.EGameMode.EditorMap)
             {
                 if (!CConfigDebug.Instance.noEditorModeHelpers)
                 {
@@ -128,7 +128,7 @@ namespace CraftingDead
                     editorHelpers.transform.GetChild(2).localScale = new Vector3(0.005f, 0.6f, wz);
                 }
 
-                if (CConfigDebug.Instance.gameMode == CCraftingDead.EGameMode.EditorMap)
+                if (world.GameMode == CCraftingDead.EGameMode.EditorMap)
                 {
                     // 2 * size + 1 blocks span -size..size. Dividing by 10 assumes the ground mesh
                     // is 10 units wide at scale 1.
@@ -144,7 +144,7 @@ namespace CraftingDead
             switch (terrainType)
             {
                 case ETerrainType.Plain:
-                    if (CConfigDebug.Instance.gameMode == CCraftingDead.EGameMode.EditorMap)
+                    if (world.GameMode == CCraftingDead.EGameMode.EditorMap)
                     {
                         gen = GeneratePlainBlocks(true, world.EditorInsideBlock, world.EditorTopBlock);
                     }
@@ -401,17 +401,16 @@ namespace CraftingDead
         }
         public void LoadPoi(string pName)
         {
-            int chunkVisibility = CSingleton<CGameController>.Instance.levelGenerator.chunksVisibility;
+            // The visible area in blocks, -visibility..visibility around the origin.
+            int chunkVisibility = CSingleton<CGameController>.Instance.levelGenerator.chunksVisibility * CChunk.blockAxisSize;
             foreach (var chunk in CSingleton<CGameController>.Instance.world.currentChunks)
             {
                 CChunk c = chunk.Value;
-                // These bounds mix piece-local offsets with world-relative values, and grass is
-                // created at local x, z in world space. The coordinate space needs checking before
-                // any change here.
-                int minX = Math.Abs(c.position.x < -chunkVisibility ? c.position.x + chunkVisibility : 0);
-                int maxX = Math.Abs(c.position.x + CChunk.blockAxisSize > chunkVisibility ? minX + (chunkVisibility - c.position.x) : CChunk.blockAxisSize);
-                int minZ = Math.Abs(c.position.z < -chunkVisibility ? c.position.z + chunkVisibility : 0);
-                int maxZ = Math.Abs(c.position.z + CChunk.blockAxisSize > chunkVisibility ? minZ + (chunkVisibility - c.position.z) : CChunk.blockAxisSize);
+                // The piece-local columns of this piece inside that area; none for a piece outside.
+                int minX = Math.Max(0, -chunkVisibility - c.position.x);
+                int maxX = Math.Min(CChunk.blockAxisSize, chunkVisibility - c.position.x + 1);
+                int minZ = Math.Max(0, -chunkVisibility - c.position.z);
+                int maxZ = Math.Min(CChunk.blockAxisSize, chunkVisibility - c.position.z + 1);
 
                 for (int x = minX; x < maxX; x++)
                 {
@@ -420,7 +419,7 @@ namespace CraftingDead
                         CBlock block = c.GetBlock(x, 0, z, false, false);
                         if (block == null || block.type != EBlockType.Grass)
                         {
-                            CSingleton<CGameController>.Instance.world.CreateBlock(EBlockType.Grass, x, 0, z, SDirectionInfo.defaultDirection, ESource.PoiGenerator, null);
+                            CSingleton<CGameController>.Instance.world.CreateBlock(EBlockType.Grass, c.position.x + x, 0, c.position.z + z, SDirectionInfo.defaultDirection, ESource.PoiGenerator, null);
                         }
                     }
                 }

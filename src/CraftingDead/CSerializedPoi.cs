@@ -91,8 +91,10 @@ namespace CraftingDead
 
         public static CSerializedPoi Load(string pFilePath)
         {
-            // The path is a Resources path with no file extension. A null asset throws here.
+            // The path is a Resources path with no file extension. A missing asset gives null.
             TextAsset asset = Resources.Load<TextAsset>(pFilePath);
+            if (asset == null)
+                return null;
             byte[] bytes = asset.bytes;
 
             // Any trailing bytes that do not make up a full 21-byte record are ignored.

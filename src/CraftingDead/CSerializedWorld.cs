@@ -73,6 +73,7 @@ namespace CraftingDead
             mapSize = pWorld.EditorMapSize;
             minWorldSize = pWorld.MinWorldSizeChunks;
             maxWorldSize = pWorld.MaxWorldSizeChunks;
+            generatorLimits = pWorld.generatorLimits;
             chunk_version = pWorld.chunkVersion;
 
             map2D.Clear();

@@ -61,9 +61,8 @@ namespace CraftingDead
 				return treeTypes[UnityEngine.Random.Range(5, 8)];
 			}
 			
-			// The large range is bounded by the last entry's height, not by the array length. With
-			// 12, indices 8–12 are picked.
-			int count = treeTypes[treeTypes.Length-1].Item1;
+			// Large trees are the rest of the table, indices 8 to the last.
+			int count = treeTypes.Length - 1;
 
 			return treeTypes[UnityEngine.Random.Range(8, count+1)];
 

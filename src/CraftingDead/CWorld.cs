@@ -262,10 +262,8 @@ namespace CraftingDead
             {
                 MinWorldSizeChunks = save.minWorldSize;
                 MaxWorldSizeChunks = save.maxWorldSize;
-                // These multiply by the raw save.chunkSize, not by the value defaulted to 10
-                // above, so a saved chunk size of 0 would leave both block bounds at zero.
-                MinWorldSizeBlocks = save.minWorldSize * save.chunkSize;
-                MaxWorldSizeBlocks = save.maxWorldSize * save.chunkSize;
+                MinWorldSizeBlocks = save.minWorldSize * chunkSize;
+                MaxWorldSizeBlocks = save.maxWorldSize * chunkSize;
                 WorldSizeBlocks = MaxWorldSizeBlocks - MinWorldSizeBlocks;
             }
 
@@ -478,12 +476,12 @@ namespace CraftingDead
         /// <param name="pChunk">reference to chunk</param>
         private void CreateBlocksFromSave(CSerializedChunk pSerializedChunk, CPosition3 pChunkPosition, ESource pSource, CChunk pChunk)
         {
+            // Clearing needsToLoad lets SaveChunksFromQueue save this chunk again.
+            pChunk.needsToLoad = false;
+
             int cnt = pSerializedChunk.k.Count;
             if (cnt == 0)
                 return;
-
-            // Clearing needsToLoad lets SaveChunksFromQueue save this chunk again.
-            pChunk.needsToLoad = false;
 
             var dir = SDirectionInfo.defaultDirection;
             var handle = new CChunkHandle(pChunk);
@@ -1376,7 +1374,8 @@ namespace CraftingDead
                         // while the other status methods divide by 10. The two agree only when
                         // chunkSize is 10.
                         GeneratorStatus status = CUtility.SafeGet(c, chunkPos.y / chunkSize);
-                        if (status == GeneratorStatus.NotGenerated)
+                        // A slot above the column's list (None) has no chunk yet either.
+                        if (status == GeneratorStatus.NotGenerated || status == GeneratorStatus.None)
                         {
                             chunk.SetStatus(GeneratorStatus.NeedsToGenerate);
                         }

@@ -51,12 +51,12 @@ namespace CraftingDead
       else
       {
         // Column origin in blocks: 2D chunk coordinate times chunk size.
-        CPosition2 chunkPos = pSave.map2D[pIndex] * pSave.chunkSize;
+        CPosition2 chunkPos = pSave.map2D[pIndex] * world.chunkSize;
         var chunksInColumn = world.GetSavedChunks(chunkPos);
         foreach (var item in chunksInColumn)
         {
           // Vertical chunk index, e.g. y 48 with size 16 gives 3.
-          int generatorIndex = item.Key.y / pSave.chunkSize;
+          int generatorIndex = item.Key.y / world.chunkSize;
           GeneratorStatus status = item.Value.p ? GeneratorStatus.Generated : GeneratorStatus.NeedsToGenerate;
           CUtility.SafeSet(statuses, generatorIndex, status);
         }
