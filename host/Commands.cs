@@ -121,7 +121,13 @@ namespace CraftingDeadHost
         private string Call(string pTarget, string[] pArgs)
         {
             var dot = pTarget.LastIndexOf('.');
-            var type = FindType(pTarget.Substring(0, dot));
+            object live;
+            Type type;
+            var error = Resolve(pTarget.Substring(0, dot), out live, out type);
+            if (error != null)
+            {
+                return error;
+            }
             // The engine host is driven by the commands above; its test-only calls (a paying store) stay out of reach.
             if (type == typeof(EngineHost))
             {
@@ -135,7 +141,7 @@ namespace CraftingDeadHost
             {
                 return "no method " + pTarget + " with " + pArgs.Length + " arguments";
             }
-            var target = method.IsStatic ? null : Target(type);
+            var target = method.IsStatic ? null : live;
             if (!method.IsStatic && target == null)
             {
                 return "no live " + type.Name;
@@ -149,11 +155,23 @@ namespace CraftingDeadHost
 
         private string Get(string pPath)
         {
+            object value;
+            Type type;
+            return Resolve(pPath, out value, out type) ?? pPath + " = " + Show(value);
+        }
+
+        /// <summary>
+        /// The value a path names (a type's first live component or its static members, then members of
+        /// members) and its type; an error text when the path names nothing.
+        /// </summary>
+        private static string Resolve(string pPath, out object value, out Type type)
+        {
             var parts = pPath.Split('.');
-            Type type = null;
+            value = null;
+            type = null;
             var first = 0;
             // The longest leading part that names a type
-            for (var i = parts.Length - 1; i > 0 && type == null; i--)
+            for (var i = parts.Length; i > 0 && type == null; i--)
             {
                 try
                 {
@@ -168,7 +186,7 @@ namespace CraftingDeadHost
             {
                 return "no type in " + pPath;
             }
-            object value = Target(type);
+            value = Target(type);
             for (var i = first; i < parts.Length; i++)
             {
                 var current = value == null ? type : value.GetType();
@@ -182,7 +200,7 @@ namespace CraftingDeadHost
                 value = field != null ? field.GetValue(value) : property.GetValue(value);
                 type = field != null ? field.FieldType : property.PropertyType;
             }
-            return pPath + " = " + Show(value);
+            return null;
         }
 
         private static string Show(object pValue)
@@ -207,6 +225,11 @@ namespace CraftingDeadHost
             if (pType.IsEnum)
             {
                 return Enum.Parse(pType, pText, true);
+            }
+            if (pType == typeof(CraftingDead.CPosition3))
+            {
+                var p = pText.Split(',').Select(int.Parse).ToArray();
+                return new CraftingDead.CPosition3(p[0], p[1], p[2]);
             }
             if (pType == typeof(Vector3) || pType == typeof(Vector2))
             {

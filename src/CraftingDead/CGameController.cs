@@ -153,7 +153,9 @@ namespace CraftingDead
             int visibility = (int)game.settings.RenderDistance / CChunk.blockAxisSize;
             levelGenerator.SetChunkVisibility(visibility);
             chunkRecycler.SetChunkVisibility(visibility);
-            game.storage.SetWorldName(game.worldName);
+            // An editor map lives in the maps folder.
+            bool isSave = gameMode != CCraftingDead.EGameMode.EditorMap;
+            game.storage.SetWorldName(game.worldName, isSave);
             world.SetName(game.worldName, game.gameMode, game.selectedTexturePack);
             spriteCache.SetTexturePack(game.selectedTexturePack);
             if (game.loadAtStartup)
@@ -167,7 +169,9 @@ namespace CraftingDead
             {
                 yield return null;
             }
-            game.storage.CreateWorldFolder(game.worldName, !world.EditorLoadMap);
+            // The map's size and blocks (CWorld.SetGeneratorInfo) leave the world without its name.
+            world.SetName(game.worldName);
+            game.storage.CreateWorldFolder(game.worldName, isSave);
             levelGenerator.ComputeBorders();
             levelGenerator.SetEditorHelpers();
             Vector3 start = playerTransform.position;
@@ -179,9 +183,14 @@ namespace CraftingDead
             }
             if (!game.loadAtStartup)
             {
-                start.y = world.GetHighestBlockHeight((int)start.x, (int)start.z) + 1;
+                start.y = world.GetHighestBlockHeight((int)start.x, (int)start.z) + 0.5f;
                 playerTransform.position = start;
-                game.storage.OnWorldGenerated(game.worldName, !world.EditorLoadMap);
+                if (!isSave)
+                {
+                    // A map is not streamed: all its chunks are saved with it.
+                    world.SaveAllChunks();
+                }
+                game.storage.OnWorldGenerated(game.worldName, isSave);
             }
             else
             {

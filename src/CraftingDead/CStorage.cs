@@ -390,11 +390,11 @@ namespace CraftingDead
             if (isSave)
             {
                 file = actualWorldFolderName + "ok";
-                // Writes directly to the final files, because no real file exists yet for
-                // File.Replace to replace.
-                SaveGame(true, false);
             }
             else file = CStorage.GetMapFolderName(pWorldName) + "ok";
+            // Writes directly to the final files, because no real file exists yet for
+            // File.Replace to replace. A new map is saved too, for LoadMap to read.
+            SaveGame(true, false);
 
             File.Create(file).Dispose();
         }

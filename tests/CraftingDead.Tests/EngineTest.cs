@@ -40,10 +40,18 @@ namespace CraftingDead.Tests
         /// </summary>
         protected void StartNewWorld(CCraftingDead.EGameMode pMode = CCraftingDead.EGameMode.SurvivalMode, string pWorld = "MyWorld")
         {
+            StartGame(pMode, pWorld);
+            PlayUntilGenerated();
+        }
+
+        /// <summary>
+        /// Starts the game as the host does and loads the game scene for a new world of pMode.
+        /// </summary>
+        protected void StartGame(CCraftingDead.EGameMode pMode, string pWorld)
+        {
             CraftingDeadHost.Game.Start(dataDir);
             CCraftingDead.Instance.SetNewGame(pMode, pWorld);
             CCraftingDead.Instance.LoadGameScene();
-            PlayUntilGenerated();
         }
 
         /// <summary>

@@ -37,9 +37,10 @@ namespace CraftingDead.Tests
         {
             StartNewWorld();
 
-            Vector3 feet = player.position;
-            Assert.NotNull(world.GetBlock(new CPosition3((int)feet.x, (int)feet.y - 1, (int)feet.z)));
-            Assert.Null(world.GetBlock(new CPosition3((int)feet.x, (int)feet.y, (int)feet.z)));
+            // Blocks are centred on whole numbers: the feet stand on the top of the ground block.
+            var ground = new CPosition3(player.position - new Vector3(0, 0.5f, 0));
+            Assert.NotNull(world.GetBlock(ground, true));
+            Assert.Null(world.GetBlock(ground + CPosition3.up, true));
             Assert.True(world.currentChunks.Count > 9);
             Assert.True(CGameController.Instance.chunkRecycler.enabled);
             Assert.True(File.Exists(Path.Combine(CStorage.saveFolderName, "MyWorld", "ok")));
@@ -76,6 +77,137 @@ namespace CraftingDead.Tests
             Goto(0, 0);
             Assert.Equal(home, Column(3, 3));
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        /// <summary>
+        /// A new run of the host that loads the saved world pWorld.
+        /// </summary>
+        private void Restart(string pWorld = "MyWorld")
+        {
+            CraftingDeadHost.Game.Quit();
+            CraftingDeadHost.Game.Start(dataDir);
+            CCraftingDead.Instance.LoadGame(pWorld);
+            CCraftingDead.Instance.LoadGameScene();
+            PlayUntilGenerated();
+        }
+
+        [Fact]
+        public void AutosavedWorldPlayerAndTimeComeBackInANewRun()
+        {
+            StartNewWorld();
+            var placed = new CPosition3(2, world.GetHighestBlockHeight(2, 2) + 1, 2);
+            world.CreateBlock(EBlockType.Stone, placed, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
+            CGameController.Instance.playerManager.AddItem(EBlockType.Torch, 5, false);
+            EngineHost.RunFrames(5);
+            Vector3 position = player.position;
+            float saved = CGameController.Instance.dayController.seconds;
+            EngineHost.RunSeconds(61);
+
+            Restart();
+
+            Assert.Equal(EBlockType.Stone, world.GetBlock(placed, true).type);
+            Assert.Equal(position.ToString(), player.position.ToString());
+            Assert.Equal(5, CGameController.Instance.playerManager.GetAmountItem(EBlockType.Torch));
+            Assert.InRange(CGameController.Instance.dayController.seconds, saved + 55, saved + 62);
+            Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void SavedWorldsAreListedRenamedAndDeleted()
+        {
+            StartNewWorld();
+            // The world's first save is written off the main thread.
+            EngineHost.RunFrames(10);
+            var storage = CCraftingDead.Instance.storage;
+            Assert.Equal(new[] { "MyWorld" }, storage.GetSavedWorlds().Select(w => w.name));
+
+            storage.SetNewWorldName("Renamed");
+            for (int i = 0; i < 100 && !Directory.Exists(Path.Combine(CStorage.saveFolderName, "Renamed")); i++)
+            {
+                EngineHost.RunFrame();
+            }
+            Assert.Equal(new[] { "Renamed" }, storage.GetSavedWorlds().Select(w => w.name));
+
+            CStorage.DeleteSave("Renamed");
+            Assert.Empty(storage.GetSavedWorlds());
+        }
+
+        [Fact]
+        public void WorldSavedBeforeVersion11LoadsThroughTheFixer()
+        {
+            StartNewWorld();
+            string home = Column(3, 3);
+            CCraftingDead.Instance.storage.SaveGame(false, false);
+            // The same world as version 10 wrote it: one bit a generated chunk of each column.
+            string file = Path.Combine(CStorage.saveFolderName, "MyWorld", "world");
+            var save = CSerializedWorld.Load(file);
+            save.version = 10;
+            save.map2D_chunkBitArray = save.map2D_statuses.Select(column => (ulong)column.s
+                .Select((status, y) => status == GeneratorStatus.Generated ? 1L << y : 0).Sum()).ToList();
+            save.map2D_statuses = null;
+            save.Save(file);
+
+            Restart();
+
+            Assert.Equal(10, world.version);
+            Assert.Equal(home, Column(3, 3));
+            Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void SameSeedGivesTheSameWorld()
+        {
+            StartNewWorld(CCraftingDead.EGameMode.SurvivalMode, "First");
+            string first = Column(3, 3) + Column(-17, 24);
+            StartNewWorld(CCraftingDead.EGameMode.SurvivalMode, "Second");
+            Assert.Equal(first, Column(3, 3) + Column(-17, 24));
+        }
+
+        [Fact]
+        public void EditorMapIsSavedUnderMapsAndLoadedBack()
+        {
+            var commands = new CraftingDeadHost.Commands();
+            StartGame(CCraftingDead.EGameMode.EditorMap, "map1");
+            EngineHost.RunFrames(5);
+            Assert.True(CGameController.Instance.loadingScreen.gameObject.activeSelf);
+            commands.Run("call CWorld.SetGeneratorInfo 15,3,15 Stone Sand");
+            commands.Run("call CWorld.StartGenerate True");
+            PlayUntilGenerated();
+            Assert.Equal(2, world.GetHighestBlockHeight(12, -12));
+            // The map is written off the main thread.
+            for (int i = 0; i < 100 && !File.Exists(Path.Combine(CStorage.mapFolderName, "map1", "world")); i++)
+            {
+                EngineHost.RunFrame();
+            }
+
+            StartGame(CCraftingDead.EGameMode.EditorMap, "map2");
+            EngineHost.RunFrames(5);
+            commands.Run("call CWorld.SetGeneratorInfo 5,1,5 Grass Grass");
+            commands.Run("call CWorld.StartGenerate True");
+            PlayUntilGenerated();
+            commands.Run("call CGameController.Instance.world.poiGenerator.LoadMap map1");
+            Assert.Equal(EBlockType.Sand, world.GetHighestBlock(12, -12).type);
+            Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void EditorPoiLoadsAPointOfInterestAndSavesOne()
+        {
+            StartNewWorld(CCraftingDead.EGameMode.EditorPoi, "poi");
+            world.poiGenerator.LoadPoi("Tower");
+            var tower = CStorage.LoadPoi("Tower");
+            for (int i = 2; i < tower._k.Length; i++)
+            {
+                Assert.Equal(tower._v[i].t, world.GetBlock(tower._k[i], true).type);
+            }
+
+            var chunks = world.currentChunks.Values.ToList();
+            var blocks = chunks.Select(c => Enumerable.Range(0, 1000).Select(i => c.blocks[i / 100][i / 10 % 10][i % 10])
+                .Where(b => b.type != EBlockType.None).ToDictionary(b => c.GetLocalBlockPosition(b.globalPosition), new CPosition3Comparer())).ToList();
+            Directory.CreateDirectory(CStorage.savePOIFolderName);
+            CCraftingDead.Instance.storage.SavePoi(new CSerializedPoi(blocks, chunks.Select(c => c.position).ToList()), "MyPoi");
+            // The tower on plain ground: the ground at height 0 is left out, so the tower alone is saved.
+            Assert.Equal(21 * tower._k.Length, new FileInfo(CStorage.savePOIFolderName + "MyPoi.bytes").Length);
         }
     }
 }
