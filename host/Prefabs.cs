@@ -1,7 +1,9 @@
 // The prefabs the scripts load from Resources, built in code from the project's own components; their art is a
 // blank placeholder.
+using System.Linq;
 using CraftingDead;
 using SolvoTix;
+using SolvoTix.Audio;
 using UnityEngine;
 
 namespace CraftingDeadHost
@@ -75,9 +77,42 @@ namespace CraftingDeadHost
             game.AddComponent<CGooglePlayInAppBilling>();
             game.AddComponent<CAdController>();
             game.AddComponent<CThreadController>();
-            game.AddComponent<CSoundManager>();
+            var sounds = game.AddComponent<CSoundManager>();
+            Parts.Set(sounds, "clips", Sounds());
+            // EMusic.None is silence: it has no music.
+            Parts.Set(sounds, "musicClips", ((EMusic[])System.Enum.GetValues(typeof(EMusic))).Where(music => music != EMusic.None).Select(music =>
+                (CAudioMusicClipBase)Sound(typeof(CAudioMusicClip), "music", music, "clip", Resources.Load<AudioClip>("Music/" + music))).ToArray());
             Parts.Fill(game, false);
             return game;
+        }
+
+        /// <summary>
+        /// A sound asset for every sound of each category: the category's clip class and the enum of its ids.
+        /// </summary>
+        private static CAudioClipBase[] Sounds()
+        {
+            var sounds = new System.Collections.Generic.List<CAudioClipBase>();
+            foreach (var category in new[] { (typeof(CPlayerSoundClip), typeof(EPlayerSound)), (typeof(CNpcSoundClip), typeof(ENpcType)),
+                (typeof(CAmbientSoundClip), typeof(EAmbientSound)), (typeof(CWeaponSoundClip), typeof(EWeaponType)), (typeof(COthersSoundClip), typeof(EOthersSound)) })
+            {
+                foreach (var id in System.Enum.GetValues(category.Item2))
+                {
+                    var clip = Resources.Load<AudioClip>("Sounds/" + category.Item2.Name + "/" + id);
+                    sounds.Add((CAudioClipBase)Sound(category.Item1, "soundType", id, "clips", new[] { clip }));
+                }
+            }
+            return sounds.ToArray();
+        }
+
+        /// <summary>
+        /// A sound or music asset of pClass with its id and its blank clip(s).
+        /// </summary>
+        private static ScriptableObject Sound(System.Type pClass, string pIdField, object pId, string pClipField, object pClip)
+        {
+            var sound = ScriptableObject.CreateInstance(pClass);
+            Parts.Set(sound, pIdField, pId);
+            Parts.Set(sound, pClipField, pClip);
+            return sound;
         }
 
         private static GameObject Analytics()
