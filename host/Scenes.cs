@@ -27,6 +27,8 @@ namespace CraftingDeadHost
             var scene = new GameObject("GameController");
             var game = scene.AddComponent<CGameController>();
             Parts.Set(scene.AddComponent<CAutosaveController>(), "autoSaveTimer", 60f);
+            // The day's help pack (offered at 09:00): food for sure, torches by chance.
+            Parts.Set(game, "helpPack", new[] { new SReward { type = EBlockType.Bread, amount = 3, probability = 1f }, new SReward { type = EBlockType.Torch, amount = 5, probability = 0.5f } });
 
             // The player: a body on the Player layer, its camera at eye height.
             game.playerManager = Parts.Add<CPlayerManager>("Player", scene.transform);
@@ -73,6 +75,17 @@ namespace CraftingDeadHost
             Parts.Set(game.npcManager, "spawningBlocks", new[] { EBlockType.Grass, EBlockType.Ground, EBlockType.Sand, EBlockType.SnowGround, EBlockType.Snow });
 
             game.dayController = Parts.Add<CDayController>("DayController", scene.transform);
+            // The sun and the sky's light, bright by day, dim at night; the weather around the player.
+            game.dayController.sun = Parts.Add<CSun>("Sun", scene.transform);
+            Parts.Set(game.dayController.sun, "sunLight", game.dayController.sun.gameObject.AddComponent<Light>());
+            Parts.Set(game.dayController, "ambientDayIntensity", 1f);
+            Parts.Set(game.dayController, "ambientNightIntensity", 0.2f);
+            game.weatherController = Parts.Add<CWeatherController>("Weather", player.transform);
+            Parts.Set(game.weatherController, "rainParticles", Parts.Add<ParticleSystem>("Rain", game.weatherController.transform));
+            Parts.Set(game.weatherController, "snowParticles", Parts.Add<ParticleSystem>("Snow", game.weatherController.transform));
+            Parts.Set(game.weatherController, "timeBetweenWeather", 120);
+            Parts.Set(game.weatherController, "weatherDurationMin", 60);
+            Parts.Set(game.weatherController, "weatherDurationMax", 180);
             game.spriteCache = Parts.Add<CSpriteCache>("SpriteCache", scene.transform);
             game.handItemController = Parts.Add<CHandItemController>("HandItem", camera.transform);
             game.handPicker = Parts.Add<CHandPicker>("HandPicker", camera.transform);
@@ -117,6 +130,17 @@ namespace CraftingDeadHost
             Parts.Set(game.NonPauseMenuManager, "menus", new[] { game.chestMenu.gameObject, game.crossMenu.gameObject });
             game.commercialBreakScreen = Parts.Add<CCommercialBreakScreen>("CommercialBreak", canvas);
             game.commercialBreakScreen.gameObject.SetActive(false);
+            // The clock on the HUD, the "night begins" text (shown at dusk) and the water filter over the view.
+            Parts.Set(game.dayController, "uiText", Parts.Add<Text>("DayTime", game.hudMenu.transform));
+            var nightBegins = Parts.Add<CFadeImageComponent>("NightBegins", canvas);
+            Parts.Set(nightBegins, "graphics", new Graphic[] { Parts.Add<Text>("Text", nightBegins.transform) });
+            nightBegins.gameObject.SetActive(false);
+            Parts.Set(game.dayController, "nightBeginsFadeComponent", nightBegins);
+            var filters = Parts.Add<CFilterController>("Filters", canvas);
+            var waterFilter = Parts.Add<Image>("WaterFilter", canvas);
+            waterFilter.color = new Color(1f, 1f, 1f, 0f);
+            Parts.Set(filters, "filter", waterFilter);
+            Parts.Set(filters, "cam", camera);
             game.loadingScreen = Parts.Add<CLoadingScreen>("LoadingScreen", canvas);
 
             Parts.Fill(scene);

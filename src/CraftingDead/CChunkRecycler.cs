@@ -136,6 +136,10 @@ namespace CraftingDead
         void Update()
         {
             CPosition3 newChunkPosition = CWorld.GetClosestChunkPosition(playerTransform.position);
+            // The music and the weather follow the biome the player stands in.
+            EBiomeType biome = biomeController.GetBiomeFromPosition(new CPosition2(playerTransform.position.x, playerTransform.position.z));
+            CGameController.Instance.dayController.SetBiome(biome);
+            CGameController.Instance.weatherController.CheckWeatherParticles(biome);
 
             // Only a horizontal move or a visibility change rebuilds the whole ring. A purely
             // vertical move only refills the column and its neighbours.

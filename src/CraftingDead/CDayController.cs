@@ -41,9 +41,9 @@ namespace CraftingDead {
 		[Tooltip("Zadava gameobject Night Begins textu")]
 		[SerializeField] private CFadeImageComponent nightBeginsFadeComponent;
 		[Tooltip("Koncova barva mlhy pres den")]
-		[SerializeField] private Color FogColorDay = new Color(178, 205, 215);
+		[SerializeField] private Color FogColorDay = new Color(178 / 255f, 205 / 255f, 215 / 255f);
 		[Tooltip("Koncova barva mlhy v noci")]
-		[SerializeField] private Color FogColorNight = new Color(9, 7, 17);
+		[SerializeField] private Color FogColorNight = new Color(9 / 255f, 7 / 255f, 17 / 255f);
 		[Tooltip("Slnko")]
 		[SerializeField] public CSun sun;
 
@@ -159,7 +159,8 @@ namespace CraftingDead {
 				isDay2 = true;
 				dayCount2 = 1;
 			}
-			Init(startSeconds, isDay2, dayCount2, null);
+			// A loaded world's Init (CStorage.LoadWorld) came first: its clock and actions stay.
+			if (dayCount == 0) Init(startSeconds, isDay2, dayCount2, null);
 
 			// The clock stays stopped until StartTimer is called. Init has already set the scene
 			// for the starting time.
@@ -216,7 +217,8 @@ namespace CraftingDead {
 				CCraftingDead.Instance.soundManager.PlayMusic(EMusic.Night);
 			}
 			//TENHLE+ POSUVA O DEN DOPREDU, DAY START JE TAK 2 TOTALSECONDS TOTAL DAY TIME
-			if(isDay) midnightPassed = dayCount - 1;
+			// Before midnight (a night from 21:00 to 24:00) this day's midnight has not passed yet.
+			if(isDay || seconds > totalSeconds / 2) midnightPassed = dayCount - 1;
 			else midnightPassed = dayCount;
 		}
 
@@ -389,7 +391,7 @@ namespace CraftingDead {
 			TimeSpan currentTime = timeSpan;
 			// The text is rebuilt only when the displayed minute changes, to avoid creating a
 			// string every frame.
-			if(currentTime.Minutes != lastUiTime.Minutes) {
+			if((int)currentTime.TotalMinutes != (int)lastUiTime.TotalMinutes) {
 				uiText.text = CStringBuilder.Instance.ToString(
 					CString.NUMBER[currentTime.Hours], 
 					":", 
@@ -463,7 +465,9 @@ namespace CraftingDead {
             EMusic newMusic = GetMusic(pType);
             //Udelat hudebni prechod, pokud neni EMusic.None
             if (pType != actualBiome || oldMusic != newMusic) {
-                if (newMusic == EMusic.None) {
+                // At night the night music plays on; OnDayStart picks the biome's music.
+                if (isNight) {
+                } else if (newMusic == EMusic.None) {
                     CCraftingDead.Instance.soundManager.StopMusic();
                 } else {
                     CCraftingDead.Instance.soundManager.PlayMusic(newMusic);

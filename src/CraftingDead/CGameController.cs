@@ -60,6 +60,9 @@ namespace CraftingDead
         [SerializeField, Tooltip("Povinne. Den a noc")]
         public CDayController dayController;
 
+        [SerializeField, Tooltip("Povinne. Pocasi")]
+        public CWeatherController weatherController;
+
         [SerializeField, Tooltip("Povinne. Hrac")]
         public CPlayerManager playerManager;
 
