@@ -47,6 +47,20 @@ namespace CraftingDead.Tests
         }
 
         /// <summary>
+        /// StartNewWorld (survival) with the debug switches that pDebug sets (as the CConfigDebug asset holds
+        /// them) before the game comes up in the engine the constructor has reset.
+        /// </summary>
+        protected static void StartNewWorld(Action<CConfigDebug> pDebug)
+        {
+            pDebug(CConfigDebug.Instance);
+            SceneManager.LoadScene(CraftingDeadHost.Game.FirstScene);
+            EngineHost.RunFrame();
+            CCraftingDead.Instance.SetNewGame(CCraftingDead.EGameMode.SurvivalMode, "MyWorld");
+            CCraftingDead.Instance.LoadGameScene();
+            PlayUntilGenerated();
+        }
+
+        /// <summary>
         /// Runs frames until the game scene's world is generated and its loading screen is gone.
         /// </summary>
         protected static void PlayUntilGenerated()
