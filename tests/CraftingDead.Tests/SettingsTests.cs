@@ -17,6 +17,7 @@ namespace CraftingDead.Tests
             settings.ParticlesEnabled = false;
             settings.Quality = 2;
 
+            CraftingDeadHost.Game.Quit();
             CraftingDeadHost.Game.Start(dataDir);
             EngineHost.RunFrame();
             settings = CCraftingDead.Instance.settings;

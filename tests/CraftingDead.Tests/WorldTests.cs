@@ -97,7 +97,7 @@ namespace CraftingDead.Tests
             StartNewWorld();
             var placed = new CPosition3(2, world.GetHighestBlockHeight(2, 2) + 1, 2);
             world.CreateBlock(EBlockType.Stone, placed, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
-            CGameController.Instance.playerManager.AddItem(EBlockType.Torch, 5, false);
+            CGameController.Instance.playerManager.AddItem(EBlockType.Coal, 5, false);
             EngineHost.RunFrames(5);
             Vector3 position = player.position;
             float saved = CGameController.Instance.dayController.seconds;
@@ -107,17 +107,27 @@ namespace CraftingDead.Tests
 
             Assert.Equal(EBlockType.Stone, world.GetBlock(placed, true).type);
             Assert.Equal(position.ToString(), player.position.ToString());
-            Assert.Equal(5, CGameController.Instance.playerManager.GetAmountItem(EBlockType.Torch));
+            Assert.Equal(5, CGameController.Instance.playerManager.GetAmountItem(EBlockType.Coal));
             Assert.InRange(CGameController.Instance.dayController.seconds, saved + 55, saved + 62);
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        /// <summary>
+        /// A new world's first save is written off the main thread.
+        /// </summary>
+        private static void WaitForFirstSave()
+        {
+            for (int i = 0; i < 200 && !new[] { "world", "player", "NPC" }.All(f => File.Exists(Path.Combine(CStorage.saveFolderName, "MyWorld", f))); i++)
+            {
+                EngineHost.RunFrame();
+            }
         }
 
         [Fact]
         public void SavedWorldsAreListedRenamedAndDeleted()
         {
             StartNewWorld();
-            // The world's first save is written off the main thread.
-            EngineHost.RunFrames(10);
+            WaitForFirstSave();
             var storage = CCraftingDead.Instance.storage;
             Assert.Equal(new[] { "MyWorld" }, storage.GetSavedWorlds().Select(w => w.name));
 
@@ -137,6 +147,7 @@ namespace CraftingDead.Tests
         {
             StartNewWorld();
             string home = Column(3, 3);
+            WaitForFirstSave();
             CCraftingDead.Instance.storage.SaveGame(false, false);
             // The same world as version 10 wrote it: one bit a generated chunk of each column.
             string file = Path.Combine(CStorage.saveFolderName, "MyWorld", "world");
