@@ -107,21 +107,24 @@ namespace CraftingDeadHost
         }
 
         /// <summary>
-        /// The first live object of a component type, as a button wired in the scene would reach it.
+        /// The first live object of a component type, as a button wired in the scene would reach it;
+        /// with pObject, the one on the shown object of that name (an item's button in a list).
         /// </summary>
-        private static object Target(Type pType)
+        private static object Target(Type pType, string pObject = null)
         {
             if (!typeof(Object).IsAssignableFrom(pType))
             {
                 return null;
             }
-            return EngineHost.LiveComponents(pType).FirstOrDefault();
+            return EngineHost.LiveComponents(pType).FirstOrDefault(c => pObject == null || (c.name == pObject && c.gameObject.activeInHierarchy));
         }
 
         private string Call(string pTarget, string[] pArgs)
         {
             var dot = pTarget.LastIndexOf('.');
-            var type = FindType(pTarget.Substring(0, dot));
+            // OBJECT:TYPE.METHOD names the object too.
+            var colon = pTarget.LastIndexOf(':', dot);
+            var type = FindType(pTarget.Substring(colon + 1, dot - colon - 1));
             var name = pTarget.Substring(dot + 1);
             var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
                 .FirstOrDefault(m => m.Name == name && m.GetParameters().Count(p => !p.IsOptional) <= pArgs.Length
@@ -130,7 +133,7 @@ namespace CraftingDeadHost
             {
                 return "no method " + pTarget + " with " + pArgs.Length + " arguments";
             }
-            var target = method.IsStatic ? null : Target(type);
+            var target = method.IsStatic ? null : Target(type, colon < 0 ? null : pTarget.Substring(0, colon));
             if (!method.IsStatic && target == null)
             {
                 return "no live " + type.Name;

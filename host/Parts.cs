@@ -70,7 +70,8 @@ namespace CraftingDeadHost
         /// </summary>
         public static void Fill(GameObject pRoot, bool pNewParts = true)
         {
-            var done = new HashSet<Component>();
+            // By reference: some item components count as equal by the item they show.
+            var done = new HashSet<Component>(ReferenceEqualityComparer.Instance);
             for (bool more = true; more;)
             {
                 more = false;

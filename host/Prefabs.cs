@@ -42,9 +42,9 @@ namespace CraftingDeadHost
             EngineHost.RegisterPrefab("Singletons/#CraftingDead.CGoogleAnalytics", Analytics);
             EngineHost.RegisterPrefab(Chunk, ChunkPiece);
             Item<CGameObjectArrow>(Arrow);
-            Item<CInventoryItemComponent>(InventoryItem);
-            Item<CArmorItemComponent>(ArmorItem);
-            Item<CMeltingItemComponent>(MeltingItem);
+            Item<CInventoryItemComponent>(InventoryItem, true);
+            Item<CArmorItemComponent>(ArmorItem, true);
+            Item<CMeltingItemComponent>(MeltingItem, true);
             EngineHost.RegisterPrefab(Light, TorchLight);
             foreach (var npc in npcClasses)
             {
@@ -53,13 +53,20 @@ namespace CraftingDeadHost
         }
 
         /// <summary>
-        /// A prefab of one script and the blank parts it shows.
+        /// A prefab of one script and the blank parts it shows; a UI one (pUi) is a 75 px square
+        /// with its background image.
         /// </summary>
-        private static void Item<T>(string pPath) where T : Component
+        private static void Item<T>(string pPath, bool pUi = false) where T : Component
         {
             EngineHost.RegisterPrefab(pPath, () =>
             {
-                var item = Parts.Add<T>(pPath.Substring(pPath.LastIndexOf('/') + 1)).gameObject;
+                var name = pPath.Substring(pPath.LastIndexOf('/') + 1);
+                var item = pUi ? Parts.Add<UnityEngine.UI.Image>(name).gameObject : Parts.Add<T>(name).gameObject;
+                if (pUi)
+                {
+                    item.AddComponent<T>();
+                    ((RectTransform)item.transform).sizeDelta = new Vector2(75, 75);
+                }
                 Parts.Fill(item, false);
                 return item;
             });
