@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using SolvoTix;
 using UnityEngine;
 
@@ -252,7 +253,8 @@ namespace CraftingDead
         {
             List<KeyValuePair<EBlockType, SInventoryItem>> items = new List<KeyValuePair<EBlockType, SInventoryItem>>();
             CInventoryManager inventoryManager = inventory;
-            foreach (EBlockCategory category in Enum.GetValues(typeof(EBlockCategory)))
+            // Once each value: Weapon is another name of Tool.
+            foreach (EBlockCategory category in Enum.GetValues(typeof(EBlockCategory)).Cast<EBlockCategory>().Distinct())
             {
                 items.AddRange(inventoryManager.GetItemsByCategory(category));
             }

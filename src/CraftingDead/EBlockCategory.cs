@@ -8,7 +8,10 @@ namespace CraftingDead
         None,
         Block,
         Tool,
-        Weapon,
+        /// <summary>
+        /// The block table's tools are the weapons the hand checks for.
+        /// </summary>
+        Weapon = Tool,
         Food,
         CraftItem,
         Armor

@@ -2,8 +2,9 @@ namespace CraftingDead
 {
     /// <summary>
     /// How a block takes damage, which picks its damage handler: wood, hard, none (immortal),
-    /// anything else soft. The block table's older names Good, Efficient and Strong are soft;
-    /// Debug and Empty take no damage. 0 is left unnamed: it means "no entry".
+    /// anything else soft. The block table's older names: Efficient is wood (wooden spikes, doors,
+    /// logs), Strong is hard (metal spikes, bricks), Good is soft; Debug and Empty take no damage.
+    /// 0 is left unnamed: it means "no entry".
     /// </summary>
     public enum EDamageType
     {
@@ -11,8 +12,8 @@ namespace CraftingDead
         DamageHard,
         DamageNone,
         Good,
-        Efficient,
-        Strong,
+        Efficient = DamageWood,
+        Strong = DamageHard,
         Debug = DamageNone,
         Empty = DamageNone
     }

@@ -16,8 +16,11 @@ namespace CraftingDead
         PoiTerrainGenerator,
         TreeGenerator,
         BushGenerator,
-        CraftingTable,
         PlayerGod,
-        PlayerOrNPC
+        PlayerOrNPC,
+        /// <summary>
+        /// The older name of a block the player builds (on a free cell).
+        /// </summary>
+        CraftingTable = PlayerOrNPC
     }
 }
