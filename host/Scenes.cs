@@ -77,8 +77,25 @@ namespace CraftingDeadHost
             game.handItemController = Parts.Add<CHandItemController>("HandItem", camera.transform);
             game.handPicker = Parts.Add<CHandPicker>("HandPicker", camera.transform);
             Parts.Set(game.handPicker, "cameraTransform", camera.transform);
+            Parts.Set(game.handPicker, "blockParticleSystem", Parts.Add<ParticleSystem>("BlockParticles", scene.transform).gameObject);
+            // The item in the hand: a block's mesh, or an object's model under it.
+            var handChunk = Parts.Add<MeshFilter>("HandChunk", camera.transform).gameObject;
+            handChunk.AddComponent<MeshRenderer>();
+            Parts.Set(game.handPicker, "handChunk", handChunk.AddComponent<CInHandChunk>());
             Parts.Set(game.handItemController, "cameraPos", camera.transform);
             Parts.Set(game.handItemController, "arrowPrefab", Resources.Load<GameObject>(Prefabs.Arrow));
+            Parts.Set(game.handItemController, "arrowForce", 30);
+            // The hand's weapon slots (CHandItemController.indexTable: sword ... bow) play on the hand's
+            // animator, whose events reach the hand picker on its object.
+            var weapons = Parts.Many<CWeaponController>("Weapon", 8, game.handItemController.transform);
+            var handAnimator = HandAnimator(game.handPicker.gameObject);
+            foreach (var weapon in weapons)
+            {
+                Parts.Set(weapon, "animator", handAnimator);
+                weapon.gameObject.SetActive(false);
+            }
+            Parts.Set(game.handItemController, "weapons", Array.ConvertAll(weapons, w => w.gameObject));
+            Parts.Set(game.handItemController, "weaponsControllers", weapons);
 
             // The user interface: HUD, bottom bar, menus and screens on one canvas.
             var canvas = Parts.Add<RectTransform>("Canvas", scene.transform);
@@ -89,18 +106,41 @@ namespace CraftingDeadHost
             Parts.Set(game.bottomBar, "slotFrames", Parts.Many<Image>("Frame", CBottomBar.SLOT_COUNT, game.bottomBar.transform));
             game.tooltipController = Parts.Add<CTooltipController>("Tooltips", canvas);
             game.uItemPickedManager = Parts.Add<CUIItemPickedManager>("ItemPicked", canvas);
-            // The menus are closed at the start; the inventory they show lives on.
+            // The menus are closed at the start; the inventory sits on its tab (it lays its grid out
+            // whenever the tab shows) and takes items while closed too.
             game.crossMenu = Parts.Add<CCrossMenuManager>("CrossMenu", canvas);
-            var inventoryManager = Parts.Add<CInventoryManager>("InventoryManager", canvas);
-            Parts.Set(game.crossMenu, "inventoryManager", inventoryManager);
             var inventory = Parts.Add<CInventoryMenuScript>("Inventory", game.crossMenu.transform);
+            var inventoryManager = inventory.gameObject.AddComponent<CInventoryManager>();
+            Parts.Set(game.crossMenu, "inventoryManager", inventoryManager);
             Parts.Set(inventory, "inventoryItemPrefab", Resources.Load<GameObject>(Prefabs.InventoryItem));
             Parts.Set(inventoryManager, "inventoryMenuScript", inventory);
             var crafting = Parts.Add<CCraftingManager>("Crafting", game.crossMenu.transform);
-            var armor = Parts.Add<CArmorManager>("Armor", game.crossMenu.transform);
+            var armor = UiPanel<CArmorManager>("Armor", game.crossMenu.transform);
             Parts.Set(armor, "armorItemPrefab", Resources.Load<GameObject>(Prefabs.ArmorItem));
-            var melting = Parts.Add<CMeltingManager>("Melting", game.crossMenu.transform);
+            // The worn pieces' slots, in CConfigArmor.EArmorType order, and the grid of the others.
+            var armorSlots = Parts.Many<CArmorItemComponent>("Slot", Enum.GetValues(typeof(CConfigArmor.EArmorType)).Length, armor.transform);
+            foreach (var slot in armorSlots)
+            {
+                slot.IsEquiped = true;
+                Parts.Set(slot, "armorManager", armor);
+            }
+            Parts.Set(armor, "playerArmor", armorSlots);
+            Parts.Set(armor, "itemsTableTransform", Table("Items", armor.transform));
+            var melting = UiPanel<CMeltingManager>("Melting", game.crossMenu.transform);
             Parts.Set(melting, "meltingItemPrefab", Resources.Load<GameObject>(Prefabs.MeltingItem));
+            Parts.Set(melting, "meltingTableTransform", Table("Items", melting.transform));
+            // The resource and energy tabs (EMeltingTab), their frames (inactive, active), the queue.
+            Parts.Set(melting, "tabs", Parts.Many<Image>("Tab", 2, melting.transform));
+            Parts.Set(melting, "tabsIcon", Parts.Many<Image>("TabIcon", 2, melting.transform));
+            foreach (var sprites in new[] { "tabsFrame", "tabsIconSelected", "tabsIconNonSelected" })
+            {
+                Parts.Set(melting, sprites, new[] { Resources.Load<Sprite>(sprites), Resources.Load<Sprite>(sprites) });
+            }
+            Parts.Set(melting, "productList", Array.ConvertAll(Parts.Many<CMeltingItemWaiting>("Waiting", 6, melting.transform), w => w.gameObject));
+            foreach (var source in new[] { "sourceGO", "energyGO", "productGO" })
+            {
+                Parts.Set(melting, source, Parts.Add<CItemSource>(source, melting.transform).gameObject);
+            }
             var tabs = Parts.Add<CBookmarks>("Tabs", game.crossMenu.transform);
             Parts.Set(tabs, "bookmarks", new[] { armor.gameObject, crafting.gameObject, inventory.gameObject, melting.gameObject });
             Parts.Set(game.crossMenu, "tabsManager", tabs);
@@ -120,6 +160,44 @@ namespace CraftingDeadHost
             game.loadingScreen = Parts.Add<CLoadingScreen>("LoadingScreen", canvas);
 
             Parts.Fill(scene);
+        }
+
+        /// <summary>
+        /// A menu page with the component T: a UI object, laid out by its RectTransform.
+        /// </summary>
+        private static T UiPanel<T>(string pName, Transform pParent) where T : Component
+        {
+            return Parts.Add<RectTransform>(pName, pParent).gameObject.AddComponent<T>();
+        }
+
+        /// <summary>
+        /// The table a menu page lays its items out in, as wide as the page's scroll view.
+        /// </summary>
+        private static RectTransform Table(string pName, Transform pParent)
+        {
+            var table = Parts.Add<RectTransform>(pName, pParent);
+            table.sizeDelta = new Vector2(610, 0);
+            return table;
+        }
+
+        /// <summary>
+        /// The hand's animator: each use (Swing, Dig, Attack) hits at its middle and frees the hand at
+        /// its end; a bow's StartShoot draws (its arrow leaves through CHandPicker.Shoot), then the
+        /// bow is armed again.
+        /// </summary>
+        private static Animator HandAnimator(GameObject pHand)
+        {
+            var animator = pHand.AddComponent<Animator>();
+            foreach (var use in new[] { "Swing", "Dig", "Attack" })
+            {
+                animator.DeclareState(use, use, 0.4f);
+                animator.DeclareEvent(use, 0.15f, "Attack");
+                animator.DeclareEvent(use, 0.4f, "EnableDamage");
+            }
+            animator.DeclareState("StartShoot", Animations.ShootS, 0.5f);
+            animator.DeclareEvent("StartShoot", 0.5f, "ResetBow");
+            animator.DeclareEvent("StartShoot", 0.5f, "EnableDamage");
+            return animator;
         }
 
         private static CPoolControllerBase Pool(string pName, Transform pParent, int pId, GameObject pPrefab)

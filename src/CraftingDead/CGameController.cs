@@ -192,6 +192,9 @@ namespace CraftingDead
             dayController.StartTimer();
             GetComponent<CAutosaveController>().StartTimer();
             game.adController.SetInGame();
+            // The menus lay out their pages once, with the inventory as loaded.
+            StartCoroutine(crossMenu.CacheMenu());
+            StartCoroutine(chestMenu.CacheMenu());
             loadingScreen.gameObject.SetActive(false);
         }
 
