@@ -95,6 +95,9 @@ namespace CraftingDead
 
 		public void AddItem(EBlockType pArmor)
 		{
+			// Before Init there is no tab to update: Init reads the inventory.
+			if (armorItems == null)
+				return;
 			// An item already shown only has its count refreshed. A new slot is created only when
 			// none exists.
 			if (CheckEquipedItems(pArmor))
@@ -107,6 +110,8 @@ namespace CraftingDead
 
 		public void RemoveItem(EBlockType pArmor)
 		{
+			if (armorItems == null)
+				return;
 			// While some amount remains, only the count changes. The grid slot is destroyed only
 			// when the amount is zero or below.
 			if (CheckEquipedItems(pArmor))

@@ -73,6 +73,8 @@ namespace CraftingDead
 		private void OnDisable()
 		{
 			GC.Collect();
+			// Away from the menu the player is away from the furnace too.
+			meltingManager.IsNearFurnace = false;
 			
 			// The armour pulse requested in the armour tab plays once, after the menu closes, and
 			// the flag is cleared.

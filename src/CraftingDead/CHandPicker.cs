@@ -263,6 +263,8 @@ namespace CraftingDead
         public void SetHand(CBlockDataBase pBlock)
         {
             handBlock = pBlock;
+            // The model in the hand shows the new item (none clears it).
+            handChunk.SetBlock(pBlock);
 
             SetActiveGUIBuild(handBlock != null && handBlock.category == EBlockCategory.Block);
 
@@ -293,6 +295,9 @@ namespace CraftingDead
             frontSide = pDirection;
             rotationX = pRotationX;
             rotationZ = pRotationZ;
+            // The player and the block in the hand show the same direction.
+            playerManager.SetDirection(pDirection, pRotationX, pRotationZ);
+            handChunk.UpdateMesh();
         }
 
         private void Awake()
@@ -411,7 +416,6 @@ namespace CraftingDead
                     CObjectChest lastChest = world.currentChest;
 
                     CObjectChest chestToBeOpened = world.GetChest(lookedBuild.globalPosition);
-                    CGameController.Instance.chestMenu.ToogleMenu();
 
                     // Items are loaded into the menu only when a different chest is opened;
                     // tapping the same chest again only toggles the menu.
@@ -420,11 +424,15 @@ namespace CraftingDead
                         world.currentChest = chestToBeOpened;
                         world.currentChest.LoadItemsToMenu();
                     }
+                    // The menu shows the chest just set.
+                    CGameController.Instance.chestMenu.ToogleMenu();
 
                     return true;
 
                 case EBlockType.Furnace:
-                    CGameController.Instance.crossMenu.CraftClick();
+                    // At the furnace the melting tab can melt.
+                    CGameController.Instance.crossMenu.GetMeltingManager().IsNearFurnace = true;
+                    CGameController.Instance.crossMenu.MeltingClick();
                     CGameController.Instance.bottomBar.ItemInventoryClick();
                     return true;
 

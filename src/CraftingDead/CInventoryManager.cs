@@ -7,7 +7,7 @@ namespace CraftingDead
     /// <summary>
     /// The player's inventory: one stack per item type, with its amount and whether it is worn.
     /// A stack that runs out is removed. It sits on the inventory tab of the cross menu and shows
-    /// the stacks through inventoryMenuScript.
+    /// the stacks through inventoryMenuScript; armour gained or lost also reaches the armor tab.
     /// </summary>
     public class CInventoryManager : CMonoBehaviour
     {
@@ -58,6 +58,10 @@ namespace CraftingDead
             item.amount += pAmount;
             items[pType] = item;
             inventoryMenuScript.SetReloadGUI();
+            if (CConfigArmor.armorCategory.ContainsKey(pType))
+            {
+                CSingleton<CGameController>.Instance.crossMenu.GetArmorManager().AddItem(pType);
+            }
 
             if (pShowPicked)
             {
@@ -81,10 +85,16 @@ namespace CraftingDead
             if (item.amount > 0)
             {
                 items[pType] = item;
-                return;
             }
-            items.Remove(pType);
-            CSingleton<CGameController>.Instance.bottomBar.Refresh();
+            else
+            {
+                items.Remove(pType);
+                CSingleton<CGameController>.Instance.bottomBar.Refresh();
+            }
+            if (CConfigArmor.armorCategory.ContainsKey(pType))
+            {
+                CSingleton<CGameController>.Instance.crossMenu.GetArmorManager().RemoveItem(pType);
+            }
         }
 
         /// <summary>

@@ -855,6 +855,7 @@ namespace CraftingDead
 					CMeltingItemWaiting itemWaiting = productList[i].GetComponent<CMeltingItemWaiting>();
 					Coroutine coroutine = playerManager.StartCoroutine(MeltingCoroutine(itemWaiting.ProduceTime), false);
 					itemWaiting.SetTimer(coroutine);
+					itemWaiting.MeltItem();
 				}
 			}
 		}

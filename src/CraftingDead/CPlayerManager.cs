@@ -70,14 +70,13 @@ namespace CraftingDead
         }
 
         /// <summary>
-        /// Sets the build direction of the hand picker and mirrors it here.
+        /// Mirrors the build direction the hand picker was set to (CHandPicker.SetDirection).
         /// </summary>
         public void SetDirection(EDirection pDirection, ERotation pRotationX, ERotation pRotationZ)
         {
             frontSide = pDirection;
             rotationX = pRotationX;
             rotationZ = pRotationZ;
-            CSingleton<CGameController>.Instance.handPicker.SetDirection(pDirection, pRotationX, pRotationZ);
         }
 
         #region Items

@@ -1,0 +1,407 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace CraftingDead.Tests
+{
+    /// <summary>
+    /// The player's jobs in a new world, driven as the host drives them: touches at the middle of
+    /// the screen, the view turned by look, menu buttons and animation events called.
+    /// </summary>
+    public class PlayerTests : EngineTest
+    {
+        private readonly CraftingDeadHost.Commands host = new CraftingDeadHost.Commands();
+
+        /// <summary>
+        /// The cell of the player's eyes.
+        /// </summary>
+        private CPosition3 eye;
+
+        private static CGameController game
+        {
+            get { return CGameController.Instance; }
+        }
+
+        private static CInventoryManager inventory
+        {
+            get { return game.crossMenu.GetBlockManager(); }
+        }
+
+        /// <summary>
+        /// A new survival world seen one chunk around the player (all the jobs need), its menus
+        /// laid out.
+        /// </summary>
+        private void Start()
+        {
+            CraftingDeadHost.Game.Start(dataDir);
+            CCraftingDead.Instance.settings.RenderDistance = 10;
+            CCraftingDead.Instance.SetNewGame(CCraftingDead.EGameMode.SurvivalMode, "MyWorld");
+            CCraftingDead.Instance.LoadGameScene();
+            PlayUntilGenerated();
+            EngineHost.RunFrames(3);
+            ReloadBlockModels();
+            Vector3 feet = game.playerTransform.position;
+            eye = new CPosition3(Mathf.RoundToInt(feet.x), (int)System.Math.Floor(feet.y + 2.1f), Mathf.RoundToInt(feet.z));
+        }
+
+        /// <summary>
+        /// The block table is static: its object blocks keep the models of the engine that first
+        /// loaded them, which the engine reset between tests destroyed. They are loaded again, as
+        /// a new process would.
+        /// </summary>
+        private static void ReloadBlockModels()
+        {
+            const BindingFlags fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            var blocks = (IDictionary<EBlockType, CBlockDataBase>)typeof(CConfigBlocks).GetField("blocks", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            foreach (var data in blocks.Values.OfType<CObjectBlockData>())
+            {
+                for (var type = data.GetType(); type != typeof(CBlockDataBase); type = type.BaseType)
+                {
+                    foreach (var field in type.GetFields(fields).Where(f => typeof(Object).IsAssignableFrom(f.FieldType)))
+                    {
+                        var stale = (Object)field.GetValue(data);
+                        if (!ReferenceEquals(stale, null) && stale == null)
+                        {
+                            var model = Resources.Load<GameObject>("Prefabs/" + (stale is Component part ? part.gameObject : stale).name);
+                            field.SetValue(data, stale is GameObject ? (object)model : model.GetComponent(stale.GetType()));
+                        }
+                    }
+                }
+            }
+        }
+
+        private void Run(string pCommand)
+        {
+            Assert.DoesNotContain("error", host.Run(pCommand));
+        }
+
+        /// <summary>
+        /// Looks at a new stone pDistance cells ahead of the eyes at the yaw, so a tap aims at its
+        /// side; with pFloor the stone lies a cell lower and the tap aims at its top.
+        /// </summary>
+        private CPosition3 Aim(int pYaw, int pDistance, bool pFloor = false)
+        {
+            Vector3 ahead = Quaternion.Euler(0, pYaw, 0) * Vector3.forward;
+            CPosition3 cell = eye + new CPosition3(Mathf.RoundToInt(ahead.x * pDistance), pFloor ? -1 : 0, Mathf.RoundToInt(ahead.z * pDistance));
+            game.world.CreateBlock(EBlockType.Stone, cell, SDirectionInfo.defaultDirection, ESource.PlayerGod);
+            // The eyes are 0.6 above the cell's top.
+            Run("look " + pYaw + " " + (pFloor ? (int)System.Math.Round(System.Math.Atan2(0.6, pDistance) * 180 / System.Math.PI) : 0));
+            return cell;
+        }
+
+        private static void Hold(EBlockType pType, int pAmount)
+        {
+            inventory.AddItem(pType, pAmount, false);
+            game.bottomBar.SetItem(pType);
+        }
+
+        private static CBlock Block(CPosition3 pCell)
+        {
+            return game.world.GetBlock(pCell, true);
+        }
+
+        /// <summary>
+        /// Presses the button of an item shown in a menu's list.
+        /// </summary>
+        private void Choose(string pItem, string pList = "CInventoryItemComponent")
+        {
+            Run("call " + pItem + ":" + pList + ".Select");
+        }
+
+        /// <summary>
+        /// The parts of a kind under a part of the scene, hidden ones too.
+        /// </summary>
+        private static IEnumerable<T> Find<T>(Component pRoot)
+        {
+            return pRoot.gameObject.GetComponentsInChildren(typeof(T), true).Cast<T>();
+        }
+
+        private static void NoErrors()
+        {
+            Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void HitsBreakABlockByTheToolAndTheBlockGoesIntoTheInventory()
+        {
+            Start();
+            CPosition3 cell = Aim(0, 2);
+            CBlock log = game.world.CreateBlock(EBlockType.OakLog, cell, SDirectionInfo.defaultDirection, ESource.PlayerGod);
+
+            Run("tap 640 360");
+            Assert.Equal(10 - 1, log.health);
+            EngineHost.RunFrames(10);
+            Hold(EBlockType.GoldAxe, 1);
+            Run("tap 640 360");
+            EngineHost.RunFrames(15);
+            Assert.Equal(10 - 1 - 6, log.health);
+            Run("hold 640 360 1");
+
+            Assert.Null(Block(cell));
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.OakLog));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ChosenItemGoesIntoTheHandAndItsModel()
+        {
+            Start();
+            inventory.AddItem(EBlockType.Dirt, 2, false);
+            inventory.AddItem(EBlockType.DoorWood, 1, false);
+            Run("call CBottomBar.ItemInventoryClick");
+            var hand = Object.FindObjectOfType<CInHandChunk>();
+
+            Choose("ItemDirt");
+            Assert.Equal(EBlockType.Dirt, game.handPicker.HandedBlock);
+            Assert.Equal(24, hand.GetComponent<MeshFilter>().sharedMesh.vertexCount);
+            Choose("ItemDoorWood");
+            Assert.Equal(EBlockType.DoorWood, game.handPicker.HandedBlock);
+            Assert.Equal(0, hand.GetComponent<MeshFilter>().sharedMesh.vertexCount);
+            Assert.NotNull(Find<CGameObjectDoor>(hand).SingleOrDefault());
+            game.bottomBar.SlotClick(1);
+            EngineHost.RunFrame();
+
+            Assert.Equal(EBlockType.None, game.handPicker.HandedBlock);
+            Assert.Null(Find<CGameObjectDoor>(hand).SingleOrDefault());
+            NoErrors();
+        }
+
+        [Fact]
+        public void PlacedBlockTurnsByTheViewAndIsRefusedWhereThePlayerStands()
+        {
+            Start();
+            Run("call CHandPicker.SetDirection Left R0 R0");
+            CPosition3 wall = Aim(90, 3);
+            Hold(EBlockType.PlanksOak, 2);
+
+            Run("tap 640 360");
+            CBlock placed = Block(wall + new CPosition3(-1, 0, 0));
+            Assert.Equal(EBlockType.PlanksOak, placed.type);
+            // The left side, turned with the player a quarter to the right, faces front.
+            Assert.Equal(EDirection.Front, placed.directions.blockDirection);
+            Assert.Equal(EDirection.Left, game.playerManager.frontSide);
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.PlanksOak));
+            game.world.CreateBlock(EBlockType.Stone, eye + new CPosition3(1, 0, 0), SDirectionInfo.defaultDirection, ESource.PlayerGod);
+            EngineHost.RunFrames(10);
+            Run("tap 640 360");
+
+            Assert.Null(Block(eye));
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.PlanksOak));
+            NoErrors();
+        }
+
+        [Fact]
+        public void DoorOpensBedSetsTheRespawnFlagSetsItsIcon()
+        {
+            Start();
+            CPosition3 door = Aim(0, 3) + new CPosition3(0, 0, -1);
+            Hold(EBlockType.DoorWood, 1);
+            Run("tap 640 360");
+            Run("tap 640 360");
+            Assert.True(game.world.IsDoorOpen(door));
+            Run("tap 640 360");
+            Assert.False(game.world.IsDoorOpen(door));
+
+            CPosition3 bed = Aim(90, 2, true) + new CPosition3(0, 1, 0);
+            Hold(EBlockType.BedRed, 1);
+            Run("tap 640 360");
+            Assert.Equal("Respawn point was set.", Find<UnityEngine.UI.Text>(game.tooltipController).Single().text);
+            Assert.Equal(bed.ToVector3() + Vector3.up, game.world.GetRespawnPosition());
+
+            CPosition3 flag = Aim(180, 3) + new CPosition3(0, 0, 1);
+            Hold(EBlockType.BannerPurple, 1);
+            Run("tap 640 360");
+            Assert.Equal(flag.ToVector3(), game.world.GetLastFlagPosition(Vector3.zero));
+            Assert.Equal(2, game.tooltipController.QueueSize);
+            NoErrors();
+        }
+
+        [Fact]
+        public void FenceJoinsItsNeighbourAndTorchLights()
+        {
+            Start();
+            CPosition3 wall = Aim(270, 4);
+            Hold(EBlockType.FenceOak, 2);
+            Run("tap 640 360");
+            EngineHost.RunFrames(10);
+            Run("tap 640 360");
+            CBlock fence = Block(wall + new CPosition3(1, 0, 0));
+            // The fence at the wall joins the wall and the other fence.
+            Assert.Same(((CObjectFenceData)fence.blockData).TwoSide, fence.gameObjectComponent);
+            Assert.Same(((CObjectFenceData)fence.blockData).OneSide, Block(wall + new CPosition3(2, 0, 0)).gameObjectComponent);
+
+            int lights = EngineHost.LiveComponents<Light>().Count(l => l.gameObject.activeInHierarchy);
+            Aim(0, 3);
+            Hold(EBlockType.LightBlock, 1);
+            Run("tap 640 360");
+            EngineHost.RunFrame();
+
+            Assert.Equal(lights + 1, EngineHost.LiveComponents<Light>().Count(l => l.gameObject.activeInHierarchy));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ChestTakesItemsAndGivesThemBackAndKeepsThemWithTheWorld()
+        {
+            Start();
+            CPosition3 chest = Aim(0, 3) + new CPosition3(0, 0, -1);
+            inventory.AddItem(EBlockType.Sand, 4, false);
+            Hold(EBlockType.Chest, 1);
+            Run("tap 640 360");
+            Run("tap 640 360");
+            Assert.True(game.NonPauseMenuManager.IsInChestMenu);
+            Assert.Same(game.world.GetChest(chest), game.world.currentChest);
+
+            Choose("ItemSand");
+            Assert.Equal(0, inventory.GetItemAmount(EBlockType.Sand));
+            Choose("ItemSand");
+            Assert.Equal(4, inventory.GetItemAmount(EBlockType.Sand));
+            Choose("ItemSand");
+            Run("call CChestMenuManager.Close");
+            Assert.False(game.NonPauseMenuManager.IsInNotPausedMenu);
+            CCraftingDead.Instance.storage.SaveGame(false, false);
+            CCraftingDead.Instance.LoadGame("MyWorld");
+            CCraftingDead.Instance.LoadGameScene();
+            PlayUntilGenerated();
+
+            Assert.Equal(4, game.world.GetChest(chest).GetItem(EBlockType.Sand).amount);
+            NoErrors();
+        }
+
+        [Fact]
+        public void FoodInHandIsEatenOnATap()
+        {
+            Start();
+            game.playerManager.UpdateFood(50, false);
+            Hold(EBlockType.Bread, 2);
+
+            Run("tap 640 360");
+
+            Assert.Equal(60, game.playerManager.damageHandler.Food);
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Bread));
+            NoErrors();
+        }
+
+        [Fact]
+        public void SwordAndArrowsHurtAnNpc()
+        {
+            Start();
+            Run("look 0 10");
+            CNpcBase zombie = game.npcManager.GenerateNPC(ENpcType.Zombie, game.playerTransform.position + new Vector3(0, 0, 1.5f), false, false, false, true);
+            Hold(EBlockType.GoldSword, 1);
+            Run("tap 640 360");
+            EngineHost.RunFrames(15);
+            Assert.Equal(100 - 12, zombie.damageHandler.Health);
+
+            // The hit threw the zombie back; a second one takes the arrow.
+            zombie = game.npcManager.GenerateNPC(ENpcType.Zombie, game.playerTransform.position + new Vector3(0, 0, 1.5f), false, false, false, true);
+            Hold(EBlockType.GoldBow, 1);
+            inventory.AddItem(EBlockType.GoldArrow, 2, false);
+            Run("tap 640 360");
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.GoldArrow));
+            Run("call CHandPicker.Shoot 0,0");
+            EngineHost.RunFrames(10);
+
+            Assert.Equal(100 - 15, zombie.damageHandler.Health);
+            NoErrors();
+        }
+
+        [Fact]
+        public void CrossMenuSwitchesTabsAndListsTheInventoryByCategory()
+        {
+            Start();
+            inventory.AddItem(EBlockType.Dirt, 3, false);
+            inventory.AddItem(EBlockType.Bread, 1, false);
+
+            Run("call CBottomBar.ItemInventoryClick");
+            Assert.True(game.NonPauseMenuManager.IsInCrossMenu);
+            Assert.True(inventory.inventoryMenuScript.isActiveAndEnabled);
+            Assert.Equal(new[] { EBlockType.Dirt, EBlockType.Bread }, inventory.inventoryMenuScript.inventoryItemList.Where(i => i.gameObject.activeSelf).Select(i => i.type));
+            Assert.Equal(EBlockType.Bread, inventory.GetItemsByCategory(EBlockCategory.Food).Single().Key);
+            Run("call CCrossMenuManager.ArmorClick");
+            Assert.True(game.crossMenu.GetArmorManager().isActiveAndEnabled);
+            Assert.False(inventory.inventoryMenuScript.isActiveAndEnabled);
+            Run("call CCrossMenuManager.MeltingClick");
+            Assert.True(game.crossMenu.GetMeltingManager().isActiveAndEnabled);
+            Run("call CCrossMenuManager.CraftClick");
+            Assert.True(game.crossMenu.GetCraftManager().isActiveAndEnabled);
+            Run("call CCrossMenuManager.BlockClick");
+            Run("call CCrossMenuManager.ButtonBackToGameAction");
+
+            Assert.False(game.NonPauseMenuManager.IsInNotPausedMenu);
+            NoErrors();
+        }
+
+        [Fact]
+        public void WornArmorLowersTheDamageThePlayerTakes()
+        {
+            Start();
+            inventory.AddItem(EBlockType.IronArmorFace, 1, false);
+            inventory.AddItem(EBlockType.GoldArmorTorso, 1, false);
+            Run("call CBottomBar.ItemInventoryClick");
+            Run("call CCrossMenuManager.ArmorClick");
+            // The grid items are named by the type (an aliased one by either of its names).
+            Choose("ItemA" + EBlockType.IronArmorFace, "CArmorItemComponent");
+            Choose("ItemA" + EBlockType.GoldArmorTorso, "CArmorItemComponent");
+            var slots = Find<CArmorItemComponent>(game.crossMenu.GetArmorManager()).Where(a => a.IsEquiped);
+            Assert.Equal(new[] { EBlockType.IronArmorFace, EBlockType.GoldArmorTorso, EBlockType.None, EBlockType.None }, slots.Select(s => s.Type));
+            Assert.Equal(10 + 15, game.playerManager.damageHandler.Armor);
+            game.playerManager.GetDamage(new DamageInfo(50, EWeaponType.Hand, 0f, null));
+            Assert.Equal(100 - 50 * (125 - 25) / 125, game.playerManager.damageHandler.Health);
+
+            Choose("Slot1", "CArmorItemComponent");
+
+            Assert.Equal(10, game.playerManager.damageHandler.Armor);
+            NoErrors();
+        }
+
+        [Fact]
+        public void FurnaceMeltsWhatTheInventoryPaysForInTurn()
+        {
+            Start();
+            Aim(0, 3);
+            inventory.AddItem(EBlockType.Sand, 1, false);
+            inventory.AddItem(EBlockType.Grain, 3, false);
+            inventory.AddItem(EBlockType.Coal, 2, false);
+            Hold(EBlockType.Furnace, 1);
+            Run("tap 640 360");
+            Run("tap 640 360");
+            var melting = game.crossMenu.GetMeltingManager();
+            Assert.True(melting.isActiveAndEnabled);
+            var recipes = Find<CMeltingItemComponent>(melting).Where(r => r.IsActive).Select(r => r.Type);
+            Assert.Equal(new[] { EBlockType.Glass, EBlockType.Bread }, recipes);
+
+            Melt(EBlockType.Glass);
+            Assert.Equal(0, inventory.GetItemAmount(EBlockType.Sand));
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Coal));
+            Melt(EBlockType.Bread);
+            Run("call CMeltingManager.MeltingItemWaitClick 1");
+            Assert.Equal(3, inventory.GetItemAmount(EBlockType.Grain));
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Coal));
+            Melt(EBlockType.Bread);
+            Run("seconds 6");
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Glass));
+            // The bread moved up and melts: its progress bar fills.
+            var progress = Find<RectTransform>(Find<CMeltingItemWaiting>(melting).First()).Single(t => t.name == "progressBar");
+            Assert.InRange(progress.localScale.x, 0.05f, 0.2f);
+            Run("seconds 8");
+
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Bread));
+            NoErrors();
+        }
+
+        /// <summary>
+        /// Chooses the recipe and coal on the melting tab's lists and starts it.
+        /// </summary>
+        private void Melt(EBlockType pRecipe)
+        {
+            Choose("Item" + pRecipe, "CMeltingItemComponent");
+            Run("call CMeltingManager.MeltingMenuClick 1");
+            Choose("ItemCoal", "CMeltingItemComponent");
+            Run("call CMeltingManager.MeltingMenuClick 0");
+            Run("call CMeltingManager.MeltingButtonClick");
+        }
+    }
+}
