@@ -985,11 +985,11 @@ namespace CraftingDead
 
         public void Shoot(Vector2 pOffsetUV)
         {
-            // When the weapon reports false, one StoneArrow is added to the inventory.
+            // When the weapon reports false, the arrow TryShoot took is given back.
             if (!handWeapon.Shoot(pOffsetUV))
             {
                 //vystrelovani kamenu z praku
-                CGameController.Instance.playerManager.AddItem(EBlockType.StoneArrow, 1, false);
+                CGameController.Instance.playerManager.AddItem(CConfigWeapons.GetArrowType(CConfigBlocks.GetWeaponType(handWeapon.GetHandedWeapon())), 1, false);
             }
         }
 

@@ -309,6 +309,22 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void ArrowThatCannotHurtWhatItHitsComesBackAsItsOwnKind()
+        {
+            Start();
+            game.world.CreateBlock(EBlockType.BrickBlock, eye + new CPosition3(0, 0, 1), SDirectionInfo.defaultDirection, ESource.PlayerGod);
+            Hold(EBlockType.GoldBow, 1);
+            inventory.AddItem(EBlockType.GoldArrow, 1, false);
+
+            Run("tap 640 360");
+            Run("call CHandPicker.Shoot 0,0");
+
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.GoldArrow));
+            Assert.Equal(0, inventory.GetItemAmount(EBlockType.StoneArrow));
+            NoErrors();
+        }
+
+        [Fact]
         public void CrossMenuSwitchesTabsAndListsTheInventoryByCategory()
         {
             Start();
