@@ -107,23 +107,26 @@ namespace CraftingDeadHost
         }
 
         /// <summary>
-        /// The first live object of a component type, as a button wired in the scene would reach it.
+        /// The first live object of a component type, as a button wired in the scene would reach it;
+        /// with pObject, the one on the shown object of that name (an item's button in a list).
         /// </summary>
-        private static object Target(Type pType)
+        private static object Target(Type pType, string pObject = null)
         {
             if (!typeof(Object).IsAssignableFrom(pType))
             {
                 return null;
             }
-            return EngineHost.LiveComponents(pType).FirstOrDefault();
+            return EngineHost.LiveComponents(pType).FirstOrDefault(c => pObject == null || (c.name == pObject && c.gameObject.activeInHierarchy));
         }
 
         private string Call(string pTarget, string[] pArgs)
         {
             var dot = pTarget.LastIndexOf('.');
+            // OBJECT:TYPE.METHOD names the object too.
+            var colon = pTarget.LastIndexOf(':', dot);
             object live;
             Type type;
-            var error = Resolve(pTarget.Substring(0, dot), out live, out type);
+            var error = Resolve(pTarget.Substring(colon + 1, dot - colon - 1), out live, out type);
             if (error != null)
             {
                 return error;
@@ -141,7 +144,7 @@ namespace CraftingDeadHost
             {
                 return "no method " + pTarget + " with " + pArgs.Length + " arguments";
             }
-            var target = method.IsStatic ? null : live;
+            var target = method.IsStatic ? null : colon < 0 ? live : Target(type, pTarget.Substring(0, colon));
             if (!method.IsStatic && target == null)
             {
                 return "no live " + type.Name;

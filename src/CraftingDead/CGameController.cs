@@ -205,6 +205,9 @@ namespace CraftingDead
             GetComponent<CAutosaveController>().StartTimer();
             game.adController.SetInGame();
             game.ga.SendScreenHit(CCraftingDead.mainGameSceneName);
+            // The menus lay out their pages once, with the inventory as loaded.
+            StartCoroutine(crossMenu.CacheMenu());
+            StartCoroutine(chestMenu.CacheMenu());
             loadingScreen.gameObject.SetActive(false);
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using SolvoTix;
 using UnityEngine;
 
@@ -69,14 +70,13 @@ namespace CraftingDead
         }
 
         /// <summary>
-        /// Sets the build direction of the hand picker and mirrors it here.
+        /// Mirrors the build direction the hand picker was set to (CHandPicker.SetDirection).
         /// </summary>
         public void SetDirection(EDirection pDirection, ERotation pRotationX, ERotation pRotationZ)
         {
             frontSide = pDirection;
             rotationX = pRotationX;
             rotationZ = pRotationZ;
-            CSingleton<CGameController>.Instance.handPicker.SetDirection(pDirection, pRotationX, pRotationZ);
         }
 
         #region Items
@@ -257,7 +257,8 @@ namespace CraftingDead
         {
             List<KeyValuePair<EBlockType, SInventoryItem>> items = new List<KeyValuePair<EBlockType, SInventoryItem>>();
             CInventoryManager inventoryManager = inventory;
-            foreach (EBlockCategory category in Enum.GetValues(typeof(EBlockCategory)))
+            // Once each value: Weapon is another name of Tool.
+            foreach (EBlockCategory category in Enum.GetValues(typeof(EBlockCategory)).Cast<EBlockCategory>().Distinct())
             {
                 items.AddRange(inventoryManager.GetItemsByCategory(category));
             }
