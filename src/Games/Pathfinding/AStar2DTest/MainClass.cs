@@ -75,6 +75,15 @@ namespace Games.Pathfinding.AStar2DTest
         {
             Console.WriteLine("Starting...");
 
+            // The world to walk on: the game started as its host starts it, the flat ground of the POI
+            // editor generated around (0, 0); the map lies on it, for a body of a player's height.
+            CraftingDeadHost.Game.Start(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "AStar2DTest"));
+            CCraftingDead.Instance.SetNewGame(CCraftingDead.EGameMode.EditorPoi, "AStar2DTest");
+            CCraftingDead.Instance.LoadGameScene();
+            do UnityEngine.EngineHost.RunFrame(); while (CGameController.Instance.loadingScreen.gameObject.activeSelf);
+            Z = CGameController.Instance.world.GetHighestBlockHeight(0, 0) + 1;
+            Height = 2;
+
 			AStar aStar = new AStar ();
 
             AStarNode2D objB = new AStarNode2D(null, null, 0, 9, 9 );
