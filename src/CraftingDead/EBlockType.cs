@@ -220,8 +220,8 @@ namespace CraftingDead {
 		ARMAVEST = DiamondArmorTorso,
 		ARMAPANTS = DiamondArmorLeggins,
 		ARMABOOTS = DiamondArmorFeet,
-		// Tools and weapons
-		WoodenHammer,
+		// Tools and weapons, numbered on from where the armor table's 16 names stood (stored blocks keep their numbers)
+		WoodenHammer = HELMET + 17,
 		WoodenPickAxe,
 		WoodenPickaxe = WoodenPickAxe,
 		WoodenShovel,
