@@ -3,7 +3,7 @@
 //
 // Model (there is no animator controller here):
 // - An animator starts in the state "Idle" and returns to it when a declared state's length has
-//   passed.
+//   passed; a looping state (a looping clip) starts over instead, and its events come again.
 // - SetTrigger(t) at once enters the state declared for t with DeclareState (or, without one, a
 //   state named t that holds until the next trigger), restarts it if it is already running,
 //   drops the events still pending from the state it leaves, and schedules the events declared
@@ -32,6 +32,7 @@ namespace UnityEngine
 			public string trigger;
 			public string state;
 			public float length;
+			public bool loop;
 		}
 
 		private struct EventDeclaration
@@ -52,6 +53,8 @@ namespace UnityEngine
 		private List<EventDeclaration> declaredEvents = new List<EventDeclaration>();
 		private List<PendingEvent> pendingEvents = new List<PendingEvent>();
 		private string currentState = DefaultStateName;
+		private string currentTrigger;
+		private bool stateLoops;
 		private float stateTime;
 		private float stateLength;
 		private float playbackSpeed = 1f;
@@ -70,13 +73,13 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Host-facing (not Unity API): pressing trigger enters stateName, which lasts length seconds
-		/// of animator time and then returns to "Idle" (length ≤ 0: it holds until the next trigger).
-		/// Declare on the prefab before it is instantiated; clones copy it.
+		/// of animator time and then returns to "Idle" (length ≤ 0: it holds until the next trigger), or
+		/// with loop starts over. Declare on the prefab before it is instantiated; clones copy it.
 		/// </summary>
-		public void DeclareState(string trigger, string stateName, float length)
+		public void DeclareState(string trigger, string stateName, float length, bool loop = false)
 		{
 			declaredStates.RemoveAll(d => d.trigger == trigger);
-			declaredStates.Add(new StateDeclaration { trigger = trigger, state = stateName, length = length });
+			declaredStates.Add(new StateDeclaration { trigger = trigger, state = stateName, length = length, loop = loop });
 			StringToHash(trigger);
 		}
 
@@ -139,13 +142,16 @@ namespace UnityEngine
 		private void EnterState(string trigger)
 		{
 			currentState = trigger;
+			currentTrigger = trigger;
 			stateLength = 0f;
+			stateLoops = false;
 			foreach (var d in declaredStates)
 			{
 				if (d.trigger == trigger)
 				{
 					currentState = d.state;
 					stateLength = d.length;
+					stateLoops = d.loop;
 				}
 			}
 			stateTime = 0f;
@@ -197,7 +203,11 @@ namespace UnityEngine
 				due.Add(pendingEvents[0].method);
 				pendingEvents.RemoveAt(0);
 			}
-			if (stateLength > 0f && stateTime >= stateLength - Epsilon)
+			if (stateLength > 0f && stateTime >= stateLength - Epsilon && stateLoops)
+			{
+				EnterState(currentTrigger);
+			}
+			else if (stateLength > 0f && stateTime >= stateLength - Epsilon)
 			{
 				currentState = DefaultStateName;
 				stateTime = 0f;

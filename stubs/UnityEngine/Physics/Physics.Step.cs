@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics simulation step (not Unity API): in each fixed step every non-kinematic
-// Rigidbody moves by its velocity, then every new overlap of a rigidbody's collider with another
-// collider sends OnTriggerEnter (either is a trigger) or OnCollisionEnter to both GameObjects.
+// Rigidbody moves by its velocity (see Rigidbody.Integrate), then every new overlap of a rigidbody's collider with another
+// collider, and every collider a body's move stopped at, sends OnTriggerEnter (either is a trigger) or OnCollisionEnter to
+// both GameObjects.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -11,6 +12,9 @@ namespace UnityEngine
 	{
 		// Collider pairs (instance ids) that overlapped in the previous step.
 		private static HashSet<long> overlappingPairs = new HashSet<long>();
+
+		/// <summary>Number of the current step (a Rigidbody tells by it whether it took part in the last one).</summary>
+		internal static int stepCount;
 
 		static Physics()
 		{
@@ -28,6 +32,7 @@ namespace UnityEngine
 		private static void Reset()
 		{
 			overlappingPairs = new HashSet<long>();
+			stepCount = 0;
 		}
 
 		private struct LiveCollider
@@ -39,6 +44,7 @@ namespace UnityEngine
 
 		private static void Step()
 		{
+			stepCount++;
 			var bodies = new List<Rigidbody>();
 			foreach (Rigidbody body in EngineHost.LiveComponents<Rigidbody>())
 			{
@@ -112,6 +118,17 @@ namespace UnityEngine
 				}
 			}
 			overlappingPairs = now;
+
+			// A body whose move stopped at a collider touches it: a contact that begins, as an overlap does.
+			foreach (Rigidbody body in bodies)
+			{
+				Collider own = body.touched == null ? null : body.GetComponent<Collider>();
+				if (own != null && now.Add(PairKey(own.GetInstanceID(), body.touched.GetInstanceID())))
+				{
+					entered.Add(new KeyValuePair<LiveCollider, LiveCollider>(new LiveCollider { collider = own, body = body },
+						new LiveCollider { collider = body.touched, body = body.touched.attachedRigidbody }));
+				}
+			}
 
 			foreach (var pair in entered)
 			{

@@ -12,6 +12,9 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public const int AllLayers = ~0;
 
+		/// <summary>The acceleration of every body with useGravity, Unity's default.</summary>
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
 			int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
