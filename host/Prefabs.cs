@@ -29,7 +29,9 @@ namespace CraftingDeadHost
         private static readonly System.Collections.Generic.Dictionary<ENpcType, System.Type> npcClasses = new System.Collections.Generic.Dictionary<ENpcType, System.Type>
         {
             { ENpcType.Zombie, typeof(CEnemyNpc) },
-            { ENpcType.Skeleton, typeof(CShootingEnemy) }
+            { ENpcType.Skeleton, typeof(CShootingEnemy) },
+            { ENpcType.Chicken, typeof(CChicken) },
+            { ENpcType.Bee, typeof(CBee) }
         };
 
         public static void Register()
@@ -116,35 +118,98 @@ namespace CraftingDeadHost
 
         /// <summary>
         /// An NPC of a type: its class, body, collider, animator and model, with the values its inspector holds.
+        /// Its attack clip loops, and its animation event (OnAttackAnimation) is how it deals damage.
         /// </summary>
         private static GameObject NpcBody(ENpcType pType, System.Type pClass)
         {
+            bool small = pType == ENpcType.Chicken || pType == ENpcType.Bee;
+            var bodySize = small ? new Vector3(0.5f, 0.6f, 0.5f) : new Vector3(0.8f, 1.8f, 0.8f);
             var npc = new GameObject(pType.ToString());
             npc.layer = Layer.NPC;
+            npc.tag = "NPC";
             npc.AddComponent<CNpcPoolId>();
-            npc.AddComponent<Rigidbody>();
-            npc.AddComponent<Animator>();
+            // The scripts decay a knockback by multiplying it with the drag each step.
+            npc.AddComponent<Rigidbody>().drag = 0.9f;
+            var animator = npc.AddComponent<Animator>();
             var collider = npc.AddComponent<BoxCollider>();
-            collider.size = new Vector3(0.8f, 1.8f, 0.8f);
-            collider.center = new Vector3(0, 0.9f, 0);
+            collider.size = bodySize;
+            collider.center = new Vector3(0, bodySize.y / 2, 0);
             var model = new GameObject("Model");
             model.transform.SetParent(npc.transform, false);
             var script = (CNpcBase)npc.AddComponent(pClass);
             script.mainCollider = collider;
-            script.size = new CPosition3(1, 2, 1);
-            script.raycastPivot = new Vector3(0, 0.5f, 0);
+            // Rays at the feet, a block up and two up (a chicken turns from what it cannot jump on); a bee has one row.
+            script.size = new CPosition3(1, pType == ENpcType.Bee ? 1 : 2, 1);
+            script.raycastPivot = new Vector3(0, small ? 0.3f : 0.5f, bodySize.z / 2);
             var renderer = model.AddComponent<MeshRenderer>();
             renderer.sharedMaterial = Resources.Load<Material>("Materials/" + pType);
             Parts.Set(script, "meshRenderer", renderer);
             Parts.Set(script, "npcType", pType);
-            Parts.Set(script, "maxHealth", (short)100);
-            Parts.Set(script, "walkMovement", 0.03f);
-            Parts.Set(script, "runMovement", 0.06f);
+            Parts.Set(script, "movingType", pType == ENpcType.Bee ? EMovingType.Flying : pType == ENpcType.Chicken ? EMovingType.FourLegs : EMovingType.TwoLegs);
+            Parts.Set(script, "maxHealth", (short)(pType == ENpcType.Zombie ? 20 : pType == ENpcType.Skeleton ? 16 : pType == ENpcType.Chicken ? 6 : 4));
+            Parts.Set(script, "armor", (short)(pType == ENpcType.Zombie ? 10 : 0));
+            Parts.Set(script, "walkMovement", pType == ENpcType.Chicken ? 0.02f : 0.03f);
+            Parts.Set(script, "runMovement", pType == ENpcType.Skeleton || pType == ENpcType.Chicken ? 0.05f : 0.06f);
             Parts.Set(script, "baseSpeedAnim", 1f);
             Parts.Set(script, "runningSpeedAnim", 1f);
-            Parts.Set(script, "jumpSpeed", 5f);
+            // A jump lifts the body over a step of one block.
+            Parts.Set(script, "jumpSpeed", 1.2f);
+            Parts.Set(script, "soundTimer", new RangedFloat { minValue = 10f, maxValue = 30f });
+            Parts.Set(script, "rewards", NpcRewards(pType));
+            var enemy = script as CEnemyNpc;
+            if (enemy != null)
+            {
+                bool shoots = pType == ENpcType.Skeleton;
+                Parts.Set(enemy, "nightSpeedRate", 1.5f);
+                Parts.Set(enemy, "visibilityRange", shoots ? 15f : small ? 6f : 10f);
+                Parts.Set(enemy, "visibilityIncreaseAtNight", 10f);
+                Parts.Set(enemy, "visibilityAngle", 120f);
+                // The attack clip: a hand strikes at its start (before the AI's next look, 0.1 s on), a bow
+                // shoots halfway; it loops every damagePause.
+                Parts.Set(enemy, "damagePause", shoots ? 2f : 1f);
+                Parts.Set(enemy, "damageDelay", shoots ? 1f : 0.05f);
+                Parts.Set(enemy, "damageRange", shoots ? 10f : small ? 0.6f : 1f);
+                Parts.Set(enemy, "damageHeight", small ? 0.3f : 1.5f);
+                // A zombie's hand: its damage against blocks, and the larger one against the player.
+                Parts.Set(enemy, "damageInfo", new DamageInfo(small ? 2 : 4, EWeaponType.Hand, 0.2f, null, small ? 5 : 10));
+                Parts.Set(enemy, "playerRayOffset", new Vector3(0, small ? 0f : 0.6f, 0));
+                animator.DeclareState("Attack", "Attack", shoots ? 2f : 1f, true);
+                animator.DeclareEvent("Attack", shoots ? 1f : 0.05f, "OnAttackAnimation");
+            }
+            if (pType == ENpcType.Chicken)
+            {
+                Parts.Set(script, "eatsGrass", true);
+            }
+            if (pType == ENpcType.Bee)
+            {
+                Parts.Set(script, "maxHeight", 4f);
+                // The corpse's collider, on the dead layer with the body.
+                var death = npc.AddComponent<BoxCollider>();
+                death.size = new Vector3(0.3f, 0.3f, 0.3f);
+                death.center = new Vector3(0, 0.15f, 0);
+                death.enabled = false;
+                Parts.Set(script, "deathCollider", death);
+            }
             Parts.Fill(npc, false);
             return npc;
+        }
+
+        /// <summary>
+        /// What a kill gives the player: a zombie's grain and maybe iron, a skeleton's arrows, a chicken's egg, maybe a bee's hive.
+        /// </summary>
+        private static SReward[] NpcRewards(ENpcType pType)
+        {
+            switch (pType)
+            {
+                case ENpcType.Zombie:
+                    return new[] { new SReward { type = EBlockType.Grain, amount = 1, probability = 1f }, new SReward { type = EBlockType.Iron, amount = 1, probability = 0.1f } };
+                case ENpcType.Skeleton:
+                    return new[] { new SReward { type = EBlockType.StoneArrow, amount = 2, probability = 1f } };
+                case ENpcType.Chicken:
+                    return new[] { new SReward { type = EBlockType.Egg, amount = 1, probability = 1f } };
+                default:
+                    return new[] { new SReward { type = EBlockType.Hive, amount = 1, probability = 0.3f } };
+            }
         }
 
         /// <summary>

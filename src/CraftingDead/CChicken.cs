@@ -36,8 +36,16 @@ namespace CraftingDead
         }
 
 
+        /// <summary>
+        /// The egg is an item placed in the free cell at the chicken's feet; breaking it picks it up.
+        /// </summary>
         private void LayEgg()
         {
+            CWorld world = CGameController.Instance.world;
+            if (world.GetBlock(centerPosition) == null)
+            {
+                world.CreateBlock(EBlockType.Egg, centerPosition, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
+            }
         }
     }
 }

@@ -704,6 +704,17 @@ namespace CraftingDead
                     EBlockCategory.CraftItem
                 )
             },{
+                // Its picture is the cookie's until the atlas has an egg.
+                EBlockType.Egg,
+                new C1BillboardBlockData
+                (
+                    new CPosition2(15, 10),
+                    new CPosition2(15, 7),
+                    0,
+                    3f,
+                    EBlockCategory.Food
+                )
+            },{
                 EBlockType.RedMushroom,
                 new C1BillboardBlockData
                 (
@@ -1670,6 +1681,7 @@ namespace CraftingDead
             { EBlockType.TorchMedieval, 2 },
             { EBlockType.Bread, 10 },
             { EBlockType.Cookie, 15 },
+            { EBlockType.Egg, 10 },
         };
 
         /// <summary>
@@ -1817,6 +1829,7 @@ namespace CraftingDead
             { EBlockType.TorchMedieval, EBlockCategory.Food },
             { EBlockType.Bread, EBlockCategory.Food },
             { EBlockType.Cookie, EBlockCategory.Food },
+            { EBlockType.Egg, EBlockCategory.Food },
             { EBlockType.RedMushroom, EBlockCategory.Armor },
             { EBlockType.IronArmorFace, EBlockCategory.Armor },
             { EBlockType.GoldArmorFace, EBlockCategory.Armor },
@@ -1869,6 +1882,7 @@ namespace CraftingDead
             { EBlockType.TheDevilsDoorFill, EDamageType.Good },
             { EBlockType.TheDevilsDoorClose, EDamageType.Good },
             { EBlockType.GrassPlant, EDamageType.Good },
+            { EBlockType.Egg, EDamageType.Good },
             { EBlockType.SnowPlant, EDamageType.Good },
             { EBlockType.SnowPlant2, EDamageType.Good },
             { EBlockType.Deadbush, EDamageType.Good },

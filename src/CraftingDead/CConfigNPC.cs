@@ -16,6 +16,9 @@ namespace CraftingDead
         {
             { ENpcType.Zombie, new SNpcGeneratorData(1, 0.3f, 0.6f) },
             { ENpcType.Skeleton, new SNpcGeneratorData(3, 0.1f, 0.4f) },
+            { ENpcType.Chicken, new SNpcGeneratorData(1, 0.5f) },
+            // Bees fly by day and mostly rest at night; they do not grow likelier.
+            { ENpcType.Bee, new SNpcGeneratorData(1, 0.3f, 0.1f, false) },
         };
 
         /// <summary>
@@ -25,6 +28,9 @@ namespace CraftingDead
         {
             { ENpcType.Zombie, ENpcCategory.Enemy },
             { ENpcType.Skeleton, ENpcCategory.Enemy },
+            { ENpcType.Chicken, ENpcCategory.Friendly },
+            // A bee stings, but it is wildlife and not part of the night's enemies.
+            { ENpcType.Bee, ENpcCategory.Neutral },
         };
 
         /// <summary>
@@ -38,6 +44,24 @@ namespace CraftingDead
                     { EBiomeType.Field, new[] { ENpcType.Zombie, ENpcType.Skeleton } },
                     { EBiomeType.Desert, new[] { ENpcType.Zombie, ENpcType.Skeleton } },
                     { EBiomeType.Tundra, new[] { ENpcType.Zombie, ENpcType.Skeleton } },
+                }
+            },
+            {
+                // Survival's wildlife: chickens where grass grows, bees where it is warm.
+                ENpcCategory.Neutral, new Dictionary<EBiomeType, ENpcType[]>(new EBiomeTypeComparer())
+                {
+                    { EBiomeType.Field, new[] { ENpcType.Chicken, ENpcType.Bee } },
+                    { EBiomeType.Desert, new[] { ENpcType.Bee } },
+                    { EBiomeType.Tundra, new[] { ENpcType.Chicken } },
+                }
+            },
+            {
+                // Creative's harmless animals.
+                ENpcCategory.Friendly, new Dictionary<EBiomeType, ENpcType[]>(new EBiomeTypeComparer())
+                {
+                    { EBiomeType.Field, new[] { ENpcType.Chicken } },
+                    { EBiomeType.Desert, new[] { ENpcType.Chicken } },
+                    { EBiomeType.Tundra, new[] { ENpcType.Chicken } },
                 }
             },
         };

@@ -283,6 +283,8 @@ namespace CraftingDead {
 		WereWolfHand,
 		ZombieGolemHand,
 		Last,
+		// Food a chicken lays (after the rest, so stored numbers stay).
+		Egg,
 		/// <summary>
 		/// Count must stay last and at most 255 to fit in the byte type.
 		/// </summary>

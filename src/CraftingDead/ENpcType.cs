@@ -7,6 +7,8 @@ namespace CraftingDead
     {
         None,
         Zombie,
-        Skeleton
+        Skeleton,
+        Chicken,
+        Bee
     }
 }
