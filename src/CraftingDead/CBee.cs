@@ -95,10 +95,10 @@ namespace CraftingDead
             CastHeightRays();
 
 
-            // Past maxHeight while climbing, the whole velocity is reversed, not only y.
+            // Past maxHeight while climbing, it goes on descending.
             if (velocity.y > 0 && GetHeight() > this.maxHeight)
             {
-                this.velocity = -this.velocity;
+                this.velocity = new Vector3(velocity.x, -velocity.y, velocity.z);
             }
         }
 

@@ -130,6 +130,11 @@ namespace CraftingDead
         {EBlockType.IronArrow, new WeaponInfo(10, EWeaponType.Arrow)},
         {EBlockType.GoldArrow, new WeaponInfo(15, EWeaponType.Arrow)},
         {EBlockType.DiaArrow, new WeaponInfo(25, EWeaponType.Arrow)},
+        //Spikes, against who touches them
+        {EBlockType.WoodSpikes, new WeaponInfo(2, EWeaponType.Spear)},
+        {EBlockType.IronSpikes, new WeaponInfo(4, EWeaponType.Spear)},
+        {EBlockType.GoldSpikes, new WeaponInfo(6, EWeaponType.Spear)},
+        {EBlockType.DiaSpikes, new WeaponInfo(10, EWeaponType.Spear)},
         //ostatni
         {EBlockType.Last, new WeaponInfo(2, EWeaponType.Hand, 0.15f)},
         {EBlockType.ZombieHand, new WeaponInfo(4, EWeaponType.Hand, 0.2f)},

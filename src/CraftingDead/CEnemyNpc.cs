@@ -202,7 +202,7 @@ namespace CraftingDead {
             // most 1.5 below and no higher than the NPC's own height above its feet.
             if(npcType != ENpcType.Skeleton && (displacement.y < -1.5f || displacement.y > size.y)) {
                 hit = CUtility.emptyHit;
-            } else if(Vector3.Cross(transform.forward, displacement.normalized).y * Mathf.Rad2Deg < maxAngle) {
+            } else if(Vector3.Angle(transform.forward, displacement) < maxAngle) {
                 // Two rays spaced 0.1 apart mean one thin edge cannot hide the player. The right
                 // ray's hit is kept in hit unless only the left one struck.
                 bool rightHit = Physics.Raycast(origin + sideOffset, direction, out hit, maxDistance, LayerMasks.Collidable, QueryTriggerInteraction.Ignore);
@@ -439,12 +439,15 @@ namespace CraftingDead {
             // its 45° turns.
             if(!isPathFindingActive)
                 LookAtPlayer();
+            // The rays are cast anew: while it attacked (not moving) they were left as they were.
+            CastHeightRays();
 
             SetMovingState(EMovingState.Following);
         }
 
 		public override bool GetDamage(DamageInfo pDamageInfo, bool pInstantKill = false) {
-			// check
+			// check: a corpse takes no more hits (nor gives its rewards again)
+			if (dead) return true;
 			base.GetDamage(pDamageInfo, pInstantKill);
 
             if (damageHandler.Dead) {
@@ -638,8 +641,9 @@ namespace CraftingDead {
                 if (ExtensionForUnityObject.IsNotNull(hit.transform)) {
                     if(npcType != ENpcType.Skeleton) {
                         DamagedObjectInfo obstacle = CUtility.GetDamagedObjectInfo(ref hit, CSingleton<CGameController>.Instance.world);
-                        // Other enemies in the way are never attacked.
-                        if (!(obstacle.damageable is CEnemyNpc)) {
+                        // Other enemies in the way are never attacked, nor what cannot be (a row's
+                        // stale hit on a block broken meanwhile).
+                        if (obstacle.damageable != null && !(obstacle.damageable is CEnemyNpc)) {
                             SetAttackingTarget(obstacle.damageable, true);
                             return true;
                         }
@@ -967,10 +971,9 @@ namespace CraftingDead {
         public void LookAtPlayer(bool pReverse = false) {
 			if(pReverse) {
 				Vector3 targetPosition = playerTransform.position;
-				// Only x and z are mirrored through the world origin, so the result points away
-				// from the player only when the NPC is near the origin.
-				targetPosition.x = -targetPosition.x;
-				targetPosition.z = -targetPosition.z;
+				// The player mirrored through the NPC (x and z), so it looks away from him.
+				targetPosition.x = 2 * transform.position.x - targetPosition.x;
+				targetPosition.z = 2 * transform.position.z - targetPosition.z;
 				SetLookingDirection(targetPosition);
 			} else
 				SetLookingDirection(this.playerTransform.position);

@@ -59,6 +59,7 @@ namespace CraftingDead
             // around the player, each in its own random direction.
             float distance = Random.Range(MinDistanceFromPlayer, CGameController.Instance.chunkRecycler.chunksVisibility * 10);
 
+            int misses = 0;
             for (int i = 0; i < enemiesAtDay; ++i)
             {
                 Vector2 direction = Random.insideUnitCircle.normalized;
@@ -72,8 +73,8 @@ namespace CraftingDead
                 {
                     CDebug.LogWarning("CEnemyWaveManager: Position " + position + " is out of world");
                     // A point outside the world does not use up a slot; the same index is retried
-                    // with a new direction at the same distance.
-                    --i;
+                    // with a new direction at the same distance, ten times an enemy at most.
+                    if (++misses < 10 * enemiesAtDay) --i;
                     continue;
                 }
 

@@ -18,7 +18,8 @@ namespace CraftingDead {
         bool runningAway;
 			
         public override bool GetDamage(DamageInfo pDamageInfo, bool pInstantKill = false) {
-            // check
+            // check: a corpse takes no more hits (nor gives its rewards again)
+            if (dead) return true;
             base.GetDamage(pDamageInfo, pInstantKill);
 
             if(damageHandler.Dead) {
@@ -95,9 +96,8 @@ namespace CraftingDead {
             // clears it, and a null block or one that is not grass leaves it null.
             if(this.eatsGrass && this.eatingBlock == null) {
                 Vector3 position = transform.position;
-                // Coordinates are rounded up with Ceiling to choose the block the animal stands
-                // over.
-                eatingBlock = CSingleton<CGameController>.Instance.world.GetBlock(new CPosition3((int)Math.Ceiling(position.x), (int)Math.Ceiling(position.y), (int)Math.Ceiling(position.z)), true);
+                // The block the animal stands on: the cell half a block under its feet.
+                eatingBlock = CSingleton<CGameController>.Instance.world.GetBlock(new CPosition3(position + CVector3.down * 0.5f), true);
                 if(eatingBlock == null || eatingBlock.type != EBlockType.Grass) {
                     eatingBlock = null;
                     return;
@@ -162,12 +162,14 @@ namespace CraftingDead {
 			
         protected void CompleteEat() {
             // Grass turns to soil and regrows after 10 s. The chunk owns the timer, so regrowth
-            // happens even when this animal dies or is disabled.
+            // happens even when this animal dies or is disabled. Eating loaded from a save has no
+            // block: it ends with nothing eaten.
+            if (this.eatingBlock == null) return;
             this.eatingBlock.SetBlock(EBlockType.Soil);
             this.eatingBlock.chunk.UpdateNext();
             // eatingBlock is cleared only in this callback, and Eat stays blocked until it fires.
             this.eatingBlock.chunk.Timer(delegate() {
-                this.eatingBlock.type = EBlockType.Grass;
+                if (this.eatingBlock.type == EBlockType.Soil) this.eatingBlock.SetBlock(EBlockType.Grass);
                 this.eatingBlock.chunk.UpdateNext();
                 this.eatingBlock = null;
             }, 10f, true);

@@ -183,7 +183,7 @@ namespace CraftingDead
         }
 
         public CDamageEnemyHandler damageHandler { get; private set; }
-        private DamageInfo damageInfoToSpikes = new DamageInfo(1, EWeaponType.None);
+        private DamageInfo damageInfoToSpikes = new DamageInfo(1, EWeaponType.Hand);
         
         public bool dead { get { 
             return damageHandler == null ? true : damageHandler.Dead; 

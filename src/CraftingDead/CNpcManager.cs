@@ -352,7 +352,7 @@ namespace CraftingDead
 
                             if (Array.IndexOf(spawningBlocks, downBlock.type) >= 0)
                             {
-                                pPosition.y = belowPos.y + 1;
+                                pPosition.y = downBlock.globalPosition.y + 1;
                                 break;
                             }
 
@@ -641,7 +641,7 @@ namespace CraftingDead
         public SerializedNPCs Save()
         {
             // One SerializedNPCs is reused. Each Save clears it, so an earlier result changes with
-            // the next call. Only NPCs whose isActive is true are written.
+            // the next call. Only living NPCs are written, also those waiting for their chunk.
             serializedNpCs.npcs.Clear();
             int npcsCount = npcList.Count;
 
@@ -649,7 +649,7 @@ namespace CraftingDead
             {
                 CNpcBase npc = npcList[i];
 
-                if (npc.isActive)
+                if (npc.alive)
                 {
                     serializedNpCs.npcs.Add(npc.Save());
                 }
