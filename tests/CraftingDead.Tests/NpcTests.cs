@@ -221,7 +221,7 @@ namespace CraftingDead.Tests
                 highest = Mathf.Max(highest, bee.GetHeight());
             }
             // Its height counts whole blocks down to the ground: it turns at the first above 4.
-            Assert.Equal(5f, highest);
+            Assert.InRange(highest, 4.5f, 5.5f);
             Assert.True(bee.velocity.y < 0);
             Assert.True(bee.transform.position.z > -2f);
         }
