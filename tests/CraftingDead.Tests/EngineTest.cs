@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -73,12 +77,39 @@ namespace CraftingDead.Tests
         /// </summary>
         protected static void PlayUntilGenerated()
         {
+            ReloadBlockModels();
             EngineHost.RunFrame();
             for (int i = 0; i < 2000 && CGameController.Instance.loadingScreen.gameObject.activeSelf; i++)
             {
                 EngineHost.RunFrame();
             }
             Assert.False(CGameController.Instance.loadingScreen.gameObject.activeSelf);
+        }
+
+        /// <summary>
+        /// The block table is static: its object blocks keep the models of the engine that first
+        /// loaded them, which the engine reset between tests destroyed. They are loaded again, as
+        /// a new process would.
+        /// </summary>
+        protected static void ReloadBlockModels()
+        {
+            const BindingFlags fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            var blocks = (IDictionary<EBlockType, CBlockDataBase>)typeof(CConfigBlocks).GetField("blocks", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            foreach (var data in blocks.Values.OfType<CObjectBlockData>())
+            {
+                for (var type = data.GetType(); type != typeof(CBlockDataBase); type = type.BaseType)
+                {
+                    foreach (var field in type.GetFields(fields).Where(f => typeof(Object).IsAssignableFrom(f.FieldType)))
+                    {
+                        var stale = (Object)field.GetValue(data);
+                        if (!ReferenceEquals(stale, null) && stale == null)
+                        {
+                            var model = Resources.Load<GameObject>("Prefabs/" + (stale is Component part ? part.gameObject : stale).name);
+                            field.SetValue(data, stale is GameObject ? (object)model : model.GetComponent(stale.GetType()));
+                        }
+                    }
+                }
+            }
         }
 
         public void Dispose()

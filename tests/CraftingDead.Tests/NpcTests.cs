@@ -102,18 +102,6 @@ namespace CraftingDead.Tests
             return npc;
         }
 
-        /// <summary>
-        /// The block table loads a model block's prefab once a process, and an engine reset (a test before this one)
-        /// destroys it: the spikes get theirs again.
-        /// </summary>
-        private static void ReloadSpikesModel(EBlockType pSpikes)
-        {
-            var data = CConfigBlocks.GetBlockData(pSpikes);
-            var model = Resources.Load<GameObject>("Prefabs/Spikes");
-            data.GetType().GetProperty("gameObject").SetValue(data, model);
-            data.GetType().GetProperty("gameObjectComponent").SetValue(data, model.GetComponent<CGameObjectComponent>());
-        }
-
         private static DamageInfo PlayerHit(int pDamage, EWeaponType pWeapon)
         {
             return new DamageInfo(pDamage, pWeapon, 0.2f, new DamageSource(player.transform, player));
@@ -318,7 +306,6 @@ namespace CraftingDead.Tests
         {
             StartOnFloor(0, -6);
             Parts.Set(CGameController.Instance.handItemController, "arrowForce", 30);
-            ReloadSpikesModel(EBlockType.DiaSpikes);
             world.CreateBlock(EBlockType.DiaSpikes, 5, FloorY + 1, 5, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
             Settle();
             var spiked = (CEnemyNpc)npcManager.GenerateNPC(ENpcType.Zombie, new Vector3(5, FloorY + 2f, 5), false, false, false, true);
@@ -351,6 +338,9 @@ namespace CraftingDead.Tests
             CConfigDebug.Instance.noGenerateEnemies = false;
             Vector3 home = player.transform.position;
 
+            // Ring points where the column's top chunk ends leave no chunk (so no biome) to spawn in: the
+            // draws are fixed to ones on open ground.
+            Random.InitState(2);
             SetDay(false);
             var wave = npcManager.GetNpcsByType<CEnemyNpc>(false).ToList();
             Assert.Equal(3, wave.Count);

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -41,35 +39,8 @@ namespace CraftingDead.Tests
             CCraftingDead.Instance.LoadGameScene();
             PlayUntilGenerated();
             EngineHost.RunFrames(3);
-            ReloadBlockModels();
             Vector3 feet = game.playerTransform.position;
             eye = new CPosition3(Mathf.RoundToInt(feet.x), (int)System.Math.Floor(feet.y + 2.1f), Mathf.RoundToInt(feet.z));
-        }
-
-        /// <summary>
-        /// The block table is static: its object blocks keep the models of the engine that first
-        /// loaded them, which the engine reset between tests destroyed. They are loaded again, as
-        /// a new process would.
-        /// </summary>
-        private static void ReloadBlockModels()
-        {
-            const BindingFlags fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            var blocks = (IDictionary<EBlockType, CBlockDataBase>)typeof(CConfigBlocks).GetField("blocks", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            foreach (var data in blocks.Values.OfType<CObjectBlockData>())
-            {
-                for (var type = data.GetType(); type != typeof(CBlockDataBase); type = type.BaseType)
-                {
-                    foreach (var field in type.GetFields(fields).Where(f => typeof(Object).IsAssignableFrom(f.FieldType)))
-                    {
-                        var stale = (Object)field.GetValue(data);
-                        if (!ReferenceEquals(stale, null) && stale == null)
-                        {
-                            var model = Resources.Load<GameObject>("Prefabs/" + (stale is Component part ? part.gameObject : stale).name);
-                            field.SetValue(data, stale is GameObject ? (object)model : model.GetComponent(stale.GetType()));
-                        }
-                    }
-                }
-            }
         }
 
         private void Run(string pCommand)
@@ -293,9 +264,11 @@ namespace CraftingDead.Tests
             Hold(EBlockType.GoldSword, 1);
             Run("tap 640 360");
             EngineHost.RunFrames(15);
-            Assert.Equal(100 - 12, zombie.damageHandler.Health);
+            // A zombie has 20 health and armor 10, which lets 115/125 of a hit through.
+            Assert.Equal(20 - 12 * 115 / 125, zombie.damageHandler.Health);
 
-            // The hit threw the zombie back; a second one takes the arrow.
+            // The hit zombie steps aside; a second one takes the arrow.
+            zombie.GetComponent<Rigidbody>().position = zombie.transform.position += new Vector3(4, 0, 0);
             zombie = game.npcManager.GenerateNPC(ENpcType.Zombie, game.playerTransform.position + new Vector3(0, 0, 1.5f), false, false, false, true);
             Hold(EBlockType.GoldBow, 1);
             inventory.AddItem(EBlockType.GoldArrow, 2, false);
@@ -304,7 +277,7 @@ namespace CraftingDead.Tests
             Run("call CHandPicker.Shoot 0,0");
             EngineHost.RunFrames(10);
 
-            Assert.Equal(100 - 15, zombie.damageHandler.Health);
+            Assert.Equal(20 - 15 * 115 / 125, zombie.damageHandler.Health);
             NoErrors();
         }
 
