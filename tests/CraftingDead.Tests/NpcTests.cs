@@ -7,7 +7,7 @@ using Xunit;
 namespace CraftingDead.Tests
 {
     /// <summary>
-    /// Step 7: NPCs in a small survival world (two chunks' render distance) whose clock stands still by day;
+    /// NPCs in a small survival world (two chunks' render distance) whose clock stands still by day;
     /// most tests put the player and the NPCs on a stone floor high above the ground.
     /// </summary>
     public class NpcTests : EngineTest
@@ -250,7 +250,7 @@ namespace CraftingDead.Tests
         public void SkeletonShootsArrowsThatHurtThePlayer()
         {
             StartOnFloor(0, -4);
-            // The player's bow (step 6) gives the arrows their speed.
+            // The player's bow gives the arrows their speed.
             Parts.Set(CGameController.Instance.handItemController, "arrowForce", 30);
             var skeleton = Spawn<CShootingEnemy>(ENpcType.Skeleton, 0, 4, player.transform.position);
 
