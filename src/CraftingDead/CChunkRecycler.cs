@@ -102,6 +102,9 @@ namespace CraftingDead
 
             CChunk newChunk = chunksQueue.Count > 0 ? chunksQueue.Dequeue() : world.CreateNewChunk();
             newChunk.Init(pPosition);
+            // A chunk loaded from disk or filled by a neighbour's tree is of its region's biome; a
+            // generator sets its own.
+            newChunk.biomeType = biomeController.GetBiomeFromPosition(new CPosition2(pPosition.x, pPosition.z));
             // Init takes block coordinates, but currentChunks is keyed by piece index, so the
             // division comes after Init. Adding the same index twice throws.
             pPosition.x /= world.chunkSize;
@@ -127,6 +130,7 @@ namespace CraftingDead
             pGeneratedNew = chunksQueue.Count == 0;
             pChunk = pGeneratedNew ? world.CreateNewChunk() : chunksQueue.Dequeue();
             pChunk.Init(pPosition);
+            pChunk.biomeType = biomeController.GetBiomeFromPosition(new CPosition2(pPosition.x, pPosition.z));
             pPosition.x /= world.chunkSize;
             pPosition.y /= world.chunkSize;
             pPosition.z /= world.chunkSize;

@@ -338,9 +338,6 @@ namespace CraftingDead.Tests
             CConfigDebug.Instance.noGenerateEnemies = false;
             Vector3 home = player.transform.position;
 
-            // Ring points where the column's top chunk ends leave no chunk (so no biome) to spawn in: the
-            // draws are fixed to ones on open ground.
-            Random.InitState(2);
             SetDay(false);
             var wave = npcManager.GetNpcsByType<CEnemyNpc>(false).ToList();
             Assert.Equal(3, wave.Count);

@@ -106,6 +106,10 @@ namespace CraftingDead.Tests
             Restart();
 
             Assert.Equal(EBlockType.Stone, world.GetBlock(placed, true).type);
+            // The chunk read from disk is of its region's biome, which NPC spawning asks for.
+            CChunk chunk;
+            Assert.True(world.GetChunkByWorldPosition(placed, out chunk));
+            Assert.NotEqual(EBiomeType.None, chunk.biomeType);
             Assert.Equal(position.ToString(), player.position.ToString());
             Assert.Equal(5, CGameController.Instance.playerManager.GetAmountItem(EBlockType.Coal));
             Assert.InRange(CGameController.Instance.dayController.seconds, saved + 55, saved + 62);
