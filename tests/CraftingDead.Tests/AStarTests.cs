@@ -21,7 +21,7 @@ namespace CraftingDead.Tests
         {
             for (int y = 1; y <= 2; y++)
             {
-                CGameController.Instance.world.CreateBlock(EBlockType.Stone, new CPosition3(5, y, z), SDirectionInfo.defaultDirection, ESource.PlayerGod);
+                world.CreateBlock(EBlockType.Stone, new CPosition3(5, y, z), SDirectionInfo.defaultDirection, ESource.PlayerGod);
             }
         }
 

@@ -135,12 +135,12 @@ namespace CraftingDead.Tests
             var filter = EngineHost.LiveComponents<Image>().Single(i => i.name == "WaterFilter");
             CPosition3 head = ((CPosition3)player.transform.position).Append(0, 1, 0);
 
-            CGameController.Instance.world.CreateBlock(EBlockType.Water01, head, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
+            world.CreateBlock(EBlockType.Water01, head, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
             EngineHost.RunFrame();
             Assert.Equal(new Color(0f, 0f, 1f, 0.2f), filter.color);
             Assert.Equal(90f, Camera.main.fieldOfView);
 
-            CGameController.Instance.world.RemoveBlock(head, ESource.PlayerOrNPC);
+            world.RemoveBlock(head, ESource.PlayerOrNPC);
             EngineHost.RunFrame();
             Assert.Equal(0f, filter.color.a);
             Assert.Equal(85f, Camera.main.fieldOfView);

@@ -19,6 +19,11 @@ namespace CraftingDead.Tests
     {
         protected readonly string dataDir;
 
+        protected static CWorld world
+        {
+            get { return CGameController.Instance.world; }
+        }
+
         protected EngineTest()
         {
             dataDir = Path.Combine(Path.GetTempPath(), "CraftingDeadTests", Guid.NewGuid().ToString("N"));

@@ -19,11 +19,6 @@ namespace CraftingDead.Tests
             get { return CGameController.Instance.npcManager; }
         }
 
-        private static CWorld world
-        {
-            get { return CGameController.Instance.world; }
-        }
-
         private static CPlayerManager player
         {
             get { return CGameController.Instance.playerManager; }

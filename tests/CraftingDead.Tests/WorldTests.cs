@@ -7,11 +7,6 @@ namespace CraftingDead.Tests
 {
     public class WorldTests : EngineTest
     {
-        private static CWorld world
-        {
-            get { return CGameController.Instance.world; }
-        }
-
         private static Transform player
         {
             get { return CGameController.Instance.playerTransform; }
