@@ -168,6 +168,9 @@ namespace CraftingDead.Tests
             Settle();
             var zombie = Spawn<CEnemyNpc>(ENpcType.Zombie, 5, 1, new Vector3(5, 0, 9));
             var chicken = Spawn<CChicken>(ENpcType.Chicken, -3, 1, new Vector3(-3, 0, 9));
+            // Their turns are random draws, and how many draws the world's start took depends on how many frames
+            // its generation thread took: the walk draws from a fixed seed.
+            Random.InitState(12345);
             zombie.SetMovingState(EMovingState.Walking);
             chicken.SetMovingState(EMovingState.Running);
 

@@ -61,6 +61,8 @@ namespace CraftingDead.Tests
         {
             CraftingDeadHost.Game.Start(dataDir);
             CCraftingDead.Instance.LoadGameScene();
+            // The scene loads in the next frame, and the promo answer may have come in the main menu's.
+            EngineHost.RunFrame();
             Assert.True(Online.PlayUntilAnswered(() => CPromoManager.Instance.PromoAppInfo != null));
             var app = CPromoManager.Instance.PromoAppInfo;
             var menus = CGameController.Instance.menuManager;
