@@ -71,7 +71,7 @@ namespace CraftingDead
             SetAlpha(infoText, pAlpha);
         }
 
-        private static void SetAlpha(Graphic pGraphic, float pAlpha)
+        internal static void SetAlpha(Graphic pGraphic, float pAlpha)
         {
             if (pGraphic != null)
             {
