@@ -23,7 +23,8 @@ namespace CraftingDeadHost
         /// Prefabs that the scenes reference (Unity keeps them as assets; here they are registered under these paths).
         /// </summary>
         public const string Chunk = "Host/Chunk", Light = "Host/Light", Npc = "Host/Npc/", Arrow = "Host/Arrow",
-            InventoryItem = "Host/InventoryItem", ArmorItem = "Host/ArmorItem", MeltingItem = "Host/MeltingItem";
+            InventoryItem = "Host/InventoryItem", ArmorItem = "Host/ArmorItem", MeltingItem = "Host/MeltingItem",
+            CraftingItem = "Host/CraftingItem";
 
         /// <summary>
         /// The NPC classes by type, as each NPC prefab carries its own.
@@ -49,6 +50,7 @@ namespace CraftingDeadHost
             Item<CInventoryItemComponent>(InventoryItem, true);
             Item<CArmorItemComponent>(ArmorItem, true);
             Item<CMeltingItemComponent>(MeltingItem, true);
+            Item<CCraftingItemComponent>(CraftingItem, true);
             EngineHost.RegisterPrefab(Light, TorchLight);
             foreach (var npc in npcClasses)
             {

@@ -134,7 +134,11 @@ namespace CraftingDeadHost
             Parts.Set(game.crossMenu, "inventoryManager", inventoryManager);
             Parts.Set(inventory, "inventoryItemPrefab", Resources.Load<GameObject>(Prefabs.InventoryItem));
             Parts.Set(inventoryManager, "inventoryMenuScript", inventory);
-            var crafting = Parts.Add<CCraftingManager>("Crafting", game.crossMenu.transform);
+            var crafting = UiPanel<CCraftingManager>("Crafting", game.crossMenu.transform);
+            Parts.Set(crafting, "craftingItemPrefab", Resources.Load<GameObject>(Prefabs.CraftingItem));
+            Parts.Set(crafting, "craftingTableTransform", Table("Items", crafting.transform));
+            // The combination's cells, ECraftingCombo._00 to _22.
+            Parts.Set(crafting, "comboCells", Parts.Many<CItemSource>("Cell", 9, crafting.transform));
             var armor = UiPanel<CArmorManager>("Armor", game.crossMenu.transform);
             Parts.Set(armor, "armorItemPrefab", Resources.Load<GameObject>(Prefabs.ArmorItem));
             // The worn pieces' slots, in CConfigArmor.EArmorType order, and the grid of the others.

@@ -382,6 +382,28 @@ namespace CraftingDead.Tests
             NoErrors();
         }
 
+        [Fact]
+        public void CraftingTabTradesTheIngredientsForAPickaxe()
+        {
+            Start();
+            inventory.AddItem(EBlockType.Stone, 4, false);
+            inventory.AddItem(EBlockType.StickWooden, 1, false);
+            Run("call CBottomBar.ItemInventoryClick");
+            Run("call CCrossMenuManager.CraftClick");
+            Choose("Item" + EBlockType.StonePickAxe, "CCraftingItemComponent");
+
+            // Three stones and two sticks: a stick is missing.
+            Run("call CCraftingManager.CraftingButtonClick");
+            Assert.Equal(0, inventory.GetItemAmount(EBlockType.StonePickAxe));
+            inventory.AddItem(EBlockType.StickWooden, 1, false);
+            Run("call CCraftingManager.CraftingButtonClick");
+
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.StonePickAxe));
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Stone));
+            Assert.Equal(0, inventory.GetItemAmount(EBlockType.StickWooden));
+            NoErrors();
+        }
+
         /// <summary>
         /// Chooses the recipe and coal on the melting tab's lists and starts it.
         /// </summary>
