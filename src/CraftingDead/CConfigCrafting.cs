@@ -74,6 +74,11 @@ namespace CraftingDead
             { EBlockType.DiaAxe, Recipe(ECraftingCombo.Combo7_4, 1, EBlockType.Diamond, EBlockType.StickWooden) },
             { EBlockType.DiaHammer, Recipe(ECraftingCombo.Combo7_1, 1, EBlockType.Diamond, EBlockType.StickWooden) },
             { EBlockType.DiaBow, Recipe(ECraftingCombo.Combo6_1, 1, EBlockType.Diamond, EBlockType.StickWooden) },
+            // Arrows: the tier's stick on a wooden stick
+            { EBlockType.StoneArrow, Recipe(ECraftingCombo.Combo2, 4, EBlockType.StickStone, EBlockType.StickWooden) },
+            { EBlockType.IronArrow, Recipe(ECraftingCombo.Combo2, 4, EBlockType.StickIron, EBlockType.StickWooden) },
+            { EBlockType.GoldArrow, Recipe(ECraftingCombo.Combo2, 4, EBlockType.StickGold, EBlockType.StickWooden) },
+            { EBlockType.DiaArrow, Recipe(ECraftingCombo.Combo2, 4, EBlockType.StickDiamond, EBlockType.StickWooden) },
             // Armor of each tier
             { EBlockType.LeatherArmorFace, Recipe(ECraftingCombo.Combo5, 1, EBlockType.CottonLeaves) },
             { EBlockType.LeatherArmorTorso, Recipe(ECraftingCombo.Combo8, 1, EBlockType.CottonLeaves) },
