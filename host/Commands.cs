@@ -300,7 +300,7 @@ namespace CraftingDeadHost
             {
                 // As a respawn does: the column the player lands in is loaded or generated at once; the chunk
                 // recycler then streams the ones around it.
-                CraftingDead.CGameController.Instance.chunkRecycler.ActualChunkGenerator.GenerateVerticalChunks((int)pPosition.x, (int)pPosition.z, CraftingDead.ESource.RespawnLoader);
+                CraftingDead.CGameController.Instance.world.LoadRespawnColumn(pPosition);
             }
             var body = player.GetComponent<Rigidbody>();
             if (body)

@@ -1149,6 +1149,7 @@ namespace CraftingDead
 
             if (TryGetLastBedPosition(out bedPosition))
             {
+                LoadRespawnColumn(bedPosition.ToVector3());
                 // The player is first tried standing one block above the bed. Failing that,
                 // positions within 2 in x and z are tried at the bed's own height.
                 bedPosition.y += 1;
@@ -1186,6 +1187,16 @@ namespace CraftingDead
             }
 
             return respawn;
+        }
+
+        /// <summary>
+        /// Loads or generates at once the chunk column that holds pPosition, with its region's
+        /// generator: a respawn's landing.
+        /// </summary>
+        public void LoadRespawnColumn(Vector3 pPosition)
+        {
+            CPosition3 chunk = GetClosestChunkPosition(pPosition);
+            CGameController.Instance.chunkRecycler.biomeController.GetRandomGenerator(new CPosition2(chunk.x, chunk.z)).GenerateVerticalChunks(chunk.x, chunk.z, ESource.RespawnLoader);
         }
 
         /// <summary>

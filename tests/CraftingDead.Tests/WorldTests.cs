@@ -74,6 +74,24 @@ namespace CraftingDead.Tests
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
         }
 
+        [Fact]
+        public void GotoOffTheGridLoadsTheChunkColumnHoldingThePointWithItsRegionsGenerator()
+        {
+            StartNewWorld();
+            var recycler = CGameController.Instance.chunkRecycler;
+            EBiomeType region = recycler.biomeController.GetBiomeFromPosition(new CPosition2(100, 0));
+            // The last generator used is another region's.
+            recycler.actualChunkGenerator = CConfigTerrain.chunkGenerators.Values.First(g => g.generatorType != region);
+
+            new CraftingDeadHost.Commands().Run("goto 103 60 7");
+
+            var column = world.currentChunks.Values.Where(c => c.position.x == 100 && c.position.z == 0).ToList();
+            Assert.NotEmpty(column);
+            Assert.All(column, c => Assert.Equal(region, c.biomeType));
+            Assert.All(world.currentChunks.Values, c => Assert.True(c.position.x % 10 == 0 && c.position.z % 10 == 0));
+            Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
         /// <summary>
         /// A new run of the host that loads the saved world pWorld.
         /// </summary>
