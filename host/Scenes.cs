@@ -176,9 +176,12 @@ namespace CraftingDeadHost
             var promoMenu = Parts.Add<CPromoMenu>("PromoMenu", game.menuManager.transform).gameObject;
             var rateMenu = Parts.Add<CRateMenuPopup>("RateMenu", game.menuManager.transform);
             Parts.Set(rateMenu, "Id", EGameMenuId.RateUs);
-            Parts.Set(game.menuManager, "menus", new[] { promoMenu, rateMenu.gameObject });
+            var deathMenu = Parts.Add<CDeathMenuPopup>("DeathMenu", game.menuManager.transform);
+            Parts.Set(deathMenu, "Id", EGameMenuId.Death);
+            Parts.Set(game.menuManager, "menus", new[] { promoMenu, rateMenu.gameObject, deathMenu.gameObject });
             promoMenu.SetActive(false);
             rateMenu.gameObject.SetActive(false);
+            deathMenu.gameObject.SetActive(false);
             game.NonPauseMenuManager = Parts.Add<CNonPauseMenuManagerCD>("NonPauseMenus", canvas);
             Parts.Set(game.NonPauseMenuManager, "menus", new[] { game.chestMenu.gameObject, game.crossMenu.gameObject });
             game.commercialBreakScreen = Parts.Add<CCommercialBreakScreen>("CommercialBreak", canvas);

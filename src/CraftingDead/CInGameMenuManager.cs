@@ -14,7 +14,8 @@ namespace CraftingDead
         public enum EMenu
         {
             Promo,
-            RateUs
+            RateUs,
+            Death
         }
 
         [SerializeField, Tooltip("Povinne. Objekty menu v poradi EMenu")]

@@ -115,6 +115,7 @@ namespace CraftingDead
         public void UpdateHealth(int pValue, bool pRelative)
         {
             damageHandler.UpdateHealth(pRelative ? damageHandler.Health + pValue : pValue);
+            OpenDeathMenu();
         }
 
         /// <summary>
@@ -147,7 +148,19 @@ namespace CraftingDead
                 }
                 damageHandler.Damage(pDamageInfo);
             }
+            OpenDeathMenu();
             return damageHandler.Dead;
+        }
+
+        /// <summary>
+        /// A dead player gets the death menu (CDeathMenuPopup), which pauses the game.
+        /// </summary>
+        private void OpenDeathMenu()
+        {
+            if (damageHandler.Dead)
+            {
+                CSingleton<CGameController>.Instance.menuManager.OpenMenu(CInGameMenuManager.EMenu.Death, false, true);
+            }
         }
         #endregion
 

@@ -6,6 +6,7 @@ namespace CraftingDead
     /// </summary>
     public enum EGameMenuId
     {
-        RateUs
+        RateUs,
+        Death
     }
 }

@@ -191,6 +191,41 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void DeadPlayerGetsHisHealthBackByAVideoOrRespawnsAtTheBed()
+        {
+            Start();
+            CPosition3 bed = Aim(90, 2, true) + new CPosition3(0, 1, 0);
+            Hold(EBlockType.BedRed, 1);
+            Run("tap 640 360");
+            // Far away, once saved, the bed's chunk is unloaded.
+            CChunk home = game.world.GetChunkByWorldPosition(bed);
+            for (int i = 0; i < 100 && home.saveState != CChunk.SaveState.Saved; i++)
+            {
+                EngineHost.RunFrame();
+            }
+            Run("goto 300 60 0");
+            EngineHost.RunFrames(60);
+            Assert.False(game.world.GetChunkByWorldPosition(bed, out _));
+
+            game.playerManager.GetDamage(new DamageInfo(100, EWeaponType.Hand, 0f, null));
+            Assert.True(game.paused);
+            Run("call CDeathMenuPopup.ButtonHealth");
+            EngineHost.RunFrames(3);
+            Assert.Equal(100, game.playerManager.damageHandler.Health);
+            Assert.Equal(300, game.playerTransform.position.x);
+            Assert.False(game.paused);
+
+            game.playerManager.GetDamage(new DamageInfo(100, EWeaponType.Hand, 0f, null));
+            Run("call CDeathMenuPopup.ButtonRespawn");
+
+            // one block above the bed (the frame after has begun its fall)
+            Assert.InRange(Vector3.Distance(bed.ToVector3() + Vector3.up, game.playerTransform.position), 0f, 0.05f);
+            Assert.Equal(100, game.playerManager.damageHandler.Health);
+            Assert.False(game.paused);
+            NoErrors();
+        }
+
+        [Fact]
         public void FenceJoinsItsNeighbourAndTorchLights()
         {
             Start();
