@@ -87,42 +87,42 @@ namespace CraftingDead
     {
         //HAMMER
         {EBlockType.WoodenHammer, new WeaponInfo(3, EWeaponType.Hammer, 0.15f)},
-        {EBlockType.IronHammer, new WeaponInfo(6, EWeaponType.Hammer, 0.2f)},
+        {EBlockType.StoneHammer, new WeaponInfo(6, EWeaponType.Hammer, 0.2f)},
         {EBlockType.GoldHammer, new WeaponInfo(8, EWeaponType.Hammer, 0.25f)},
         {EBlockType.DiaHammer, new WeaponInfo(12, EWeaponType.Hammer, 0.3f)},
         //PICKAXE
         {EBlockType.WoodenPickaxe, new WeaponInfo(2, EWeaponType.Pickaxe, 0.15f)},
-        {EBlockType.IronPickaxe, new WeaponInfo(4, EWeaponType.Pickaxe, 0.2f)},
+        {EBlockType.StonePickaxe, new WeaponInfo(4, EWeaponType.Pickaxe, 0.2f)},
         {EBlockType.GoldPickaxe, new WeaponInfo(6, EWeaponType.Pickaxe, 0.25f)},
         {EBlockType.DiaPickaxe, new WeaponInfo(10, EWeaponType.Pickaxe, 0.3f)},
         //SHOVEL
         {EBlockType.WoodenShovel, new WeaponInfo(2, EWeaponType.Shovel, 0.15f)},
-        {EBlockType.IronShovel, new WeaponInfo(4, EWeaponType.Shovel, 0.2f)},
+        {EBlockType.StoneShovel, new WeaponInfo(4, EWeaponType.Shovel, 0.2f)},
         {EBlockType.GoldShovel, new WeaponInfo(6, EWeaponType.Shovel, 0.25f)},
         {EBlockType.DiaShovel, new WeaponInfo(10, EWeaponType.Shovel, 0.3f)},
         //AXE
         {EBlockType.WoodenAxe, new WeaponInfo(2, EWeaponType.Axe, 0.15f)},
-        {EBlockType.IronAxe, new WeaponInfo(4, EWeaponType.Axe, 0.2f)},
+        {EBlockType.StoneAxe, new WeaponInfo(4, EWeaponType.Axe, 0.2f)},
         {EBlockType.GoldAxe, new WeaponInfo(6, EWeaponType.Axe, 0.25f)},
         {EBlockType.DiaAxe, new WeaponInfo(10, EWeaponType.Axe, 0.3f)},
         //BOW
         {EBlockType.WoodenBow, new WeaponInfo(2, EWeaponType.Bow, 0.15f)},
-        {EBlockType.IronBow, new WeaponInfo(4, EWeaponType.Bow, 0.2f)},
+        {EBlockType.StoneBow, new WeaponInfo(4, EWeaponType.Bow, 0.2f)},
         {EBlockType.GoldBow, new WeaponInfo(6, EWeaponType.Bow, 0.25f)},
         {EBlockType.DiaBow, new WeaponInfo(10, EWeaponType.Bow, 0.3f)},
         //KNIFE
         {EBlockType.WoodenKnife, new WeaponInfo(3, EWeaponType.Knife, 0.15f)},
-        {EBlockType.IronKnife, new WeaponInfo(5, EWeaponType.Knife, 0.2f)},
+        {EBlockType.StoneKnife, new WeaponInfo(5, EWeaponType.Knife, 0.2f)},
         {EBlockType.GoldKnife, new WeaponInfo(10, EWeaponType.Knife, 0.25f)},
         {EBlockType.DiaKnife, new WeaponInfo(12, EWeaponType.Knife, 0.3f)},
         //SPEAR
         {EBlockType.WoodenSpear, new WeaponInfo(4, EWeaponType.Spear, 0.15f)},
-        {EBlockType.IronSpear, new WeaponInfo(6, EWeaponType.Spear, 0.2f)},
+        {EBlockType.StoneSpear, new WeaponInfo(6, EWeaponType.Spear, 0.2f)},
         {EBlockType.GoldSpear, new WeaponInfo(12, EWeaponType.Spear, 0.25f)},
         {EBlockType.DiaSpear, new WeaponInfo(16, EWeaponType.Spear, 0.3f)},
         //Sword
         {EBlockType.WoodenSword, new WeaponInfo(4, EWeaponType.Sword, 0.15f)},
-        {EBlockType.IronSword, new WeaponInfo(6, EWeaponType.Sword, 0.2f)},
+        {EBlockType.StoneSword, new WeaponInfo(6, EWeaponType.Sword, 0.2f)},
         {EBlockType.GoldSword, new WeaponInfo(12, EWeaponType.Sword, 0.25f)},
         {EBlockType.DiaSword, new WeaponInfo(16, EWeaponType.Sword, 0.3f)},
         //Arrow

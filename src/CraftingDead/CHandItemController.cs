@@ -51,25 +51,29 @@ namespace CraftingDead
         private int weaponIndex = -1;
         /// <summary>
         /// Maps each tool or weapon to a slot in weapons and weaponsControllers; every material of
-        /// one kind shares a slot, and bows are slot 7. Both inspector arrays need at least 8
-        /// entries in this order. Types absent here make ShowWeapon log a warning and change
-        /// nothing.
+        /// one kind shares a slot (a hammer swings in the pickaxe's), and bows are slot 7. Both
+        /// inspector arrays need at least 8 entries in this order. Types absent here make
+        /// ShowWeapon log a warning and change nothing.
         /// </summary>
         private readonly Dictionary<EBlockType, int> indexTable = new Dictionary<EBlockType, int>(default(EBlockTypeComparer))
         {
-            {EBlockType.IronSword, 0},
+            {EBlockType.WoodenSword, 0},
             {EBlockType.StoneSword, 0},
             {EBlockType.GoldSword, 0},
             {EBlockType.DiaSword, 0},
-            {EBlockType.IronPickaxe, 1},
+            {EBlockType.WoodenPickaxe, 1},
             {EBlockType.GoldPickaxe, 1},
             {EBlockType.DiaPickaxe, 1},
             {EBlockType.StonePickaxe, 1},
-            {EBlockType.IronAxe, 2},
+            {EBlockType.WoodenHammer, 1},
+            {EBlockType.StoneHammer, 1},
+            {EBlockType.GoldHammer, 1},
+            {EBlockType.DiaHammer, 1},
+            {EBlockType.WoodenAxe, 2},
             {EBlockType.DiaAxe, 2},
             {EBlockType.StoneAxe, 2},
             {EBlockType.GoldAxe, 2},
-            {EBlockType.IronShovel, 3},
+            {EBlockType.WoodenShovel, 3},
             {EBlockType.GoldShovel, 3},
             {EBlockType.DiaShovel, 3},
             {EBlockType.StoneShovel, 3},
@@ -80,12 +84,12 @@ namespace CraftingDead
             {EBlockType.DiaSpearTool, 5},
             {EBlockType.GoldSpearTool, 5},
             {EBlockType.StoneSpearTool, 5},
-            {EBlockType.IronSpearTool, 5},
+            {EBlockType.WoodenSpear, 5},
             {EBlockType.GoldKnife, 6},
             {EBlockType.StoneKnife, 6},
-            {EBlockType.IronKnife, 6},
+            {EBlockType.WoodenKnife, 6},
             {EBlockType.DiaKnife, 6},
-            {EBlockType.IronBow, 7},
+            {EBlockType.WoodenBow, 7},
             {EBlockType.GoldBow, 7},
             {EBlockType.DiaBow, 7},
             {EBlockType.StoneBow, 7}
@@ -103,7 +107,7 @@ namespace CraftingDead
             {
                 switch (weaponType)
                 {
-                    case EBlockType.IronBow:
+                    case EBlockType.WoodenBow:
                     case EBlockType.GoldBow:
                     case EBlockType.DiaBow:
                     case EBlockType.StoneBow:

@@ -872,7 +872,7 @@ namespace CraftingDead
                 {
                     case EBlockType.GoldShovel:
                     case EBlockType.DiaShovel:
-                    case EBlockType.IronShovel:
+                    case EBlockType.WoodenShovel:
                     case EBlockType.StoneShovel:
                         handWeapon.SetAnimation(pIsAimingNpc ? Animations.Swing : Animations.Dig); //Animation type for shovel
                         break;
@@ -883,9 +883,9 @@ namespace CraftingDead
                     case EBlockType.DiaHammer:
                     case EBlockType.DiaAxe:
                     case EBlockType.DiaPickAxe:
-                    case EBlockType.IronAxe:
-                    case EBlockType.IronPickAxe:
-                    case EBlockType.IronHammer:
+                    case EBlockType.WoodenAxe:
+                    case EBlockType.WoodenPickAxe:
+                    case EBlockType.WoodenHammer:
                     case EBlockType.StoneHammer:
                     case EBlockType.StonePickAxe:
                     case EBlockType.StoneAxe:
@@ -896,15 +896,15 @@ namespace CraftingDead
                     case EBlockType.GoldSpear:
                     case EBlockType.DiaKnife:
                     case EBlockType.DiaSpear:
-                    case EBlockType.IronKnife:
-                    case EBlockType.IronSpear:
+                    case EBlockType.WoodenKnife:
+                    case EBlockType.WoodenSpear:
                     case EBlockType.StoneKnife:
                     case EBlockType.StoneSpear:
                         handWeapon.SetAnimation(Animations.Attack); // Animation type for knives
                         break;
 
                     case EBlockType.StoneSword:
-                    case EBlockType.IronSword:
+                    case EBlockType.WoodenSword:
                     case EBlockType.GoldSword:
                     case EBlockType.DiaSword:
                         handWeapon.SetAnimation(Animations.Swing); // Animation type for sword

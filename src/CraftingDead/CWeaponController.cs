@@ -5,7 +5,7 @@ namespace CraftingDead
 {
     /// <summary>
     /// One weapon slot of the hand: the animator of the slot and a model for each tool or weapon of
-    /// that kind (e.g. the stone, iron, gold and diamond sword). SwitchType shows the model of the
+    /// that kind (e.g. the wooden, stone, gold and diamond sword). SwitchType shows the model of the
     /// held type and hides the others.
     /// </summary>
     public class CWeaponController : CMonoBehaviour

@@ -117,6 +117,24 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void WoodenAndStoneToolsSwingAgainAndDealTheirTablesDamage()
+        {
+            Start();
+            CBlock stone = Block(Aim(0, 2));
+            // Stone (200 health) takes half a pickaxe's damage, which is 2 for a wooden one, 4 for stone.
+            foreach (var (tool, health) in new[] { (EBlockType.WoodenPickaxe, 200 - 2 * 1), (EBlockType.StonePickaxe, 200 - 2 * 1 - 2 * 2) })
+            {
+                Hold(tool, 1);
+                Run("tap 640 360");
+                EngineHost.RunFrames(15);
+                Run("tap 640 360");
+                EngineHost.RunFrames(15);
+                Assert.Equal(health, stone.health);
+            }
+            NoErrors();
+        }
+
+        [Fact]
         public void ChosenItemGoesIntoTheHandAndItsModel()
         {
             Start();
