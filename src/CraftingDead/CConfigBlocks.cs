@@ -985,6 +985,46 @@ namespace CraftingDead
                     EBlockCategory.CraftItem
                 )
             },{
+                EBlockType.StoneArrow,
+                new C1BillboardBlockData
+                (
+                    new CPosition2(13, 7),
+                    new CPosition2(13, 4),
+                    0,
+                    3f,
+                    EBlockCategory.CraftItem
+                )
+            },{
+                EBlockType.IronArrow,
+                new C1BillboardBlockData
+                (
+                    new CPosition2(14, 7),
+                    new CPosition2(14, 4),
+                    0,
+                    3f,
+                    EBlockCategory.CraftItem
+                )
+            },{
+                EBlockType.GoldArrow,
+                new C1BillboardBlockData
+                (
+                    new CPosition2(15, 8),
+                    new CPosition2(15, 5),
+                    0,
+                    3f,
+                    EBlockCategory.CraftItem
+                )
+            },{
+                EBlockType.DiaArrow,
+                new C1BillboardBlockData
+                (
+                    new CPosition2(14, 6),
+                    new CPosition2(14, 3),
+                    0,
+                    3f,
+                    EBlockCategory.CraftItem
+                )
+            },{
                 EBlockType.CottonSeed,
                 new C1BillboardBlockData
                 (
