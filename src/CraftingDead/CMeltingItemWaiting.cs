@@ -46,7 +46,8 @@ namespace CraftingDead
         public float ProduceTime { get; private set; }
 
         /// <summary>
-        /// The fuel put in for this slot's runs, as it was taken from the inventory.
+        /// The fuel put in for this slot's runs, as it was taken from the inventory, less the
+        /// units the melted runs burnt.
         /// </summary>
         public LinkedList<SResource> InsertedEnergy
         {
@@ -54,6 +55,11 @@ namespace CraftingDead
         }
 
         private readonly LinkedList<SResource> insertedEnergy = new LinkedList<SResource>();
+
+        /// <summary>
+        /// Energy of the fuel units already burnt that no run has used yet.
+        /// </summary>
+        private int energyLeft;
 
         private bool occupied;
         private int multiplier;
@@ -114,6 +120,31 @@ namespace CraftingDead
             multiplier += pMultiplier;
             AddEnergy(pEnergyType, pEnergyAmount);
             ShowSlot();
+        }
+
+        /// <summary>
+        /// A run melted: its recipe's energy burns the fuel put in, whole units from the first
+        /// one, so InsertedEnergy keeps only fuel that no run has used.
+        /// </summary>
+        public void BurnEnergy()
+        {
+            int energy;
+            CConfigMelting.meltingCombosEnergy.TryGetValue(ProductType, out energy);
+            energyLeft -= energy;
+            while (energyLeft < 0 && insertedEnergy.Count > 0)
+            {
+                SResource fuel = insertedEnergy.First.Value;
+                energyLeft += CConfigMelting.meltingEnergy[fuel.blockType];
+                fuel.amount--;
+                if (fuel.amount > 0)
+                {
+                    insertedEnergy.First.Value = fuel;
+                }
+                else
+                {
+                    insertedEnergy.RemoveFirst();
+                }
+            }
         }
 
         /// <summary>
@@ -243,6 +274,7 @@ namespace CraftingDead
         private void ClearSlot()
         {
             insertedEnergy.Clear();
+            energyLeft = 0;
             occupied = false;
             ProductType = EBlockType.None;
             Amount = 0;

@@ -721,7 +721,7 @@ namespace CraftingDead
 					if (sameProduct)
 					{
 						//pokud se jedna o stejny typ produktu, jenom zvysim mnozstvi v listu
-						productListItem.AddMultiplier(meltingEnergyResource.blockType, meltingEnergyMultiplier,
+						productListItem.AddMultiplier(meltingEnergyResource.blockType, meltingEnergyResource.amount,
 							meltingProductMultiplier);
 					}
 					else
@@ -783,6 +783,7 @@ namespace CraftingDead
 			blockManager.AddItem(itemWaiting.ProductType, itemWaiting.Amount, false);
 			//zneju zvuk dokonceni taveni
 			playerManager.audioHandle.PlaySound(EPlayerSound.MeltingComplete, false, false);
+			itemWaiting.BurnEnergy();
 
 			// With a multiplier above 1 the same slot reruns for the next unit with one less left;
 			// fuel is refunded only when the last unit finishes.

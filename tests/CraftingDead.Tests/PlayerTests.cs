@@ -406,8 +406,8 @@ namespace CraftingDead.Tests
             Start();
             Aim(0, 3);
             inventory.AddItem(EBlockType.Sand, 1, false);
-            inventory.AddItem(EBlockType.Grain, 3, false);
-            inventory.AddItem(EBlockType.Coal, 2, false);
+            inventory.AddItem(EBlockType.Grain, 6, false);
+            inventory.AddItem(EBlockType.Coal, 3, false);
             Hold(EBlockType.Furnace, 1);
             Run("tap 640 360");
             Run("tap 640 360");
@@ -418,20 +418,26 @@ namespace CraftingDead.Tests
 
             Melt(EBlockType.Glass);
             Assert.Equal(0, inventory.GetItemAmount(EBlockType.Sand));
-            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Coal));
+            Assert.Equal(2, inventory.GetItemAmount(EBlockType.Coal));
             Melt(EBlockType.Bread);
             Run("call CMeltingManager.MeltingItemWaitClick 1");
-            Assert.Equal(3, inventory.GetItemAmount(EBlockType.Grain));
-            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Coal));
+            Assert.Equal(6, inventory.GetItemAmount(EBlockType.Grain));
+            Assert.Equal(2, inventory.GetItemAmount(EBlockType.Coal));
+            // A second run of bread stacks, with its own coal.
+            Melt(EBlockType.Bread);
             Melt(EBlockType.Bread);
             Run("seconds 6");
             Assert.Equal(1, inventory.GetItemAmount(EBlockType.Glass));
+            // The glass burnt its coal (8 energy for its 2).
+            Assert.Equal(0, inventory.GetItemAmount(EBlockType.Coal));
             // The bread moved up and melts: its progress bar fills.
             var progress = Find<RectTransform>(Find<CMeltingItemWaiting>(melting).First()).Single(t => t.name == "progressBar");
             Assert.InRange(progress.localScale.x, 0.05f, 0.2f);
-            Run("seconds 8");
+            Run("seconds 16");
 
-            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Bread));
+            Assert.Equal(2, inventory.GetItemAmount(EBlockType.Bread));
+            // Two runs of bread took 4 energy: the second coal comes back.
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Coal));
             NoErrors();
         }
 
