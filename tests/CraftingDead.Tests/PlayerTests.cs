@@ -117,6 +117,24 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void WoodenAndStoneToolsSwingAgainAndDealTheirTablesDamage()
+        {
+            Start();
+            CBlock stone = Block(Aim(0, 2));
+            // Stone (200 health) takes half a pickaxe's damage, which is 2 for a wooden one, 4 for stone.
+            foreach (var (tool, health) in new[] { (EBlockType.WoodenPickaxe, 200 - 2 * 1), (EBlockType.StonePickaxe, 200 - 2 * 1 - 2 * 2) })
+            {
+                Hold(tool, 1);
+                Run("tap 640 360");
+                EngineHost.RunFrames(15);
+                Run("tap 640 360");
+                EngineHost.RunFrames(15);
+                Assert.Equal(health, stone.health);
+            }
+            NoErrors();
+        }
+
+        [Fact]
         public void ChosenItemGoesIntoTheHandAndItsModel()
         {
             Start();
@@ -187,6 +205,41 @@ namespace CraftingDead.Tests
             Run("tap 640 360");
             Assert.Equal(flag.ToVector3(), game.world.GetLastFlagPosition(Vector3.zero));
             Assert.Equal(2, game.tooltipController.QueueSize);
+            NoErrors();
+        }
+
+        [Fact]
+        public void DeadPlayerGetsHisHealthBackByAVideoOrRespawnsAtTheBed()
+        {
+            Start();
+            CPosition3 bed = Aim(90, 2, true) + new CPosition3(0, 1, 0);
+            Hold(EBlockType.BedRed, 1);
+            Run("tap 640 360");
+            // Far away, once saved, the bed's chunk is unloaded.
+            CChunk home = game.world.GetChunkByWorldPosition(bed);
+            for (int i = 0; i < 100 && home.saveState != CChunk.SaveState.Saved; i++)
+            {
+                EngineHost.RunFrame();
+            }
+            Run("goto 300 60 0");
+            EngineHost.RunFrames(60);
+            Assert.False(game.world.GetChunkByWorldPosition(bed, out _));
+
+            game.playerManager.GetDamage(new DamageInfo(100, EWeaponType.Hand, 0f, null));
+            Assert.True(game.paused);
+            Run("call CDeathMenuPopup.ButtonHealth");
+            EngineHost.RunFrames(3);
+            Assert.Equal(100, game.playerManager.damageHandler.Health);
+            Assert.Equal(300, game.playerTransform.position.x);
+            Assert.False(game.paused);
+
+            game.playerManager.GetDamage(new DamageInfo(100, EWeaponType.Hand, 0f, null));
+            Run("call CDeathMenuPopup.ButtonRespawn");
+
+            // one block above the bed (the frame after has begun its fall)
+            Assert.InRange(Vector3.Distance(bed.ToVector3() + Vector3.up, game.playerTransform.position), 0f, 0.05f);
+            Assert.Equal(100, game.playerManager.damageHandler.Health);
+            Assert.False(game.paused);
             NoErrors();
         }
 
@@ -353,8 +406,8 @@ namespace CraftingDead.Tests
             Start();
             Aim(0, 3);
             inventory.AddItem(EBlockType.Sand, 1, false);
-            inventory.AddItem(EBlockType.Grain, 3, false);
-            inventory.AddItem(EBlockType.Coal, 2, false);
+            inventory.AddItem(EBlockType.Grain, 6, false);
+            inventory.AddItem(EBlockType.Coal, 3, false);
             Hold(EBlockType.Furnace, 1);
             Run("tap 640 360");
             Run("tap 640 360");
@@ -365,20 +418,26 @@ namespace CraftingDead.Tests
 
             Melt(EBlockType.Glass);
             Assert.Equal(0, inventory.GetItemAmount(EBlockType.Sand));
-            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Coal));
+            Assert.Equal(2, inventory.GetItemAmount(EBlockType.Coal));
             Melt(EBlockType.Bread);
             Run("call CMeltingManager.MeltingItemWaitClick 1");
-            Assert.Equal(3, inventory.GetItemAmount(EBlockType.Grain));
-            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Coal));
+            Assert.Equal(6, inventory.GetItemAmount(EBlockType.Grain));
+            Assert.Equal(2, inventory.GetItemAmount(EBlockType.Coal));
+            // A second run of bread stacks, with its own coal.
+            Melt(EBlockType.Bread);
             Melt(EBlockType.Bread);
             Run("seconds 6");
             Assert.Equal(1, inventory.GetItemAmount(EBlockType.Glass));
+            // The glass burnt its coal (8 energy for its 2).
+            Assert.Equal(0, inventory.GetItemAmount(EBlockType.Coal));
             // The bread moved up and melts: its progress bar fills.
             var progress = Find<RectTransform>(Find<CMeltingItemWaiting>(melting).First()).Single(t => t.name == "progressBar");
             Assert.InRange(progress.localScale.x, 0.05f, 0.2f);
-            Run("seconds 8");
+            Run("seconds 16");
 
-            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Bread));
+            Assert.Equal(2, inventory.GetItemAmount(EBlockType.Bread));
+            // Two runs of bread took 4 energy: the second coal comes back.
+            Assert.Equal(1, inventory.GetItemAmount(EBlockType.Coal));
             NoErrors();
         }
 
