@@ -199,7 +199,11 @@ namespace CraftingDead
             {
                 game.storage.LoadNPCs(game.worldName, world.version);
             }
-            chunkRecycler.OnDynamicWorldGenerated();
+            // Only a dynamic world is streamed around the player.
+            if (levelGenerator.generatorType == ETerrainType.Dynamic)
+            {
+                chunkRecycler.OnDynamicWorldGenerated();
+            }
             npcManager.OnWorldGenerated();
             dayController.StartTimer();
             GetComponent<CAutosaveController>().StartTimer();

@@ -173,16 +173,25 @@ namespace CraftingDead.Tests
             Assert.Equal(first, Column(3, 3) + Column(-17, 24));
         }
 
+        private readonly CraftingDeadHost.Commands commands = new CraftingDeadHost.Commands();
+
+        /// <summary>
+        /// Plays the editor map pName until it is generated with the sizes and blocks pInfo, as the editor sets them.
+        /// </summary>
+        private void GenerateMap(string pName, string pInfo)
+        {
+            StartGame(CCraftingDead.EGameMode.EditorMap, pName);
+            EngineHost.RunFrames(5);
+            Assert.True(CGameController.Instance.loadingScreen.gameObject.activeSelf);
+            commands.Run("call CWorld.SetGeneratorInfo " + pInfo);
+            commands.Run("call CWorld.StartGenerate True");
+            PlayUntilGenerated();
+        }
+
         [Fact]
         public void EditorMapIsSavedUnderMapsAndLoadedBack()
         {
-            var commands = new CraftingDeadHost.Commands();
-            StartGame(CCraftingDead.EGameMode.EditorMap, "map1");
-            EngineHost.RunFrames(5);
-            Assert.True(CGameController.Instance.loadingScreen.gameObject.activeSelf);
-            commands.Run("call CWorld.SetGeneratorInfo 15,3,15 Stone Sand");
-            commands.Run("call CWorld.StartGenerate True");
-            PlayUntilGenerated();
+            GenerateMap("map1", "15,3,15 Stone Sand");
             Assert.Equal(2, world.GetHighestBlockHeight(12, -12));
             // The map is written off the main thread.
             for (int i = 0; i < 100 && !File.Exists(Path.Combine(CStorage.mapFolderName, "map1", "world")); i++)
@@ -190,14 +199,19 @@ namespace CraftingDead.Tests
                 EngineHost.RunFrame();
             }
 
-            StartGame(CCraftingDead.EGameMode.EditorMap, "map2");
-            EngineHost.RunFrames(5);
-            commands.Run("call CWorld.SetGeneratorInfo 5,1,5 Grass Grass");
-            commands.Run("call CWorld.StartGenerate True");
-            PlayUntilGenerated();
+            GenerateMap("map2", "5,1,5 Grass Grass");
             commands.Run("call CGameController.Instance.world.poiGenerator.LoadMap map1");
             Assert.Equal(EBlockType.Sand, world.GetHighestBlock(12, -12).type);
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void EditorMapIsNotStreamedOver()
+        {
+            GenerateMap("map1", "15,3,15 Stone Sand");
+            EngineHost.RunFrames(300);
+            Assert.Equal(-1, world.GetHighestBlockHeight(25, 25));
+            Assert.False(CGameController.Instance.chunkRecycler.enabled);
         }
 
         [Fact]
