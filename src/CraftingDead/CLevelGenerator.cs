@@ -452,5 +452,35 @@ namespace CraftingDead
 
             GeneratePoi(CSingleton<CGameController>.Instance.world, CPosition3.zero, pName);
         }
+
+        /// <summary>
+        /// Saves the blocks of the loaded pieces (but the ground at height 0) as the point of interest pName,
+        /// which LoadPoi then builds.
+        /// </summary>
+        public void SavePoi(string pName)
+        {
+            List<Dictionary<CPosition3, CBlock>> blocks = new List<Dictionary<CPosition3, CBlock>>();
+            List<CPosition3> positions = new List<CPosition3>();
+            foreach (CChunk c in world.currentChunks.Values)
+            {
+                // Each piece's blocks by their piece-local position.
+                Dictionary<CPosition3, CBlock> chunkBlocks = new Dictionary<CPosition3, CBlock>(new CPosition3Comparer());
+                foreach (CBlock[][] plane in c.blocks)
+                {
+                    foreach (CBlock[] row in plane)
+                    {
+                        foreach (CBlock block in row)
+                        {
+                            chunkBlocks.Add(block.localPosition, block);
+                        }
+                    }
+                }
+                blocks.Add(chunkBlocks);
+                positions.Add(c.position);
+            }
+            // The editor's Resources folder may not be there yet.
+            System.IO.Directory.CreateDirectory(CStorage.savePOIFolderName);
+            CSingleton<CCraftingDead>.Instance.storage.SavePoi(new CSerializedPoi(blocks, positions), pName);
+        }
     }
 }

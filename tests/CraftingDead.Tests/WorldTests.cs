@@ -215,23 +215,23 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
-        public void EditorPoiLoadsAPointOfInterestAndSavesOne()
+        public void EditorPoiLoadsAPointOfInterestAndSavesOneThatLoadsBackInTheNextRun()
         {
-            StartNewWorld(CCraftingDead.EGameMode.EditorPoi, "poi");
-            world.poiGenerator.LoadPoi("Tower");
             var tower = CStorage.LoadPoi("Tower");
-            for (int i = 2; i < tower._k.Length; i++)
+            // The tower is loaded and saved as MyPoi; in the next run MyPoi loads as the tower.
+            foreach (string poi in new[] { "Tower", "MyPoi" })
             {
-                Assert.Equal(tower._v[i].t, world.GetBlock(tower._k[i], true).type);
+                StartNewWorld(CCraftingDead.EGameMode.EditorPoi, "poi");
+                world.poiGenerator.LoadPoi(poi);
+                for (int i = 2; i < tower._k.Length; i++)
+                {
+                    Assert.Equal(tower._v[i].t, world.GetBlock(tower._k[i], true).type);
+                }
+                commands.Run("call CGameController.Instance.world.poiGenerator.SavePoi MyPoi");
             }
-
-            var chunks = world.currentChunks.Values.ToList();
-            var blocks = chunks.Select(c => Enumerable.Range(0, 1000).Select(i => c.blocks[i / 100][i / 10 % 10][i % 10])
-                .Where(b => b.type != EBlockType.None).ToDictionary(b => c.GetLocalBlockPosition(b.globalPosition), new CPosition3Comparer())).ToList();
-            Directory.CreateDirectory(CStorage.savePOIFolderName);
-            CCraftingDead.Instance.storage.SavePoi(new CSerializedPoi(blocks, chunks.Select(c => c.position).ToList()), "MyPoi");
             // The tower on plain ground: the ground at height 0 is left out, so the tower alone is saved.
-            Assert.Equal(21 * tower._k.Length, new FileInfo(CStorage.savePOIFolderName + "MyPoi.bytes").Length);
+            Assert.Equal(21 * tower._k.Length, new FileInfo(Path.Combine(dataDir, "Resources", "POIData", "MyPoi.bytes")).Length);
+            Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
         }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for UnityEngine.Resources (Unity engine): Load finds, by path, a resource the host
 // registered (EngineHost.RegisterResource), a prefab the host registered (EngineHost.RegisterPrefab,
-// built once on first load), a TextAsset from the file EngineHost.ResourcesFolder/path(.bytes,
-// .txt, .json, ...), or for art types (Texture2D, Sprite, Mesh, Material, AudioClip, ...) a blank
-// placeholder named after the path. Anything else is null, as a missing asset is in Unity.
+// built once on first load), a TextAsset from the file Application.dataPath/Resources/path or
+// EngineHost.ResourcesFolder/path (.bytes, .txt, .json, ...), or for art types (Texture2D,
+// Sprite, Mesh, Material, AudioClip, ...) a blank placeholder named after the path. Anything else
+// is null, as a missing asset is in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -155,9 +156,15 @@ namespace UnityEngine
 			return asset;
 		}
 
+		/// <summary>As in Unity's editor, the project's Resources folder under Application.dataPath (where the POI
+		/// editor saves) comes first, then the shipped files.</summary>
 		static string FindTextFile(string key)
 		{
-			string folder = EngineHost.ResourcesFolder;
+			return FindTextFile(Path.Combine(Application.dataPath, "Resources"), key) ?? FindTextFile(EngineHost.ResourcesFolder, key);
+		}
+
+		static string FindTextFile(string folder, string key)
+		{
 			if (string.IsNullOrEmpty(folder))
 			{
 				return null;
