@@ -489,6 +489,8 @@ namespace CraftingDead {
 
 		public void SetWeather(CWeatherController.EWeatherType pType)
 		{
+			// A weather left before its blend was done counts as reached, so the sky blends on to the new one.
+			if (pType != nextWeather) actualWeather = nextWeather;
 			nextWeather = pType;
 			switch (pType) {
 				case CWeatherController.EWeatherType.Nothing:

@@ -129,6 +129,19 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void SkyClearsWhenTheRainEndsBeforeItsBlendIsDone()
+        {
+            StartNewWorld();
+            RunUntil(() => day.nextWeather == EWeatherType.Rain);
+            EngineHost.RunSeconds(10f);
+            // The rain's run ends while the sky is still darkening.
+            CGameController.Instance.weatherController.HideWeather();
+            EngineHost.RunSeconds(12f);
+            // Back to the clear sky's 0.1.
+            Assert.InRange(day.sun.GetComponent<Light>().intensity, 0.88f, 0.92f);
+        }
+
+        [Fact]
         public void WaterAtTheHeadTintsAndWidensTheView()
         {
             StartNewWorld();
