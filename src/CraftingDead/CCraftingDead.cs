@@ -64,6 +64,11 @@ namespace CraftingDead
     public bool firstStartHelpShown { get; private set; }
 
     /// <summary>
+    /// The rate popup was opened in this run (it opens at most once a run).
+    /// </summary>
+    public bool rateUsShown { get; set; }
+
+    /// <summary>
     /// Nastaveni hry
     /// </summary>
     public CGameSettings settings { get; private set; }

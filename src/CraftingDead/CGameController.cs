@@ -213,6 +213,12 @@ namespace CraftingDead
             StartCoroutine(crossMenu.CacheMenu());
             StartCoroutine(chestMenu.CacheMenu());
             loadingScreen.gameObject.SetActive(false);
+            // A player back in a saved world is asked to rate the game, once a run.
+            if (game.loadAtStartup && !game.rateUsShown)
+            {
+                game.rateUsShown = true;
+                menuManager.OpenMenu(CInGameMenuManager.EMenu.RateUs, true, true);
+            }
         }
 
         private void Update()

@@ -100,7 +100,8 @@ namespace CraftingDead.Tests
             Assert.Equal(1, day.dayCount);
             Assert.Equal(3, day.plannedActions.Count);
             Assert.Equal("Night", SoundTests.Music());
-            // No action is overdue: no food drain a frame and no second help pack.
+            // No action is overdue: no food drain a frame and no second help pack (once the rate popup is closed).
+            CGameController.Instance.menuManager.CloseCurrentMenu();
             EngineHost.RunFrames(10);
             Assert.InRange(player.damageHandler.Food, food - 1, food);
             Assert.Equal(3, player.GetAmountItem(EBlockType.Bread));

@@ -233,5 +233,28 @@ namespace CraftingDead.Tests
             Assert.Equal(21 * tower._k.Length, new FileInfo(Path.Combine(dataDir, "Resources", "POIData", "MyPoi.bytes")).Length);
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
         }
+
+        private static bool RateShown()
+        {
+            return Online.Part<CRateMenuPopup>(CGameController.Instance.menuManager).gameObject.activeSelf;
+        }
+
+        [Fact]
+        public void RatePopupOpensOnceARunWhenThePlayerComesBackToASavedWorld()
+        {
+            StartNewWorld();
+            WaitForFirstSave();
+            Assert.False(RateShown());
+            Restart();
+            Assert.True(RateShown());
+            commands.Run("call CRateMenuPopup.ButtonLater");
+            Assert.False(CGameController.Instance.paused);
+
+            // Back to the world once more in the same run.
+            CCraftingDead.Instance.LoadGame("MyWorld");
+            CCraftingDead.Instance.LoadGameScene();
+            PlayUntilGenerated();
+            Assert.False(RateShown());
+        }
     }
 }
