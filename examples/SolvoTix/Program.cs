@@ -1,5 +1,6 @@
 // Example of the SolvoTix library's parts that the game does not use: input bindings, mouse look, crosshair,
-// switch button, UI effects, menu effect and projectile, in one scene of the engine stand-in.
+// switch button, UI effects, menu effect, projectile, real-time counter and counted timer, in one scene of the
+// engine stand-in.
 // Run: dotnet run --project examples/SolvoTix [-- DATA_DIR]
 using System;
 using System.IO;
@@ -110,6 +111,20 @@ namespace SolvoTixExample
     }
 
     /// <summary>
+    /// A countdown kept across runs under its key; when it is due it rings three times, half a second apart,
+    /// with the counted timer.
+    /// </summary>
+    public class CExampleCounter : CRealTimeCounter
+    {
+        public int rings;
+
+        protected override void OnCountdownFinished()
+        {
+            this.Timer(() => rings++, 0f, 3, 0.5f);
+        }
+    }
+
+    /// <summary>
     /// The example's scene. Private serialized fields are set by reflection, as the inspector would.
     /// </summary>
     public static class ExampleScene
@@ -123,6 +138,7 @@ namespace SolvoTixExample
         public static CUIEffects effects;
         public static Transform particles;
         public static CExampleProjectile projectile;
+        public static CExampleCounter counter;
 
         public static void Load()
         {
@@ -181,6 +197,11 @@ namespace SolvoTixExample
             var target = new GameObject("Target");
             target.transform.position = new Vector3(0f, 0f, 20f);
             target.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+
+            // A minute's countdown.
+            counter = new GameObject("Counter").AddComponent<CExampleCounter>();
+            Wire(counter, "key", "ExampleCounter");
+            Wire(counter, "timeToCountdown", 60);
         }
 
         /// <summary>
@@ -297,6 +318,20 @@ namespace SolvoTixExample
             }
             Console.WriteLine("projectile: hit " + (projectile.hitCollider == null ? "nothing" : projectile.hitCollider.name) + " at "
                 + projectile.hitDistance.ToString("0.##") + " units after " + frames + " frames");
+
+            // The app quits and is started again half a minute later: the counter's end is kept under its key.
+            var end = UnbiasedTime.Instance.Now() + ExampleScene.counter.GetTimeRemaining();
+            EngineHost.Quit();
+            EngineHost.Reset();
+            EngineHost.SetDataPath(Application.dataPath);
+            UnbiasedTime.Offset = TimeSpan.FromSeconds(30);
+            ExampleScene.Load();
+            var counter = ExampleScene.counter;
+            Console.WriteLine("real-time counter: due at " + end.ToString("HH:mm:ss") + "; started again 30 s later, still due at "
+                + (UnbiasedTime.Instance.Now() + counter.GetTimeRemaining()).ToString("HH:mm:ss") + ", in " + counter.GetTimeRemaining().TotalSeconds.ToString("0") + " s");
+            UnbiasedTime.Offset = TimeSpan.FromSeconds(61);
+            EngineHost.RunSeconds(3f);
+            Console.WriteLine("counted timer: the counter, due a minute on (" + counter.CountdownFinished() + "), rang " + counter.rings + " times in 3 s");
             return 0;
         }
     }

@@ -1,3 +1,4 @@
+using System;
 using SolvoTixExample;
 using UnityEngine;
 using Xunit;
@@ -101,6 +102,27 @@ namespace CraftingDead.Tests
             Assert.Equal("Target", projectile.hitCollider.name);
             Assert.Equal(19f, projectile.hitDistance, 2);
             Assert.False(projectile.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void RealTimeCounterKeepsItsEndAcrossARestartThenRingsThreeTimes()
+        {
+            ExampleScene.Load();
+            DateTime end = UnbiasedTime.Instance.Now() + ExampleScene.counter.GetTimeRemaining();
+            EngineHost.Quit();
+
+            EngineHost.Reset();
+            EngineHost.SetDataPath(dataDir);
+            UnbiasedTime.Offset = TimeSpan.FromSeconds(30);
+            ExampleScene.Load();
+            var counter = ExampleScene.counter;
+            Assert.InRange((UnbiasedTime.Instance.Now() + counter.GetTimeRemaining() - end).TotalSeconds, -0.1, 0.1);
+            Assert.False(counter.CountdownFinished());
+
+            UnbiasedTime.Offset = TimeSpan.FromSeconds(61);
+            EngineHost.RunSeconds(3f);
+            Assert.True(counter.CountdownFinished());
+            Assert.Equal(3, counter.rings);
         }
     }
 }
