@@ -100,7 +100,8 @@ namespace CraftingDead.Tests
             Assert.Equal(1, day.dayCount);
             Assert.Equal(3, day.plannedActions.Count);
             Assert.Equal("Night", SoundTests.Music());
-            // No action is overdue: no food drain a frame and no second help pack.
+            // No action is overdue: no food drain a frame and no second help pack (once the rate popup is closed).
+            CGameController.Instance.menuManager.CloseCurrentMenu();
             EngineHost.RunFrames(10);
             Assert.InRange(player.damageHandler.Food, food - 1, food);
             Assert.Equal(3, player.GetAmountItem(EBlockType.Bread));
@@ -126,6 +127,19 @@ namespace CraftingDead.Tests
             // Darker than the clear sky's 0.1.
             Assert.True(day.sun.GetComponent<Light>().intensity < 0.9f);
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void SkyClearsWhenTheRainEndsBeforeItsBlendIsDone()
+        {
+            StartNewWorld();
+            RunUntil(() => day.nextWeather == EWeatherType.Rain);
+            EngineHost.RunSeconds(10f);
+            // The rain's run ends while the sky is still darkening.
+            CGameController.Instance.weatherController.HideWeather();
+            EngineHost.RunSeconds(12f);
+            // Back to the clear sky's 0.1.
+            Assert.InRange(day.sun.GetComponent<Light>().intensity, 0.88f, 0.92f);
         }
 
         [Fact]

@@ -191,16 +191,25 @@ namespace CraftingDead.Tests
             Assert.Equal(first, Column(3, 3) + Column(-17, 24));
         }
 
+        private readonly CraftingDeadHost.Commands commands = new CraftingDeadHost.Commands();
+
+        /// <summary>
+        /// Plays the editor map pName until it is generated with the sizes and blocks pInfo, as the editor sets them.
+        /// </summary>
+        private void GenerateMap(string pName, string pInfo)
+        {
+            StartGame(CCraftingDead.EGameMode.EditorMap, pName);
+            EngineHost.RunFrames(5);
+            Assert.True(CGameController.Instance.loadingScreen.gameObject.activeSelf);
+            commands.Run("call CWorld.SetGeneratorInfo " + pInfo);
+            commands.Run("call CWorld.StartGenerate True");
+            PlayUntilGenerated();
+        }
+
         [Fact]
         public void EditorMapIsSavedUnderMapsAndLoadedBack()
         {
-            var commands = new CraftingDeadHost.Commands();
-            StartGame(CCraftingDead.EGameMode.EditorMap, "map1");
-            EngineHost.RunFrames(5);
-            Assert.True(CGameController.Instance.loadingScreen.gameObject.activeSelf);
-            commands.Run("call CWorld.SetGeneratorInfo 15,3,15 Stone Sand");
-            commands.Run("call CWorld.StartGenerate True");
-            PlayUntilGenerated();
+            GenerateMap("map1", "15,3,15 Stone Sand");
             Assert.Equal(2, world.GetHighestBlockHeight(12, -12));
             // The map is written off the main thread.
             for (int i = 0; i < 100 && !File.Exists(Path.Combine(CStorage.mapFolderName, "map1", "world")); i++)
@@ -208,34 +217,62 @@ namespace CraftingDead.Tests
                 EngineHost.RunFrame();
             }
 
-            StartGame(CCraftingDead.EGameMode.EditorMap, "map2");
-            EngineHost.RunFrames(5);
-            commands.Run("call CWorld.SetGeneratorInfo 5,1,5 Grass Grass");
-            commands.Run("call CWorld.StartGenerate True");
-            PlayUntilGenerated();
+            GenerateMap("map2", "5,1,5 Grass Grass");
             commands.Run("call CGameController.Instance.world.poiGenerator.LoadMap map1");
             Assert.Equal(EBlockType.Sand, world.GetHighestBlock(12, -12).type);
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
         }
 
         [Fact]
-        public void EditorPoiLoadsAPointOfInterestAndSavesOne()
+        public void EditorMapIsNotStreamedOver()
         {
-            StartNewWorld(CCraftingDead.EGameMode.EditorPoi, "poi");
-            world.poiGenerator.LoadPoi("Tower");
-            var tower = CStorage.LoadPoi("Tower");
-            for (int i = 2; i < tower._k.Length; i++)
-            {
-                Assert.Equal(tower._v[i].t, world.GetBlock(tower._k[i], true).type);
-            }
+            GenerateMap("map1", "15,3,15 Stone Sand");
+            EngineHost.RunFrames(300);
+            Assert.Equal(-1, world.GetHighestBlockHeight(25, 25));
+            Assert.False(CGameController.Instance.chunkRecycler.enabled);
+        }
 
-            var chunks = world.currentChunks.Values.ToList();
-            var blocks = chunks.Select(c => Enumerable.Range(0, 1000).Select(i => c.blocks[i / 100][i / 10 % 10][i % 10])
-                .Where(b => b.type != EBlockType.None).ToDictionary(b => c.GetLocalBlockPosition(b.globalPosition), new CPosition3Comparer())).ToList();
-            Directory.CreateDirectory(CStorage.savePOIFolderName);
-            CCraftingDead.Instance.storage.SavePoi(new CSerializedPoi(blocks, chunks.Select(c => c.position).ToList()), "MyPoi");
+        [Fact]
+        public void EditorPoiLoadsAPointOfInterestAndSavesOneThatLoadsBackInTheNextRun()
+        {
+            var tower = CStorage.LoadPoi("Tower");
+            // The tower is loaded and saved as MyPoi; in the next run MyPoi loads as the tower.
+            foreach (string poi in new[] { "Tower", "MyPoi" })
+            {
+                StartNewWorld(CCraftingDead.EGameMode.EditorPoi, "poi");
+                world.poiGenerator.LoadPoi(poi);
+                for (int i = 2; i < tower._k.Length; i++)
+                {
+                    Assert.Equal(tower._v[i].t, world.GetBlock(tower._k[i], true).type);
+                }
+                commands.Run("call CGameController.Instance.world.poiGenerator.SavePoi MyPoi");
+            }
             // The tower on plain ground: the ground at height 0 is left out, so the tower alone is saved.
-            Assert.Equal(21 * tower._k.Length, new FileInfo(CStorage.savePOIFolderName + "MyPoi.bytes").Length);
+            Assert.Equal(21 * tower._k.Length, new FileInfo(Path.Combine(dataDir, "Resources", "POIData", "MyPoi.bytes")).Length);
+            Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        private static bool RateShown()
+        {
+            return Online.Part<CRateMenuPopup>(CGameController.Instance.menuManager).gameObject.activeSelf;
+        }
+
+        [Fact]
+        public void RatePopupOpensOnceARunWhenThePlayerComesBackToASavedWorld()
+        {
+            StartNewWorld();
+            WaitForFirstSave();
+            Assert.False(RateShown());
+            Restart();
+            Assert.True(RateShown());
+            commands.Run("call CRateMenuPopup.ButtonLater");
+            Assert.False(CGameController.Instance.paused);
+
+            // Back to the world once more in the same run.
+            CCraftingDead.Instance.LoadGame("MyWorld");
+            CCraftingDead.Instance.LoadGameScene();
+            PlayUntilGenerated();
+            Assert.False(RateShown());
         }
     }
 }
