@@ -3,9 +3,9 @@ using System.Collections.Generic;
 namespace CraftingDead
 {
     /// <summary>
-    /// Crafting recipes, keyed by the item each makes. A combination's cells (ECraftingCombo._00 to
-    /// _22, row by row) hold the index of the recipe's ingredient type they take one piece of, or -1
-    /// outside it.
+    /// Crafting recipes, keyed by the item each makes. A combination is named by the number of its
+    /// cells (and a variant); its cells (ECraftingCombo._00 to _22, row by row) hold the index of
+    /// the recipe's ingredient type they take one piece of, or -1 outside it.
     /// </summary>
     public static class CConfigCrafting
     {
@@ -21,13 +21,13 @@ namespace CraftingDead
             { ECraftingCombo.Combo5, new[] { 0, 0, 0, 0, -1, 0, -1, -1, -1 } },
             { ECraftingCombo.Combo6_1, new[] { -1, 1, 0, 1, -1, 0, -1, 1, 0 } },
             { ECraftingCombo.Combo6_2, new[] { 0, 0, -1, 0, 0, -1, 0, 0, -1 } },
-            { ECraftingCombo.Combo6_3, new[] { 0, -1, -1, 1, -1, -1, 1, -1, -1 } },
+            { ECraftingCombo.Combo6_3, new[] { -1, 0, 0, -1, 1, 0, 1, 1, -1 } },
             { ECraftingCombo.Combo7_1, new[] { 0, 0, 0, 0, 1, 0, -1, 1, -1 } },
             { ECraftingCombo.Combo7_2, new[] { 0, 0, 0, 0, -1, 0, 0, -1, 0 } },
-            { ECraftingCombo.Combo7_3, new[] { 0, 0, 0, -1, 1, -1, -1, 1, -1 } },
-            { ECraftingCombo.Combo7_4, new[] { 0, 0, -1, 0, 1, -1, -1, 1, -1 } },
+            { ECraftingCombo.Combo7_3, new[] { 0, 0, 0, -1, 1, -1, 1, 1, 1 } },
+            { ECraftingCombo.Combo7_4, new[] { 0, 0, -1, 0, 1, -1, 1, 1, 1 } },
             { ECraftingCombo.Combo8, new[] { 0, -1, 0, 0, 0, 0, 0, 0, 0 } },
-            { ECraftingCombo.Combo9, new[] { -1, -1, 0, -1, 1, -1, 1, -1, -1 } },
+            { ECraftingCombo.Combo9, new[] { 0, 0, 0, 0, 0, 0, 0, 0, 0 } },
         };
 
         /// <summary>
@@ -44,32 +44,32 @@ namespace CraftingDead
             // Tools and weapons of each tier: its material and wooden sticks
             { EBlockType.WoodenKnife, Recipe(ECraftingCombo.Combo2, 1, EBlockType.PlanksOak, EBlockType.StickWooden) },
             { EBlockType.WoodenSword, Recipe(ECraftingCombo.Combo3, 1, EBlockType.PlanksOak, EBlockType.StickWooden) },
-            { EBlockType.WoodenShovel, Recipe(ECraftingCombo.Combo6_3, 1, EBlockType.PlanksOak, EBlockType.StickWooden) },
-            { EBlockType.WoodenSpear, Recipe(ECraftingCombo.Combo9, 1, EBlockType.PlanksOak, EBlockType.StickWooden) },
+            { EBlockType.WoodenShovel, Recipe(ECraftingCombo.Combo3, 1, EBlockType.PlanksOak, EBlockType.StickWooden) },
+            { EBlockType.WoodenSpear, Recipe(ECraftingCombo.Combo6_3, 1, EBlockType.PlanksOak, EBlockType.StickWooden) },
             { EBlockType.WoodenPickAxe, Recipe(ECraftingCombo.Combo7_3, 1, EBlockType.PlanksOak, EBlockType.StickWooden) },
             { EBlockType.WoodenAxe, Recipe(ECraftingCombo.Combo7_4, 1, EBlockType.PlanksOak, EBlockType.StickWooden) },
             { EBlockType.WoodenHammer, Recipe(ECraftingCombo.Combo7_1, 1, EBlockType.PlanksOak, EBlockType.StickWooden) },
             { EBlockType.WoodenBow, Recipe(ECraftingCombo.Combo6_1, 1, EBlockType.PlanksOak, EBlockType.StickWooden) },
             { EBlockType.StoneKnife, Recipe(ECraftingCombo.Combo2, 1, EBlockType.Stone, EBlockType.StickWooden) },
             { EBlockType.StoneSword, Recipe(ECraftingCombo.Combo3, 1, EBlockType.Stone, EBlockType.StickWooden) },
-            { EBlockType.StoneShovel, Recipe(ECraftingCombo.Combo6_3, 1, EBlockType.Stone, EBlockType.StickWooden) },
-            { EBlockType.StoneSpear, Recipe(ECraftingCombo.Combo9, 1, EBlockType.Stone, EBlockType.StickWooden) },
+            { EBlockType.StoneShovel, Recipe(ECraftingCombo.Combo3, 1, EBlockType.Stone, EBlockType.StickWooden) },
+            { EBlockType.StoneSpear, Recipe(ECraftingCombo.Combo6_3, 1, EBlockType.Stone, EBlockType.StickWooden) },
             { EBlockType.StonePickAxe, Recipe(ECraftingCombo.Combo7_3, 1, EBlockType.Stone, EBlockType.StickWooden) },
             { EBlockType.StoneAxe, Recipe(ECraftingCombo.Combo7_4, 1, EBlockType.Stone, EBlockType.StickWooden) },
             { EBlockType.StoneHammer, Recipe(ECraftingCombo.Combo7_1, 1, EBlockType.Stone, EBlockType.StickWooden) },
             { EBlockType.StoneBow, Recipe(ECraftingCombo.Combo6_1, 1, EBlockType.Stone, EBlockType.StickWooden) },
             { EBlockType.GoldKnife, Recipe(ECraftingCombo.Combo2, 1, EBlockType.Gold, EBlockType.StickWooden) },
             { EBlockType.GoldSword, Recipe(ECraftingCombo.Combo3, 1, EBlockType.Gold, EBlockType.StickWooden) },
-            { EBlockType.GoldShovel, Recipe(ECraftingCombo.Combo6_3, 1, EBlockType.Gold, EBlockType.StickWooden) },
-            { EBlockType.GoldSpear, Recipe(ECraftingCombo.Combo9, 1, EBlockType.Gold, EBlockType.StickWooden) },
+            { EBlockType.GoldShovel, Recipe(ECraftingCombo.Combo3, 1, EBlockType.Gold, EBlockType.StickWooden) },
+            { EBlockType.GoldSpear, Recipe(ECraftingCombo.Combo6_3, 1, EBlockType.Gold, EBlockType.StickWooden) },
             { EBlockType.GoldPickAxe, Recipe(ECraftingCombo.Combo7_3, 1, EBlockType.Gold, EBlockType.StickWooden) },
             { EBlockType.GoldAxe, Recipe(ECraftingCombo.Combo7_4, 1, EBlockType.Gold, EBlockType.StickWooden) },
             { EBlockType.GoldHammer, Recipe(ECraftingCombo.Combo7_1, 1, EBlockType.Gold, EBlockType.StickWooden) },
             { EBlockType.GoldBow, Recipe(ECraftingCombo.Combo6_1, 1, EBlockType.Gold, EBlockType.StickWooden) },
             { EBlockType.DiaKnife, Recipe(ECraftingCombo.Combo2, 1, EBlockType.Diamond, EBlockType.StickWooden) },
             { EBlockType.DiaSword, Recipe(ECraftingCombo.Combo3, 1, EBlockType.Diamond, EBlockType.StickWooden) },
-            { EBlockType.DiaShovel, Recipe(ECraftingCombo.Combo6_3, 1, EBlockType.Diamond, EBlockType.StickWooden) },
-            { EBlockType.DiaSpear, Recipe(ECraftingCombo.Combo9, 1, EBlockType.Diamond, EBlockType.StickWooden) },
+            { EBlockType.DiaShovel, Recipe(ECraftingCombo.Combo3, 1, EBlockType.Diamond, EBlockType.StickWooden) },
+            { EBlockType.DiaSpear, Recipe(ECraftingCombo.Combo6_3, 1, EBlockType.Diamond, EBlockType.StickWooden) },
             { EBlockType.DiaPickAxe, Recipe(ECraftingCombo.Combo7_3, 1, EBlockType.Diamond, EBlockType.StickWooden) },
             { EBlockType.DiaAxe, Recipe(ECraftingCombo.Combo7_4, 1, EBlockType.Diamond, EBlockType.StickWooden) },
             { EBlockType.DiaHammer, Recipe(ECraftingCombo.Combo7_1, 1, EBlockType.Diamond, EBlockType.StickWooden) },
@@ -98,7 +98,7 @@ namespace CraftingDead
             { EBlockType.DiamondArmorFeet, Recipe(ECraftingCombo.Combo4, 1, EBlockType.StickDiamond) },
             // Blocks with their own code
             { EBlockType.Workbench, Recipe(ECraftingCombo.Combo4, 1, EBlockType.PlanksOak) },
-            { EBlockType.Furnace, Recipe(ECraftingCombo.Combo8, 1, EBlockType.Stone) },
+            { EBlockType.Furnace, Recipe(ECraftingCombo.Combo9, 1, EBlockType.Stone) },
             { EBlockType.Chest, Recipe(ECraftingCombo.Combo8, 1, EBlockType.PlanksOak) },
             { EBlockType.DoorWood, Recipe(ECraftingCombo.Combo6_2, 1, EBlockType.PlanksOak) },
             { EBlockType.DoorIron, Recipe(ECraftingCombo.Combo6_2, 1, EBlockType.StickIron) },

@@ -446,12 +446,12 @@ namespace CraftingDead.Tests
         {
             Start();
             inventory.AddItem(EBlockType.Stone, 4, false);
-            inventory.AddItem(EBlockType.StickWooden, 1, false);
+            inventory.AddItem(EBlockType.StickWooden, 3, false);
             Run("call CBottomBar.ItemInventoryClick");
             Run("call CCrossMenuManager.CraftClick");
             Choose("Item" + EBlockType.StonePickAxe, "CCraftingItemComponent");
 
-            // Three stones and two sticks: a stick is missing.
+            // Three stones and four sticks: a stick is missing.
             Run("call CCraftingManager.CraftingButtonClick");
             Assert.Equal(0, inventory.GetItemAmount(EBlockType.StonePickAxe));
             inventory.AddItem(EBlockType.StickWooden, 1, false);
