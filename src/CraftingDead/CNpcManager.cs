@@ -488,7 +488,7 @@ namespace CraftingDead
                 CNpcBase npc = npcList[i];
                 Vector3 pos = npc.transform.position;
 
-                if (pos.x >= pChunkPos.x && pos.x < chunkPosEx.x && pos.z > pChunkPos.z && pos.z < chunkPosEx.z && pos.y >= pChunkPos.y)
+                if (pos.x >= pChunkPos.x && pos.x < chunkPosEx.x && pos.z >= pChunkPos.z && pos.z < chunkPosEx.z && pos.y >= pChunkPos.y)
                 {
                     npc.Remove();
                 }

@@ -210,6 +210,20 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void NpcOnTheEdgeOfAChunkGoesWithTheChunk()
+        {
+            StartOnFloor();
+            var chicken = Spawn<CChicken>(ENpcType.Chicken, 5, 0, new Vector3(5, 0, 9));
+            player.transform.position = new Vector3(100, 60, 0);
+            for (int i = 0; i < 300 && Seen(chicken) && chicken.transform.position.y > FloorY; i++)
+            {
+                EngineHost.RunFrame();
+            }
+            // It went with its chunk, not through the world when the chunk went.
+            Assert.False(Seen(chicken));
+        }
+
+        [Fact]
         public void ZombieFollowsThePlayerItSeesBreaksTheBlockInItsWayAndHitsHimThroughHisArmor()
         {
             StartOnFloor(0, -6);
