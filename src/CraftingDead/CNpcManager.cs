@@ -380,8 +380,8 @@ namespace CraftingDead
             // only when GetHighestBlockHeight reports 0 or more; otherwise they are deactivated.
             if (npc.typeOfMove == EMovingType.Flying)
             {
-                var xChunk = CWorld.GetClosestChunkCoord(pPosition.x) / world.chunkSize;
-                var zChunk = CWorld.GetClosestChunkCoord(pPosition.z) / world.chunkSize;
+                var xChunk = CWorld.GetClosestChunkCoord(pPosition.x);
+                var zChunk = CWorld.GetClosestChunkCoord(pPosition.z);
                 
                 if (world.GetHighestBlockHeight(xChunk, zChunk) >= 0)
                 {

@@ -224,6 +224,22 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void BeeMadeWhereItsColumnIsLoadedStaysActive()
+        {
+            StartWorld(false);
+            // Far from the start, where its chunk indices taken for block coordinates are no loaded column.
+            player.transform.position = new Vector3(300, 60, 0);
+            for (int i = 0; i < 300 && world.GetHighestBlockHeight(312, 0) < 0; i++)
+            {
+                EngineHost.RunFrame();
+            }
+            var bee = npcManager.GenerateNPC(ENpcType.Bee, new Vector3(312, world.GetHighestBlockHeight(312, 0) + 2, 0), false, false, false, true);
+            EngineHost.RunSeconds(1f);
+            Assert.True(bee.gameObject.activeSelf);
+            Assert.True(Seen(bee));
+        }
+
+        [Fact]
         public void ZombieFollowsThePlayerItSeesBreaksTheBlockInItsWayAndHitsHimThroughHisArmor()
         {
             StartOnFloor(0, -6);
