@@ -812,7 +812,7 @@ namespace CraftingDead {
 			pathfindingState = 0;
 			// pResetLastState=false keeps the chosen side for the next detour.
 			if(pResetLastState) lastPathfindingState = 0;
-			RecomputeVelocity();
+			if(isInMove) RecomputeVelocity();
 		}
 
 		protected override void UpdateBehavior() {

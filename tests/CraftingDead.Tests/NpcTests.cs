@@ -290,6 +290,26 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void SkeletonStandsStillWhileItShootsAndHitsThePlayerAtPointBlank()
+        {
+            StartOnFloor(0, -4);
+            Parts.Set(CGameController.Instance.handItemController, "arrowForce", 30);
+            var skeleton = Spawn<CShootingEnemy>(ENpcType.Skeleton, 0, -1, player.transform.position);
+            for (int i = 0; i < 50 && skeleton.movingState != EMovingState.Attacking; i++)
+            {
+                EngineHost.RunFrame();
+            }
+            Vector3 stand = skeleton.transform.position;
+
+            for (int i = 0; i < 50 && player.damageHandler.Health == 100; i++)
+            {
+                EngineHost.RunSeconds(0.2f);
+            }
+            Assert.Equal(95, player.damageHandler.Health);
+            Assert.True(Vector3.Distance(stand, skeleton.transform.position) < 0.01f);
+        }
+
+        [Fact]
         public void ChickenFleesWhenHitEatsGrassThatGrowsBackAndLaysAnEggAtDawn()
         {
             StartOnFloor();
