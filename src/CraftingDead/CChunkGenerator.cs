@@ -184,8 +184,11 @@ namespace CraftingDead
 			bool isNotGenerated = pGeneratorStatus != GeneratorStatus.NotGenerated;
 			bool isNotProcessed = pGeneratorStatus != GeneratorStatus.Generated;
 			bool createdNewChunk = false;
+			CChunk loaded;
 
-			if (isNotGenerated)
+			// A loaded chunk whose save has not ended holds what its file is to get: that file is not read
+			// while it is written.
+			if (isNotGenerated && !(world.GetChunkByChunkPosition(pChunkPos, out loaded) && !loaded.needsToLoad && loaded.saveState != CChunk.SaveState.Saved))
 			{
 				try
 				{

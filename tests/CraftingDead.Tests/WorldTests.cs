@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +73,38 @@ namespace CraftingDead.Tests
             Goto(0, 0);
             Assert.Equal(home, Column(3, 3));
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        /// <summary>
+        /// Stops the save thread, once it has done the work queued before, until pGate opens; the result is set when
+        /// it stops.
+        /// </summary>
+        private static ManualResetEventSlim StopSaveThread(ManualResetEventSlim pGate)
+        {
+            var stopped = new ManualResetEventSlim();
+            CCraftingDead.Instance.threadManager.AddToAsyncThread(_ => { stopped.Set(); pGate.Wait(); }, null);
+            return stopped;
+        }
+
+        [Fact]
+        public void LoadedChunkIsNotReadFromItsFileBeforeItsSaveHasEnded()
+        {
+            StartNewWorld();
+            var gate = new ManualResetEventSlim();
+            // Leaves of a tree in a column not generated yet, saved.
+            world.CreateBlock(EBlockType.Leaves, 33, 80, 3, SDirectionInfo.defaultDirection, ESource.TreeGenerator);
+            world.CreateBlock(EBlockType.Leaves, 34, 80, 3, SDirectionInfo.defaultDirection, ESource.TreeGenerator);
+            EngineHost.RunFrame();
+            StopSaveThread(new ManualResetEventSlim(true)).Wait();
+
+            // One goes while the save thread is stopped, and the column is generated.
+            StopSaveThread(gate);
+            world.RemoveBlock(new CPosition3(33, 80, 3), ESource.PlayerOrNPC);
+            EngineHost.RunFrame();
+            CGameController.Instance.chunkRecycler.ActualChunkGenerator.GenerateVerticalChunks(33, 3, ESource.RespawnLoader);
+            gate.Set();
+            Assert.Null(world.GetBlock(new CPosition3(33, 80, 3)));
+            Assert.NotNull(world.GetBlock(new CPosition3(34, 80, 3)));
         }
 
         /// <summary>
