@@ -115,11 +115,12 @@ namespace CraftingDead
         /// </summary>
         private volatile SaveState currentSaveState;
         private readonly object saveStateLock = new object();
+        private int savesQueued;
         public SaveState saveState
         {
             get { return currentSaveState; }
-            // The save thread's Saved only ends a save still Saving; a change queued meanwhile (WantsToSave) stays queued.
-            set { lock (saveStateLock) { if (value != SaveState.Saved || currentSaveState == SaveState.Saving) currentSaveState = value; } }
+            // The save thread's Saved only ends the last save queued, still Saving; a change queued meanwhile (WantsToSave) stays queued.
+            set { lock (saveStateLock) { savesQueued += value == SaveState.Saving ? 1 : value == SaveState.Saved ? -1 : 0; if (value != SaveState.Saved || (currentSaveState == SaveState.Saving && savesQueued == 0)) currentSaveState = value; } }
         }
 
         /// <summary>

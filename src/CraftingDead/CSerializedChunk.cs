@@ -298,8 +298,8 @@ namespace CraftingDead
                 }
             }
 
-            chunk.saveState = CChunk.SaveState.Saved;
             SaveToJson(pFilePath);
+            chunk.saveState = CChunk.SaveState.Saved;
         }
     }
 }

@@ -87,6 +87,30 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void ChunkIsNotRecycledBeforeItsLastSaveHasEnded()
+        {
+            StartNewWorld();
+            var first = new ManualResetEventSlim();
+            var second = new ManualResetEventSlim();
+            // The chunk's second save is queued behind its first.
+            StopSaveThread(first);
+            int y = world.GetHighestBlockHeight(3, 3) + 3;
+            world.CreateBlock(EBlockType.Hive, 3, y, 3, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
+            EngineHost.RunFrame();
+            var held = StopSaveThread(second);
+            world.CreateBlock(EBlockType.Hive, 4, y, 3, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
+            EngineHost.RunFrame();
+            first.Set();
+            held.Wait();
+
+            Goto(100, 0);
+            second.Set();
+            StopSaveThread(second).Wait();
+            Goto(0, 0);
+            Assert.Equal(EBlockType.Hive, world.GetBlock(new CPosition3(4, y, 3))?.type);
+        }
+
+        [Fact]
         public void LoadedChunkIsNotReadFromItsFileBeforeItsSaveHasEnded()
         {
             StartNewWorld();
