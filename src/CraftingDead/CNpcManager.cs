@@ -380,8 +380,8 @@ namespace CraftingDead
             // only when GetHighestBlockHeight reports 0 or more; otherwise they are deactivated.
             if (npc.typeOfMove == EMovingType.Flying)
             {
-                var xChunk = CWorld.GetClosestChunkCoord(pPosition.x) / world.chunkSize;
-                var zChunk = CWorld.GetClosestChunkCoord(pPosition.z) / world.chunkSize;
+                var xChunk = CWorld.GetClosestChunkCoord(pPosition.x);
+                var zChunk = CWorld.GetClosestChunkCoord(pPosition.z);
                 
                 if (world.GetHighestBlockHeight(xChunk, zChunk) >= 0)
                 {
@@ -488,7 +488,7 @@ namespace CraftingDead
                 CNpcBase npc = npcList[i];
                 Vector3 pos = npc.transform.position;
 
-                if (pos.x >= pChunkPos.x && pos.x < chunkPosEx.x && pos.z > pChunkPos.z && pos.z < chunkPosEx.z && pos.y >= pChunkPos.y)
+                if (pos.x >= pChunkPos.x && pos.x < chunkPosEx.x && pos.z >= pChunkPos.z && pos.z < chunkPosEx.z && pos.y >= pChunkPos.y)
                 {
                     npc.Remove();
                 }

@@ -213,6 +213,36 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void NpcOnTheEdgeOfAChunkGoesWithTheChunk()
+        {
+            StartOnFloor();
+            var chicken = Spawn<CChicken>(ENpcType.Chicken, 5, 0, new Vector3(5, 0, 9));
+            player.transform.position = new Vector3(100, 60, 0);
+            for (int i = 0; i < 300 && Seen(chicken) && chicken.transform.position.y > FloorY; i++)
+            {
+                EngineHost.RunFrame();
+            }
+            // It went with its chunk, not through the world when the chunk went.
+            Assert.False(Seen(chicken));
+        }
+
+        [Fact]
+        public void BeeMadeWhereItsColumnIsLoadedStaysActive()
+        {
+            StartWorld(false);
+            // Far from the start, where its chunk indices taken for block coordinates are no loaded column.
+            player.transform.position = new Vector3(300, 60, 0);
+            for (int i = 0; i < 300 && world.GetHighestBlockHeight(312, 0) < 0; i++)
+            {
+                EngineHost.RunFrame();
+            }
+            var bee = npcManager.GenerateNPC(ENpcType.Bee, new Vector3(312, world.GetHighestBlockHeight(312, 0) + 2, 0), false, false, false, true);
+            EngineHost.RunSeconds(1f);
+            Assert.True(bee.gameObject.activeSelf);
+            Assert.True(Seen(bee));
+        }
+
+        [Fact]
         public void ZombieFollowsThePlayerItSeesBreaksTheBlockInItsWayAndHitsHimThroughHisArmor()
         {
             StartOnFloor(0, -6);
@@ -260,6 +290,26 @@ namespace CraftingDead.Tests
             Assert.Equal(95, player.damageHandler.Health);
             Assert.Equal(EMovingState.Attacking, skeleton.movingState);
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void SkeletonStandsStillWhileItShootsAndHitsThePlayerAtPointBlank()
+        {
+            StartOnFloor(0, -4);
+            Parts.Set(CGameController.Instance.handItemController, "arrowForce", 30);
+            var skeleton = Spawn<CShootingEnemy>(ENpcType.Skeleton, 0, -1, player.transform.position);
+            for (int i = 0; i < 50 && skeleton.movingState != EMovingState.Attacking; i++)
+            {
+                EngineHost.RunFrame();
+            }
+            Vector3 stand = skeleton.transform.position;
+
+            for (int i = 0; i < 50 && player.damageHandler.Health == 100; i++)
+            {
+                EngineHost.RunSeconds(0.2f);
+            }
+            Assert.Equal(95, player.damageHandler.Health);
+            Assert.True(Vector3.Distance(stand, skeleton.transform.position) < 0.01f);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -90,6 +91,62 @@ namespace CraftingDead.Tests
             Assert.All(column, c => Assert.Equal(region, c.biomeType));
             Assert.All(world.currentChunks.Values, c => Assert.True(c.position.x % 10 == 0 && c.position.z % 10 == 0));
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        /// <summary>
+        /// Stops the save thread, once it has done the work queued before, until pGate opens; the result is set when
+        /// it stops.
+        /// </summary>
+        private static ManualResetEventSlim StopSaveThread(ManualResetEventSlim pGate)
+        {
+            var stopped = new ManualResetEventSlim();
+            CCraftingDead.Instance.threadManager.AddToAsyncThread(_ => { stopped.Set(); pGate.Wait(); }, null);
+            return stopped;
+        }
+
+        [Fact]
+        public void ChunkIsNotRecycledBeforeItsLastSaveHasEnded()
+        {
+            StartNewWorld();
+            var first = new ManualResetEventSlim();
+            var second = new ManualResetEventSlim();
+            // The chunk's second save is queued behind its first.
+            StopSaveThread(first);
+            int y = world.GetHighestBlockHeight(3, 3) + 3;
+            world.CreateBlock(EBlockType.Hive, 3, y, 3, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
+            EngineHost.RunFrame();
+            var held = StopSaveThread(second);
+            world.CreateBlock(EBlockType.Hive, 4, y, 3, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
+            EngineHost.RunFrame();
+            first.Set();
+            held.Wait();
+
+            Goto(100, 0);
+            second.Set();
+            StopSaveThread(second).Wait();
+            Goto(0, 0);
+            Assert.Equal(EBlockType.Hive, world.GetBlock(new CPosition3(4, y, 3))?.type);
+        }
+
+        [Fact]
+        public void LoadedChunkIsNotReadFromItsFileBeforeItsSaveHasEnded()
+        {
+            StartNewWorld();
+            var gate = new ManualResetEventSlim();
+            // Leaves of a tree in a column not generated yet, saved.
+            world.CreateBlock(EBlockType.Leaves, 33, 80, 3, SDirectionInfo.defaultDirection, ESource.TreeGenerator);
+            world.CreateBlock(EBlockType.Leaves, 34, 80, 3, SDirectionInfo.defaultDirection, ESource.TreeGenerator);
+            EngineHost.RunFrame();
+            StopSaveThread(new ManualResetEventSlim(true)).Wait();
+
+            // One goes while the save thread is stopped, and the column is generated.
+            StopSaveThread(gate);
+            world.RemoveBlock(new CPosition3(33, 80, 3), ESource.PlayerOrNPC);
+            EngineHost.RunFrame();
+            CGameController.Instance.chunkRecycler.ActualChunkGenerator.GenerateVerticalChunks(33, 3, ESource.RespawnLoader);
+            gate.Set();
+            Assert.Null(world.GetBlock(new CPosition3(33, 80, 3)));
+            Assert.NotNull(world.GetBlock(new CPosition3(34, 80, 3)));
         }
 
         /// <summary>
