@@ -224,6 +224,11 @@ namespace CraftingDead.Tests
             Run("goto 300 60 0");
             EngineHost.RunFrames(60);
             Assert.False(game.world.GetChunkByWorldPosition(bed, out _));
+            // He dies on the ground: one still falling would fall on at his speed where he respawns.
+            for (int i = 0; i < 300 && !game.firstPersonController.isGrounded; i++)
+            {
+                EngineHost.RunFrame();
+            }
 
             game.playerManager.GetDamage(new DamageInfo(100, EWeaponType.Hand, 0f, null));
             Assert.True(game.paused);
