@@ -29,7 +29,11 @@ namespace CraftingDead.Tests
                 answer = Regex.Replace(answer, "<list>.*</list>", "<list>" + pApps + "</list>", RegexOptions.Singleline);
             }
             File.WriteAllText(Path.Combine(pDataDir, pFile), answer);
-            File.Copy(Path.Combine(shipped, "promo.png"), Path.Combine(pDataDir, "promo.png"), true);
+            // Copied once: the game may still be reading the image of the last answer.
+            if (!File.Exists(Path.Combine(pDataDir, "promo.png")))
+            {
+                File.Copy(Path.Combine(shipped, "promo.png"), Path.Combine(pDataDir, "promo.png"));
+            }
             PlayerPrefs.SetString("PromoServerUrl", Path.Combine(pDataDir, pFile));
             PlayerPrefs.Save();
         }

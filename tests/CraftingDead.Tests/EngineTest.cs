@@ -119,6 +119,9 @@ namespace CraftingDead.Tests
 
         public void Dispose()
         {
+            // The game quits as the player's does, so its worker ends the saves it has queued: left running, they
+            // wrote into the folder deleted below and logged their errors in the next test.
+            EngineHost.Quit();
             EngineHost.Reset();
             try
             {

@@ -152,9 +152,14 @@ namespace CraftingDead.Tests
             {
                 EngineHost.RunSeconds(0.5f);
             }
-            EngineHost.RunSeconds(1f);
+            Assert.Equal(cap, npcManager.GetNpcsByType<CNpcBase>(false).Count());
+            // One may leave the world meanwhile (the loop makes up for it): never one past the cap.
+            for (int i = 0; i < 30; i++)
+            {
+                EngineHost.RunFrame();
+                Assert.True(npcManager.GetNpcsByType<CNpcBase>(false).Count() <= cap);
+            }
             var all = npcManager.GetNpcsByType<CNpcBase>(false).ToList();
-            Assert.Equal(cap, all.Count);
             Assert.DoesNotContain(all, npc => npc.typeOfNpc == ENpcType.Bee);
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
         }
