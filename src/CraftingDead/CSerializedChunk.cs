@@ -37,6 +37,11 @@ namespace CraftingDead
         private readonly byte[] data;
 
         /// <summary>
+        /// How many bytes of data the block records take.
+        /// </summary>
+        private readonly int length;
+
+        /// <summary>
         /// Used only by JsonUtility and LoadFromBytes; leaves blocks, chunk and data null, so an
         /// instance built this way cannot be saved.
         /// </summary>
@@ -53,7 +58,7 @@ namespace CraftingDead
             compressionMethod = CConfigGame.GetCompressionMethod(pChunkVersion);
 
             // Sized for a full 10x10x10 chunk: 1000 records of 15 bytes plus the flag byte, 15001
-            // bytes in all. This must stay in step with the loops in SaveBinnary.
+            // bytes in all. This must stay in step with the loops in ReadBinnary.
             if (binnary)
             {
                 //Two bytes to store position X, two bytes to store position Y, and 2 byte to store position Z
@@ -65,6 +70,17 @@ namespace CraftingDead
                 // Only the JSON path uses these lists; in binary mode they stay null.
                 k = new List<CPosition3>(1000);
                 v = new List<SBlockInfo>(1000);
+            }
+
+            // The blocks are read here, on the main thread that changes them: the worker that saves
+            // only writes what was read.
+            if (binnary)
+            {
+                length = ReadBinnary();
+            }
+            else
+            {
+                ReadJson();
             }
         }
 
@@ -193,7 +209,7 @@ namespace CraftingDead
             }
         }
 
-        private void SaveBinnary(string pFilePath)
+        private int ReadBinnary()
         {
             int index = 0;
             CPosition3 p = CPosition3.zero;
@@ -242,6 +258,12 @@ namespace CraftingDead
                 }
             }
 
+            return index;
+        }
+
+        private void SaveBinnary(string pFilePath)
+        {
+            int index = length;
             // The flag byte is always written. A saved file therefore has length 15*n+1, and
             // LoadFromBytes picks it up through the remainder check.
             data[index++] = this.p ? (byte) 1 : (byte) 0;
@@ -268,7 +290,7 @@ namespace CraftingDead
             chunk.saveState = CChunk.SaveState.Saved;
         }
 
-        private void SaveJson(string pFilePath)
+        private void ReadJson()
         {
             // Clears the lists so that saving again does not append duplicate entries.
             k.Clear();
@@ -297,7 +319,10 @@ namespace CraftingDead
                     }
                 }
             }
+        }
 
+        private void SaveJson(string pFilePath)
+        {
             SaveToJson(pFilePath);
             chunk.saveState = CChunk.SaveState.Saved;
         }

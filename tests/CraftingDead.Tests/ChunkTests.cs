@@ -72,7 +72,10 @@ namespace CraftingDead.Tests
             chunk.SetBlock(CConfigBlocks.GetBlockData(EBlockType.Stone), new CPosition3(1, 2, 3), directions, ESource.PlayerOrNPC, 7);
 
             var file = Path.Combine(dataDir, chunk.saveFileName);
-            new CSerializedChunk(chunk, chunk.blocks, pChunkVersion).Save(file);
+            var data = new CSerializedChunk(chunk, chunk.blocks, pChunkVersion);
+            // The worker writes the chunk as it was when its save was asked for, while the game changes it.
+            chunk.RemoveBlock(new CPosition3(1, 2, 3), ESource.PlayerOrNPC);
+            data.Save(file);
             var loaded = CSerializedChunk.Load(file, CConfigGame.SupportBinnarySave(pChunkVersion), CConfigGame.GetCompressionMethod(pChunkVersion));
 
             Assert.Equal(new CPosition3(1, 2, 3), Assert.Single(loaded.k));
