@@ -187,11 +187,16 @@ namespace CraftingDead.Tests
                 EngineHost.RunSeconds(0.1f);
                 for (int j = 0; j < 2; j++)
                 {
-                    deepest[j] = Mathf.Max(deepest[j], npcs[j].transform.position.z + npcs[j].mainCollider.size.z / 2);
+                    if (!turned[j])
+                    {
+                        deepest[j] = Mathf.Max(deepest[j], npcs[j].transform.position.z + npcs[j].mainCollider.size.z / 2);
+                    }
                     turned[j] |= npcs[j].transform.forward.z < 0.5f;
                 }
             }
-            // Both came up to the wall, went not into it, and turned from it.
+            // Both came up to the wall, went not into it, and turned from it. Where they go after the turn is a random
+            // draw, and the weather's draws by the machine's clock come between: a chicken may then run through the
+            // walls' gap or round their end.
             Assert.All(deepest, z => Assert.InRange(z, 3.5f, 4.5f));
             Assert.All(turned, Assert.True);
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
