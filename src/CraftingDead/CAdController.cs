@@ -162,6 +162,10 @@ namespace CraftingDead {
 						CDebug.Log(adShownCnt);
 						// Every promoShowAfterAdd interstitials, a promo replaces the next ad if
 						// one is available. The counter resets after the promo.
+						// Update stays idle until OnAdShownCoroutine or the promo returns the
+						// state to waiting; set first, as a coroutine that ends at once does so.
+						state = EState.WaitingForAdToClose;
+						time = 0;
 						if (adShownCnt >= CSingleton<CCraftingDead>.Instance.settings.promoShowAfterAdd && CSingleton<CPromoManager>.Instance.PromoAppInfo != null) {
 							ShowPromo();
 							adShownCnt = 0;
@@ -169,10 +173,6 @@ namespace CraftingDead {
 							ShowAd();
 							adShownCnt++;
 						}
-						// Update stays idle until OnAdShownCoroutine or the promo returns the
-						// state to waiting.
-						state = EState.WaitingForAdToClose;
-						time = 0;
 					}
 					break;
 			}
@@ -234,7 +234,10 @@ namespace CraftingDead {
 		}
 
 		IEnumerator ShowAdCoroutine () {
-			if (CSingleton<CGameController>.IsNull || !canShowAds) yield break;
+			if (CSingleton<CGameController>.IsNull || !canShowAds) {
+				state = EState.WaitingBetweenAds;
+				yield break;
+			}
 			var gm = CSingleton<CGameController>.Instance;
 			while (gm.paused || gm.NonPauseMenuManager.IsInNotPausedMenu || !adMob.isLoaded) yield return null;
 			var screen = gm.commercialBreakScreen;

@@ -116,6 +116,7 @@ namespace CraftingDead {
 		public void ShowRewardedVideoAd() {
 			if (rewardBasedVideo.IsLoaded()) {
 				isShowingRewardedVideo = true;
+				isRewardVideoLoaded = false;
                 rewardBasedVideo.Show();
 			}
 		}
@@ -129,12 +130,19 @@ namespace CraftingDead {
         }
 
         private IEnumerator ShowAdCoroutine(Action pOnAdShown, bool pFailIfNotReady) {
-            isShowingAd = true;
             if (pFailIfNotReady && !isInterstitialLoaded) {
                 if (pOnAdShown != null) {
                     pOnAdShown();
                 }
                 yield break;
+            }
+            isShowingAd = true;
+            if (interstitial == null) {
+                CreateInterstitialAd();
+            }
+            // Shown once loaded; a failed load ends isShowingAd, and a new ad is asked for below.
+            while (isShowingAd && !isInterstitialLoaded) {
+                yield return null;
             }
             interstitial.Show();
             while (isShowingAd) {
