@@ -39,7 +39,7 @@ namespace SolvoTix
 
         public void Start()
         {
-            cameraTargetRotation = GetCameraTransform().rotation;
+            cameraTargetRotation = GetCameraTransform().localRotation;
         }
 
         protected virtual void Update()

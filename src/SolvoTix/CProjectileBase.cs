@@ -93,8 +93,8 @@ namespace SolvoTix
             float pRange,
             int pLayerMask)
         {
-            // Reset reads range before it is assigned below, so destroyDistance takes the previous
-            // shot's range.
+            // Reset reads range, so destroyDistance takes this shot's range.
+            range = pRange;
             Reset();
             impactForce = pImpactForce;
 
@@ -104,7 +104,6 @@ namespace SolvoTix
             speed = pSpeed;
             shooter = pShooter;
             damage = initialDamage = pDamage;
-            range = pRange;
             layerMask = pLayerMask;
 
             Debug.DrawRay(pStartPosition, pDir * 1000f, Color.cyan, 10f);
@@ -135,12 +134,16 @@ namespace SolvoTix
                 trailTintWeight = Mathf.Clamp(trailTintWeight + Time.deltaTime / showingSpeed, 0f, 1f);
                 if (trailTintWeight >= 1f)
                 {
-                    // Fully tinted, so the shared material is used again and fading stops.
+                    // Fully tinted, so the shared material is used again (its copy destroyed) and
+                    // fading stops.
+                    Destroy(trail.sharedMaterial);
                     trail.sharedMaterial = material;
                     handleVisibility = false;
                 }
-
-                trail.material.SetFloat(colorTintWeight, trailTintWeight);
+                else
+                {
+                    trail.material.SetFloat(colorTintWeight, trailTintWeight);
+                }
             }
         }
 
@@ -222,6 +225,11 @@ namespace SolvoTix
             doDestroy = false;
 
             handleVisibility = true;
+            // The last shot's copy of the material is destroyed before a new one is made.
+            if (trail.sharedMaterial != material)
+            {
+                Destroy(trail.sharedMaterial);
+            }
             trail.sharedMaterial = material;
             trail.material.SetFloat(colorTintWeight, 0);
             trail.material.SetFloat(alphaCutout, 1);

@@ -25,11 +25,13 @@ namespace SolvoTix
         [Tooltip("Čas (v sekundách), po kterém se zavolá metoda OnCountdownFinished.")]
         private int timeToCountdown;
 
+        private Coroutine tick;
+
         protected virtual void Awake() {
             // A stored end time takes priority; timeToCountdown is used only when nothing has been
             // saved under key.
             timerEndTimestamp = ReadTimestamp(key, UnbiasedTime.Instance.Now().AddSeconds(timeToCountdown));
-            StartCoroutine(OneSecondTick());
+            tick = StartCoroutine(OneSecondTick());
         }
 
         public bool CountdownFinished() {
@@ -41,9 +43,9 @@ namespace SolvoTix
             // not an older saved one.
             WriteTimestamp(key, UnbiasedTime.Instance.Now().AddSeconds(timeToCountdown));
             timerEndTimestamp = ReadTimestamp(key, UnbiasedTime.Instance.Now().AddSeconds(timeToCountdown));
-            // Each reset starts another tick coroutine; one started earlier that has not finished
-            // yet keeps running alongside it.
-            StartCoroutine(OneSecondTick());
+            // The tick started earlier is stopped, so the finish runs once, for this countdown.
+            if (tick != null) StopCoroutine(tick);
+            tick = StartCoroutine(OneSecondTick());
         }
 
         public TimeSpan GetTimeRemaining() {
