@@ -201,11 +201,11 @@ namespace CraftingDead
 						createdNewChunk |= storage.LoadChunkFromSave(world, pChunkPos, pSource, world.SupportBinnarySave, world.CompressionMethod);
 					}
 				}
-				catch
+				catch (System.Exception e)
 				{
-					// Tried again in a later frame: true ends this one, so a file that keeps failing
-					// does not hold the queue loop in CWorld.Update.
-					world.AddPositionToGenerateQueue(pChunkPos, pSource, pGeneratorStatus, this, false);
+					// Not queued again: a file that cannot be read would be tried every frame before
+					// any other chunk. True ends this frame's generation.
+					Debug.LogWarning(e);
 					return true;
 				}
 			}

@@ -325,14 +325,15 @@ namespace CraftingDead
       float runningSum = 0;
       foreach (SPoiInfo item in biotopPoi)
       {
-        // The sum also grows for POIs of other biomes, so those entries shift where the valid ones
-        // fall in the draw without ever being returned.
-        runningSum += item.probability / allProb;
+        // Only POIs valid here take their share of the draw, as in the total.
         if (pBiomeType == item.biome || item.biome == EBiomeType.All)
+        {
+          runningSum += item.probability / allProb;
           if (runningSum >= randomItem)
           {
             return item.name;
           }
+        }
       }
 
       CDebug.LogWarning("Spatny vypocet pravdepodobnosti vygenerovani POI");

@@ -394,7 +394,8 @@ namespace CraftingDead
             {
                 for (int z = firstChunkPos.z; z <= lastChunkPos.z; z += CChunk.blockAxisSize)
                 {
-                    CSingleton<CGameController>.Instance.levelGenerator.GeneratePlainVerticalChunks(x, z, groundHeight);
+                    // A column the map has not saved is clipped to the map's own size.
+                    CSingleton<CGameController>.Instance.levelGenerator.GeneratePlainVerticalChunks(x, z, groundHeight, true);
                 }
             }
             CSingleton<CGameController>.Instance.levelGenerator.SetEditorHelpers();

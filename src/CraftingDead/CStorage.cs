@@ -656,18 +656,21 @@ namespace CraftingDead
 
             args.data.Save(args.fileName);
 
-            // Temp files replace their real counterpart only after a full write, so a crash
-            // mid-write leaves the previous file intact. Replace failures, such as no existing
-            // destination, are ignored and leave the "_tmp" file in place.
+            // Temp files replace their real counterpart (or take its place when there is none)
+            // only after a full write, so a crash mid-write leaves the previous file intact. A
+            // failed replace, such as a locked destination, is logged and leaves the "_tmp" file.
             if (args.fileName.EndsWith("_tmp"))
             {
                 // Removes "_tmp", e.g. ".../world_tmp" becomes ".../world".
                 string destName = args.fileName.Substring(0, args.fileName.Length - 4);
                 try
                 {
-                    File.Replace(args.fileName, destName, null, true);
+                    File.Move(args.fileName, destName, true);
                 }
-                catch (Exception) { }
+                catch (Exception e)
+                {
+                    CDebug.LogError("Cannot replace " + destName + " (" + e.Message + ")");
+                }
             }
         });
 

@@ -542,12 +542,12 @@ namespace CraftingDead
             if (closestChunk == null)
                 return;
 
+            // The entry is removed before the load: a file that cannot be read stays unread (and
+            // its chunk unsaved) rather than being tried again every frame.
+            chunksToLoad.Remove(closestChunk);
             try
             {
                 CCraftingDead.Instance.storage.LoadChunkFromSave(this, closestChunk.Item1, closestChunk.Item2, SupportBinnarySave, CompressionMethod);
-                // The entry is removed only after a successful load. On an exception it stays
-                // queued and will be retried in a later frame.
-                chunksToLoad.Remove(closestChunk);
             }
             catch (Exception e)
             {
