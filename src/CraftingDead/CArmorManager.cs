@@ -119,6 +119,15 @@ namespace CraftingDead
 			if (CheckNonEquipedItems(pArmor))
 				return;
 			UnloadItemPrefab(pArmor);
+			// A worn type with nothing left leaves its slot, and protects no more.
+			for (int i = 0; i < playerArmor.Length; i++)
+			{
+				if (playerArmor[i].Type == pArmor)
+				{
+					playerArmor[i].Reset();
+					RecalculateArmor();
+				}
+			}
 			needToReloadGUI = true;
 		}
 

@@ -135,8 +135,8 @@ namespace CraftingDead
         public bool nonEmpty { get { return type != EBlockType.None; } }
 
         /// <summary>
-        /// A child of a multi-block object answers with the parent's hasBoxCollider flag rather
-        /// than hasEmptySpaces; face culling and torch placement both read this value.
+        /// A child of a multi-block object answers with the parent's flag; face culling and torch
+        /// placement both read this value.
         /// </summary>
         public bool hasEmptySpaces
         {
@@ -144,7 +144,7 @@ namespace CraftingDead
             {
                 if (multipleBlocks != null && multipleBlocks.parentBlock != null)
                 {
-                    return multipleBlocks.parentBlock.blockData.hasBoxCollider;
+                    return multipleBlocks.parentBlock.blockData.hasEmptySpaces;
                 }
                 return blockData.hasEmptySpaces;
             }
@@ -315,8 +315,7 @@ namespace CraftingDead
                 return;
             }
             block = CGameController.Instance.world.GetBlock(pos + CPosition3.left, true);
-            // The left side does not test hasEmptySpaces, unlike the other three sides.
-            if (block != null && block.gameObjectComponent == null && aimedPos == pos + CPosition3.left)
+            if (block != null && block.gameObjectComponent == null && !block.hasEmptySpaces && aimedPos == pos + CPosition3.left)
             {
                 directions.blockRotationZ = ERotation.R315;
                 return;

@@ -2314,10 +2314,10 @@ namespace CraftingDead
                 case EDirection.Back: return 180;
                 case EDirection.Left: return 270;
 
-                case EDirection.LeftFrontDiag: return 45;
-                case EDirection.LeftBackDiag: return 135;
-                case EDirection.RightBackDiag: return 225;
-                case EDirection.RightFrontDiag: return 315;
+                case EDirection.RightFrontDiag: return 45;
+                case EDirection.RightBackDiag: return 135;
+                case EDirection.LeftBackDiag: return 225;
+                case EDirection.LeftFrontDiag: return 315;
 
                 default: return 0;
             }

@@ -289,8 +289,8 @@ namespace CraftingDead
 
         public bool ShootArrow(Transform pTransform)
         {
-            // Uses localRotation as the direction, with zero UV offset.
-            return ShootArrow(pTransform, pTransform.position, pTransform.localRotation);
+            // Uses the transform's world rotation as the direction, with zero UV offset.
+            return ShootArrow(pTransform, pTransform.position, pTransform.rotation);
         }
 
         public bool ShootArrow(Transform pTransform, Vector3 position, Quaternion rotation, Vector2 pOffsetUV = default(Vector2))

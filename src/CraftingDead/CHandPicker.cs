@@ -338,9 +338,8 @@ namespace CraftingDead
             // and a miss differently.
             bool foundHit = Physics.Raycast(ray, out hit, RAYCAST_DISTANCE, LayerMasks.WithoutLight);
 
-            // hit is read here even when foundHit is false; TryInteract then looks up a block at a
-            // default position.
-            if (isTap && TryInteract(ref hit))
+            // A miss interacts with nothing.
+            if (isTap && foundHit && TryInteract(ref hit))
                 return;
 
             if (foundHit)
@@ -560,21 +559,17 @@ namespace CraftingDead
 
                 bool isCreated = lastBuiltBlock != null;
 
-                // A running timer is stopped and not replaced, so after two quick builds no timer
-                // clears lastBuiltBlock.
+                // A running timer is stopped and replaced, so lastBuiltBlock is cleared
+                // timeInstantBlockDestroy after the last build.
                 if (lastBuiltBlockTimer != null)
                 {
                     StopCoroutine(lastBuiltBlockTimer);
-                    lastBuiltBlockTimer = null;
                 }
-                else
+                lastBuiltBlockTimer = this.Timer(() =>
                 {
-                    lastBuiltBlockTimer = this.Timer(() =>
-                    {
-                        lastBuiltBlock = null;
-                    },
-                    timeInstantBlockDestroy);
-                }
+                    lastBuiltBlock = null;
+                },
+                timeInstantBlockDestroy);
 
                 if (isCreated)
                 {

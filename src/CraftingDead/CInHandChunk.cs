@@ -190,8 +190,7 @@ namespace CraftingDead
         }
 
         /// <summary>
-        /// A held object is destroyed but its blockData is kept, so UpdateMesh still sets its
-        /// rotation. That is why the null check in UpdateMesh matters for a destroyed object.
+        /// The hand holds nothing after: a held object is destroyed, and a torch's light goes out.
         /// </summary>
         public void RemoveBlock()
         {
@@ -199,10 +198,8 @@ namespace CraftingDead
             {
                 Destroy(blockGameObject);
             }
-            else
-            {
-                blockData = null;
-            }
+            blockData = null;
+            torchLightGO.SetActive(false);
 
             UpdateMesh();
         }

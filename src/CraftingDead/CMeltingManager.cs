@@ -582,10 +582,13 @@ namespace CraftingDead
 		{
 			// Only the far-from-furnace tooltip is skipped once two or more tooltips are already
 			// queued.
-			if (!IsNearFurnace && CSingleton<CGameController>.Instance.tooltipController.QueueSize < 2)
+			if (!IsNearFurnace)
 			{
-				CSingleton<CGameController>.Instance.tooltipController.AddTooltip(
-					CSingleton<CTranslation>.Instance.GetText("Tooltip.AwayFromFurnace"), 2f);
+				if (CSingleton<CGameController>.Instance.tooltipController.QueueSize < 2)
+				{
+					CSingleton<CGameController>.Instance.tooltipController.AddTooltip(
+						CSingleton<CTranslation>.Instance.GetText("Tooltip.AwayFromFurnace"), 2f);
+				}
 			}
 			else
 			{
