@@ -23,7 +23,7 @@ namespace CraftingDead {
             base.GetDamage(pDamageInfo, pInstantKill);
 
             if(damageHandler.Dead) {
-                base.OnNpcDied(pDamageInfo);
+                OnNpcDied(pDamageInfo);
                 return true;
             }
 
@@ -34,6 +34,8 @@ namespace CraftingDead {
                 // later.
                 this.Timer(StopRunningAway, RUNNING_AWAY_TIME, true);
                 Vector3 source = pDamageInfo.source.attacker.position;
+                // Eating cut short leaves nothing eaten, so the animal can eat again.
+                if(movingState == EMovingState.Eating) eatingBlock = null;
                 this.SetMovingState(EMovingState.Running);
 
                 if(CVector3.Distance3D(transform.position, source) < MAX_DISTANCE_TO_RUN)

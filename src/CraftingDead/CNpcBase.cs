@@ -758,7 +758,7 @@ namespace CraftingDead
 
         public void Pause(bool pValue) {
             if(this.anim != null) {
-                this.anim.speed = pValue ? 0f : 1f;
+                this.anim.speed = pValue ? 0f : animSpeed;
             }
         }
         /// <summary>
