@@ -155,6 +155,17 @@ namespace CraftingDead.Tests
 
             Assert.Equal(EBlockType.None, game.handPicker.HandedBlock);
             Assert.Null(Find<CGameObjectDoor>(hand).SingleOrDefault());
+
+            // A torch let go: its light goes out; a door let go: a turn reaches no model.
+            GameObject light = Find<Transform>(hand).Single(t => t.name == "torchLightGO").gameObject;
+            Hold(EBlockType.Torch, 1);
+            Assert.True(light.activeSelf);
+            hand.RemoveBlock();
+            Assert.False(light.activeSelf);
+            Hold(EBlockType.DoorWood, 1);
+            hand.RemoveBlock();
+            EngineHost.RunFrame();
+            Run("call CHandPicker.SetDirection Right R0 R0");
             NoErrors();
         }
 
@@ -179,6 +190,29 @@ namespace CraftingDead.Tests
 
             Assert.Null(Block(eye));
             Assert.Equal(1, inventory.GetItemAmount(EBlockType.PlanksOak));
+            // Diagonals lie halfway between their sides.
+            Assert.Equal(315, CConfigBlocks.GetAngleFromDirection(EDirection.LeftFrontDiag));
+            Assert.Equal(135, CConfigBlocks.GetAngleFromDirection(EDirection.RightBackDiag));
+            NoErrors();
+        }
+
+        [Fact]
+        public void BlockBuiltLastGoesAtOneHitOnlyForFiveSeconds()
+        {
+            Start();
+            CPosition3 wall = Aim(0, 4);
+            Hold(EBlockType.PlanksOak, 2);
+            Run("tap 640 360");
+            EngineHost.RunFrames(10);
+            Run("tap 640 360");
+            CBlock last = Block(wall + new CPosition3(0, 0, -2));
+            Assert.Equal(EBlockType.PlanksOak, last.type);
+
+            // Five seconds after the second build, a bare hand only dents it.
+            EngineHost.RunSeconds(6f);
+            Run("tap 640 360");
+            Assert.Same(last, Block(wall + new CPosition3(0, 0, -2)));
+            Assert.True(last.health < last.blockData.maxHealth);
             NoErrors();
         }
 
@@ -402,6 +436,10 @@ namespace CraftingDead.Tests
             Choose("Slot1", "CArmorItemComponent");
 
             Assert.Equal(10, game.playerManager.damageHandler.Armor);
+            // The worn helmet, the last of its kind, leaves the inventory and its slot.
+            game.playerManager.RemoveItem(EBlockType.IronArmorFace, 1);
+            Assert.Equal(EBlockType.None, slots.First().Type);
+            Assert.Equal(0, game.playerManager.damageHandler.Armor);
             NoErrors();
         }
 

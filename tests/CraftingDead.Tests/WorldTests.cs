@@ -93,6 +93,31 @@ namespace CraftingDead.Tests
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
         }
 
+        [Fact]
+        public void ChunkFileThatCannotBeReadHoldsUpNoOtherChunk()
+        {
+            StartNewWorld();
+            Goto(100, 0);
+            // A tree grows into a saved chunk at home whose file another program holds.
+            using (File.Open(Path.Combine(CStorage.saveFolderName, "MyWorld", "chunk_0,0,0"), FileMode.Open, FileAccess.Read, FileShare.None))
+            {
+                world.CreateBlock(EBlockType.Leaves, 3, 5, 3, SDirectionInfo.defaultDirection, ESource.TreeGenerator);
+
+                // Back home, the columns around come back.
+                Goto(0, 0);
+                Assert.True(world.GetHighestBlockHeight(13, 3) > 0);
+            }
+        }
+
+        [Fact]
+        public void PoiIsDrawnByTheWeightsOfItsBiomesPoisAlone()
+        {
+            // In the desert the field's well and lake are left out; both MiniStone entries weigh 0.0075 of 0.033.
+            Random.InitState(1);
+            int miniStones = Enumerable.Range(0, 20000).Count(_ => CConfigTerrain.GetRandomPoi(EBiomeType.Desert) == "MiniStone");
+            Assert.InRange(miniStones / 20000f, 0.0075f / 0.033f - 0.01f, 0.0075f / 0.033f + 0.01f);
+        }
+
         /// <summary>
         /// Stops the save thread, once it has done the work queued before, until pGate opens; the result is set when
         /// it stops.
