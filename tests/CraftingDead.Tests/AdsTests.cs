@@ -137,6 +137,51 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void ThePromosTurnInTheInventoryIsSkippedAndTheAdsGoOnAfterIt()
+        {
+            // as above, the first interstitial comes and goes, and the promo is ready for the next turn
+            CPlayerPrefsX.SetFloat("lastAdTime", 100f);
+            Online.Serve(dataDir, "promo.xml", "{\"startAfterTime\": 101, \"minimalSecondsBetweenAds\": 1, \"promoShowAfterAdd\": 1}");
+            StartNewWorld();
+            var game = CGameController.Instance;
+            var screen = game.commercialBreakScreen;
+            Assert.True(Online.PlayUntil(() => screen.gameObject.activeSelf, 3f));
+            Assert.True(Online.PlayUntil(() => !screen.gameObject.activeSelf, 2.2f));
+            Assert.NotNull(CPromoManager.Instance.PromoAppInfo);
+
+            // the promo's turn comes while the inventory, a menu that does not pause, is open: it is skipped
+            game.bottomBar.ItemInventoryClick();
+            Assert.True(game.NonPauseMenuManager.IsInNotPausedMenu);
+            Assert.False(Online.PlayUntil(() => game.menuManager.IsInPromoMenu || screen.gameObject.activeSelf, 1.5f));
+
+            // once it is closed the ads go on: the commercial break screen shows again
+            game.bottomBar.ItemInventoryClick();
+            Assert.False(game.NonPauseMenuManager.IsInNotPausedMenu);
+            Assert.True(Online.PlayUntil(() => screen.gameObject.activeSelf, 1.5f));
+            Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void AdMobShownBeforeTheLoadFailsAtOnceWhenAskedOrShowsOnceLoaded()
+        {
+            CraftingDeadHost.Game.Start(dataDir);
+            var adMob = new CAdMob();
+            adMob.CreateInterstitialAd();
+            bool failed = false, shown = false;
+
+            // asked to fail when not ready, it gives the turn back at once and is not left showing
+            adMob.ShowAd(() => failed = true, true);
+            Assert.True(failed);
+            Assert.False(adMob.WaitForClose().MoveNext());
+
+            // asked to show before the load, it waits for the load, shows the interstitial and hears it close
+            adMob.ShowAd(() => shown = true);
+            Assert.True(Online.PlayUntil(() => shown, 0.2f));
+            Assert.Contains(Interstitial, MobileAdsStandIn.Shown);
+            Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
+        }
+
+        [Fact]
         public void NoAdShowsOfflineWithNoShowAdsOrWithAdsDisabled()
         {
             CraftingDeadHost.Game.Start(dataDir);
