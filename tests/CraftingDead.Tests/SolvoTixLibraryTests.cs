@@ -43,6 +43,25 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void MouseLookStartedOnATurnedBodyPitchesTheCameraAlongIt()
+        {
+            ExampleScene.Load();
+            // The body is turned before the look starts: the mouse only pitches the camera, which keeps facing the
+            // body's way.
+            var look = ExampleScene.look;
+            look.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            look.Start();
+            EngineHost.SetKey(KeyCode.Mouse0, true);
+            EngineHost.RunFrame();
+            EngineHost.ClearInput();
+
+            EngineHost.SetAxis("Mouse Y", 1f);
+            EngineHost.RunFrame();
+            Assert.Equal(-4f, look.Pitch, 1);
+            Assert.Equal(90f, look.cameraTransform.eulerAngles.y, 1);
+        }
+
+        [Fact]
         public void CrosshairSpreadReturnsToItsMinimumAfterAnImpulse()
         {
             ExampleScene.Load();
@@ -105,6 +124,20 @@ namespace CraftingDead.Tests
         }
 
         [Fact]
+        public void FirstProjectileWithNothingInRangeFadesOverItsLengthPastTheRange()
+        {
+            ExampleScene.Load();
+            // Backward there is nothing to hit; at 10 units a second with a range of 10 it fades from 10 to 12 units.
+            var projectile = ExampleScene.projectile;
+            projectile.BaseInit(Vector3.zero, -Vector3.forward, 10f, 10f, null, ExampleScene.look.transform, 10f, Physics.DefaultRaycastLayers);
+            EngineHost.RunSeconds(1.1f);
+            Assert.True(projectile.gameObject.activeSelf);
+            EngineHost.RunSeconds(0.2f);
+            Assert.Null(projectile.hitCollider);
+            Assert.False(projectile.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void RealTimeCounterKeepsItsEndAcrossARestartThenRingsThreeTimes()
         {
             ExampleScene.Load();
@@ -119,6 +152,20 @@ namespace CraftingDead.Tests
             Assert.InRange((UnbiasedTime.Instance.Now() + counter.GetTimeRemaining() - end).TotalSeconds, -0.1, 0.1);
             Assert.False(counter.CountdownFinished());
 
+            UnbiasedTime.Offset = TimeSpan.FromSeconds(61);
+            EngineHost.RunSeconds(3f);
+            Assert.True(counter.CountdownFinished());
+            Assert.Equal(3, counter.rings);
+        }
+
+        [Fact]
+        public void RealTimeCounterResetWhileItRunsRingsThreeTimesOnce()
+        {
+            ExampleScene.Load();
+            // A reset while the countdown runs starts it again; when due it finishes once, so it rings three times.
+            var counter = ExampleScene.counter;
+            EngineHost.RunSeconds(1f);
+            counter.ResetTimer();
             UnbiasedTime.Offset = TimeSpan.FromSeconds(61);
             EngineHost.RunSeconds(3f);
             Assert.True(counter.CountdownFinished());
