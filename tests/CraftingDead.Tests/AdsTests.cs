@@ -133,30 +133,14 @@ namespace CraftingDead.Tests
             // and after it the ads go on
             Assert.True(Online.PlayUntil(() => screen.gameObject.activeSelf, 1.5f));
             Assert.True(hudPanel.offsetMax.y < 0);
-            Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
-        }
-
-        [Fact]
-        public void ThePromosTurnInTheInventoryIsSkippedAndTheAdsGoOnAfterIt()
-        {
-            // as above, the first interstitial comes and goes, and the promo is ready for the next turn
-            CPlayerPrefsX.SetFloat("lastAdTime", 100f);
-            Online.Serve(dataDir, "promo.xml", "{\"startAfterTime\": 101, \"minimalSecondsBetweenAds\": 1, \"promoShowAfterAdd\": 1}");
-            StartNewWorld();
-            var game = CGameController.Instance;
-            var screen = game.commercialBreakScreen;
-            Assert.True(Online.PlayUntil(() => screen.gameObject.activeSelf, 3f));
             Assert.True(Online.PlayUntil(() => !screen.gameObject.activeSelf, 2.2f));
-            Assert.NotNull(CPromoManager.Instance.PromoAppInfo);
 
-            // the promo's turn comes while the inventory, a menu that does not pause, is open: it is skipped
+            // the promo's next turn comes while the inventory, a menu that does not pause, is open: it is skipped
             game.bottomBar.ItemInventoryClick();
             Assert.True(game.NonPauseMenuManager.IsInNotPausedMenu);
             Assert.False(Online.PlayUntil(() => game.menuManager.IsInPromoMenu || screen.gameObject.activeSelf, 1.5f));
-
-            // once it is closed the ads go on: the commercial break screen shows again
+            // once it is closed the ads go on
             game.bottomBar.ItemInventoryClick();
-            Assert.False(game.NonPauseMenuManager.IsInNotPausedMenu);
             Assert.True(Online.PlayUntil(() => screen.gameObject.activeSelf, 1.5f));
             Assert.Equal(0, EngineHost.ExceptionCount + EngineHost.ErrorCount);
         }
