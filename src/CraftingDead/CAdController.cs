@@ -160,12 +160,12 @@ namespace CraftingDead {
 						CDebug.Log(adShownCnt > CSingleton<CCraftingDead>.Instance.settings.promoShowAfterAdd);
 						CDebug.Log(CSingleton<CPromoManager>.Instance.PromoAppInfo != null);
 						CDebug.Log(adShownCnt);
-						// Every promoShowAfterAdd interstitials, a promo replaces the next ad if
-						// one is available. The counter resets after the promo.
 						// Update stays idle until OnAdShownCoroutine or the promo returns the
 						// state to waiting; set first, as a coroutine that ends at once does so.
 						state = EState.WaitingForAdToClose;
 						time = 0;
+						// Every promoShowAfterAdd interstitials, a promo replaces the next ad if
+						// one is available. The counter resets after the promo.
 						if (adShownCnt >= CSingleton<CCraftingDead>.Instance.settings.promoShowAfterAdd && CSingleton<CPromoManager>.Instance.PromoAppInfo != null) {
 							ShowPromo();
 							adShownCnt = 0;
