@@ -86,13 +86,13 @@ namespace Games.Pathfinding.AStar2DTest
 
 			AStar aStar = new AStar ();
 
-            AStarNode2D objB = new AStarNode2D(null, null, 0, 9, 9 );
+            AStarNode2D goal = new AStarNode2D(null, null, 0, 9, 9 );
 
 
-            AStarNode2D objA = new AStarNode2D( null, objB, 0, 0, 0);
-            objA.GoalNode = objB;
+            AStarNode2D start = new AStarNode2D( null, goal, 0, 0, 0);
+            start.GoalNode = goal;
 
-            aStar.FindPath(objA, objB);
+            aStar.FindPath(start, goal);
 
 			PrintSolution(aStar.Solution );
 
