@@ -8,14 +8,14 @@ namespace SolvoTix
     /// </summary>
     public static class CExtensionOther
     {
-        public static T GetOrAddComponent<T>(this Component child) where T : Component
+        public static T GetOrAddComponent<T>(this Component pComponent) where T : Component
         {
-            var result = child.GetComponent<T>();
+            var result = pComponent.GetComponent<T>();
             // Uses Unity's bool conversion, so a destroyed component also counts as missing and a
             // new one is added.
             if (!result)
             {
-                result = child.gameObject.AddComponent<T>();
+                result = pComponent.gameObject.AddComponent<T>();
             }
 
             return result;

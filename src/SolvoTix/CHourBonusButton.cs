@@ -118,7 +118,7 @@ namespace SolvoTix {
         /// Fetches the final text again in the new language; the clock text needs no refresh
         /// because it holds only digits.
         /// </summary>
-        private void OnLanguageChanged(CTranslation t) {
+        private void OnLanguageChanged(CTranslation pTranslation) {
             finalText = CSingleton<CTranslation>.Instance.GetText(finalTextId);
         }
 

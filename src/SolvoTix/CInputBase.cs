@@ -268,8 +268,8 @@ namespace SolvoTix
             var filePath = GetPathToConfigFile();
             if (File.Exists(filePath))
             {
-                var myObject = File.ReadAllText(filePath);
-                var helper = JsonUtility.FromJson<TSerializer>(myObject);
+                var json = File.ReadAllText(filePath);
+                var helper = JsonUtility.FromJson<TSerializer>(json);
                 // Unreadable JSON falls back to defaults, which also rewrites the file.
                 if (helper == null)
                 {
@@ -387,15 +387,15 @@ namespace SolvoTix
         /// <summary>
         /// The first registration of an id wins; repeats are logged and ignored.
         /// </summary>
-        protected void AddButton(int pid, KeyCode pKeyCode = KeyCode.None)
+        protected void AddButton(int pId, KeyCode pKeyCode = KeyCode.None)
         {
-            if (!inputData.Buttons.ContainsKey(pid))
+            if (!inputData.Buttons.ContainsKey(pId))
             {
-                inputData.Buttons.Add(pid, pKeyCode);
+                inputData.Buttons.Add(pId, pKeyCode);
             }
             else
             {
-                Debug.LogError($"Pokoušíš se znovu vložit button s id {pid} do input manageru");
+                Debug.LogError($"Pokoušíš se znovu vložit button s id {pId} do input manageru");
             }
         }
 

@@ -62,11 +62,11 @@ namespace SolvoTix
             UpdateRecoil();
 
             // get the rotation of the camera and character
-            var pow = C_SENSITIVITY_MODIFICATOR;
+            var sensitivityModificator = C_SENSITIVITY_MODIFICATOR;
             // For example MouseX 0.5, sensitivity 2, factor 4 and weapon factor 1 turn 4 degrees
             // this frame.
-            var yRot = inputData.MouseX * inputData.Sensitivity * pow * GetWeaponModificator();
-            var xRot = inputData.MouseY * inputData.Sensitivity * pow * GetWeaponModificator();
+            var yRot = inputData.MouseX * inputData.Sensitivity * sensitivityModificator * GetWeaponModificator();
+            var xRot = inputData.MouseY * inputData.Sensitivity * sensitivityModificator * GetWeaponModificator();
 
             characterTargetRot *= Quaternion.Euler(0f, yRot + recoil.y, 0f);
             cameraTargetRotation *= Quaternion.Euler(inputData.MouseInvert ? xRot : -xRot, 0f, 0f);
@@ -85,10 +85,10 @@ namespace SolvoTix
 
         public void RecoilImpulse(float pForce)
         {
-            var removeMultiplier = pForce * recoilModificatorX;
+            var upwardForce = pForce * recoilModificatorX;
             // Upward kick is between 1x and 2.4x of force times the modifier: force 1 with
             // modifier 10 gives 10 to 24.
-            targetRecoil.x += Random.Range(removeMultiplier, removeMultiplier + (removeMultiplier * 1.4f));
+            targetRecoil.x += Random.Range(upwardForce, upwardForce + (upwardForce * 1.4f));
             var modifiedForce = pForce * recoilModificatorY;
             // Sideways kick is symmetric, so on average it does not drift left or right.
             targetRecoil.y += Random.Range(-modifiedForce, modifiedForce);

@@ -349,9 +349,9 @@ namespace SolvoTix
 			{
 				GameObject poolObj = Instantiate<GameObject>(tmpType.GetSourceImageToPool.gameObject, tmpType.GetParticlesHolder.transform);
 				poolObj.SetActive(false);
-				var pleco = new Particle(poolObj, tmpType.GetFromPosition, tmpType.GetBeginningOffset,
+				var particle = new Particle(poolObj, tmpType.GetFromPosition, tmpType.GetBeginningOffset,
 					tmpType.GetToPosition, tmpType.GetDestinationOffset);
-				listForEachParticleType[particleTypeIndex].Add(pleco);
+				listForEachParticleType[particleTypeIndex].Add(particle);
 			}
 		}
 
