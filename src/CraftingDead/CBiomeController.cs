@@ -38,7 +38,7 @@ namespace CraftingDead
 			nearPositions = CUtility.GetNearPositionsToRange(CPosition2.zero, 1);
 			biomeMap = new Dictionary<CPosition2, EBiomeType>(new CPosition2Comparer());
 			// Region size in blocks: 4 chunks give 40.
-			minimalSizeBiome = pBiomeSizeInChunks * 10;
+			minimalSizeBiome = pBiomeSizeInChunks * CChunk.blockAxisSize;
 			chanceToBiotopChange = pChanceToBiotopChange;
 			foreach (KeyValuePair<EBiomeType, CChunkGenerator> chunkGenerator in CConfigTerrain.chunkGenerators)
 			{

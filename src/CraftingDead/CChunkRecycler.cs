@@ -68,7 +68,7 @@ namespace CraftingDead
             chunksVisibility = pChunksVisibility;
             // Distance in blocks past which a piece counts as out of view. Example: visibility 3
             // gives (3 + 1) * 10 = 40.
-            lastVisibleChunkPos = (pChunksVisibility + 1)*10;
+            lastVisibleChunkPos = (pChunksVisibility + 1)*CChunk.blockAxisSize;
 
             // Forces Update to rebuild around the player on the next frame even if the player has
             // not moved.

@@ -22,7 +22,7 @@ namespace CraftingDead
 			int chunkPosY = pChunkPos.y;
 			// Chunks are 10 blocks tall, so a chunk at y 20 covers 20 to 29 and the surface is
 			// clamped to 28, leaving the top layer free for what stands on it.
-			int chunkMaxPosY = chunkPosY + 10;
+			int chunkMaxPosY = chunkPosY + CChunk.blockAxisSize;
 			int chunkMaxPosYExcluded = chunkMaxPosY - 1;
 			bool isFirstChunk = pChunkPos.y == 0;
 			int height = 0;
@@ -89,8 +89,8 @@ namespace CraftingDead
 				}
 			}
 
-			int chunkMaxX = pChunkPos.x + 10;
-			int chunkMaxZ = pChunkPos.z + 10;
+			int chunkMaxX = pChunkPos.x + CChunk.blockAxisSize;
+			int chunkMaxZ = pChunkPos.z + CChunk.blockAxisSize;
 			for (int x = pChunkPos.x; x < chunkMaxX; x++)
 			{
 				for (int z = pChunkPos.z; z < chunkMaxZ; z++)
@@ -189,7 +189,7 @@ namespace CraftingDead
 			{
 				// Raises the neighbouring terrain outside this chunk to the point of interest
 				// height.
-				SetTerrainUnderPoi(EBlockType.Sand, poiPosition, new UnityEngine.Rect(pChunkPos.x, pChunkPos.z, 10, 10), poiLimits, 0);
+				SetTerrainUnderPoi(EBlockType.Sand, poiPosition, new UnityEngine.Rect(pChunkPos.x, pChunkPos.z, CChunk.blockAxisSize, CChunk.blockAxisSize), poiLimits, 0);
 			}
 
 			return chunk;

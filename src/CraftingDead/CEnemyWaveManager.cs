@@ -57,7 +57,7 @@ namespace CraftingDead
             Vector3 playerPosition = CGameController.Instance.playerTransform.position;
             // One distance is drawn per wave, so all enemies of a night land on the same ring
             // around the player, each in its own random direction.
-            float distance = Random.Range(MinDistanceFromPlayer, CGameController.Instance.chunkRecycler.chunksVisibility * 10);
+            float distance = Random.Range(MinDistanceFromPlayer, CGameController.Instance.chunkRecycler.chunksVisibility * CChunk.blockAxisSize);
 
             int misses = 0;
             for (int i = 0; i < enemiesAtDay; ++i)

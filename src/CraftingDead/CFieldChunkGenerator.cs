@@ -20,7 +20,7 @@ namespace CraftingDead
 		protected override CChunk GenerateRandomChunk(CPosition3 pChunkPos, ESource pSource)
 		{
 			int chunkPosY = pChunkPos.y;
-			int chunkMaxPosY = chunkPosY + 10;
+			int chunkMaxPosY = chunkPosY + CChunk.blockAxisSize;
 			// The surface is clamped one below the chunk top so the top layer stays free for
 			// plants and trees.
 			int chunkMaxPosYExcluded = chunkMaxPosY - 1;
@@ -85,8 +85,8 @@ namespace CraftingDead
 				}
 			}
 
-			int chunkMaxX = pChunkPos.x + 10;
-			int chunkMaxZ = pChunkPos.z + 10;
+			int chunkMaxX = pChunkPos.x + CChunk.blockAxisSize;
+			int chunkMaxZ = pChunkPos.z + CChunk.blockAxisSize;
 			for (int x = pChunkPos.x; x < chunkMaxX; x++)
 			{
 				for (int z = pChunkPos.z; z < chunkMaxZ; z++)
@@ -187,7 +187,7 @@ namespace CraftingDead
 
 			if (isPoiGenerated)
 			{
-				SetTerrainUnderPoi(EBlockType.Grass, poiPosition, new UnityEngine.Rect(pChunkPos.x, pChunkPos.z, 10, 10), poiLimits, 0);
+				SetTerrainUnderPoi(EBlockType.Grass, poiPosition, new UnityEngine.Rect(pChunkPos.x, pChunkPos.z, CChunk.blockAxisSize, CChunk.blockAxisSize), poiLimits, 0);
 			}
 
 			return chunk;

@@ -19,7 +19,7 @@ namespace CraftingDead
 		protected override CChunk GenerateRandomChunk(CPosition3 pChunkPos, ESource pSource)
 		{
 			int chunkPosY = pChunkPos.y;
-			int chunkMaxPosY = chunkPosY + 10;
+			int chunkMaxPosY = chunkPosY + CChunk.blockAxisSize;
 			// The surface stays one below the chunk top for what stands on it.
 			int chunkMaxPosYExcluded = chunkMaxPosY - 1;
 			bool isFirstChunk = pChunkPos.y == 0;
@@ -83,8 +83,8 @@ namespace CraftingDead
 				}
 			}
 
-			int chunkMaxX = pChunkPos.x + 10;
-			int chunkMaxZ = pChunkPos.z + 10;
+			int chunkMaxX = pChunkPos.x + CChunk.blockAxisSize;
+			int chunkMaxZ = pChunkPos.z + CChunk.blockAxisSize;
 			for (int x = pChunkPos.x; x < chunkMaxX; x++)
 			{
 				for (int z = pChunkPos.z; z < chunkMaxZ; z++)
@@ -182,7 +182,7 @@ namespace CraftingDead
 
 			if (isPoiGenerated)
 			{
-				SetTerrainUnderPoi(EBlockType.SnowGround, poiPosition, new UnityEngine.Rect(pChunkPos.x, pChunkPos.z, 10, 10), poiLimits, 0);
+				SetTerrainUnderPoi(EBlockType.SnowGround, poiPosition, new UnityEngine.Rect(pChunkPos.x, pChunkPos.z, CChunk.blockAxisSize, CChunk.blockAxisSize), poiLimits, 0);
 			}
 
 			return chunk;
