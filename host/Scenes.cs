@@ -238,7 +238,7 @@ namespace CraftingDeadHost
                 animator.DeclareEvent(use, 0.15f, "Attack");
                 animator.DeclareEvent(use, 0.4f, "EnableDamage");
             }
-            animator.DeclareState("StartShoot", Animations.ShootS, 0.5f);
+            animator.DeclareState("StartShoot", Animations.ShootState, 0.5f);
             animator.DeclareEvent("StartShoot", 0.5f, "ResetBow");
             animator.DeclareEvent("StartShoot", 0.5f, "EnableDamage");
             return animator;

@@ -18,6 +18,6 @@ namespace CraftingDead
         /// <summary>
         /// Name of the state StartShoot leads to.
         /// </summary>
-        public const string ShootS = "Shoot";
+        public const string ShootState = "Shoot";
     }
 }

@@ -278,9 +278,9 @@ namespace CraftingDead {
 			state = EState.WaitingBetweenAds;
 		} 
 
-		public void AnalyticsSendAdEvent (string pAddName) {
-			CDebug.Log("Show ad: " + pAddName);
-			CSingleton<CCraftingDead>.Instance.ga.SendLogEvent(new EventHitBuilder().SetEventCategory("AdImpression").SetEventAction(pAddName).SetEventValue (0));
+		public void AnalyticsSendAdEvent (string pAdName) {
+			CDebug.Log("Show ad: " + pAdName);
+			CSingleton<CCraftingDead>.Instance.ga.SendLogEvent(new EventHitBuilder().SetEventCategory("AdImpression").SetEventAction(pAdName).SetEventValue (0));
 		}
 	}
 	

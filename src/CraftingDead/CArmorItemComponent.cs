@@ -125,8 +125,8 @@ namespace CraftingDead
 				return false;
 			if (GetType() != obj.GetType())
 				return false;
-			CArmorItemComponent x = (CArmorItemComponent) obj;
-			return x.Type == Type;
+			CArmorItemComponent other = (CArmorItemComponent) obj;
+			return other.Type == Type;
 		}
 
 		public override int GetHashCode()

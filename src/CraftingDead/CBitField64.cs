@@ -47,17 +47,17 @@ namespace CraftingDead {
 			return this;
 		}
 		
-		public static implicit operator CBitField64 (int num) {
+		public static implicit operator CBitField64 (int pValue) {
 			// A negative int sign-extends, so -1 sets all 64 bits.
-			return new CBitField64 { value = (ulong) num };
+			return new CBitField64 { value = (ulong) pValue };
 		}
 		
-		public static implicit operator CBitField64 (ulong num) {
-			return new CBitField64 { value = num };
+		public static implicit operator CBitField64 (ulong pValue) {
+			return new CBitField64 { value = pValue };
 		}
 		
-		public static implicit operator ulong (CBitField64 num) {
-			return num.value;
+		public static implicit operator ulong (CBitField64 pField) {
+			return pField.value;
 		}
 
 		public override string ToString () {

@@ -2327,7 +2327,7 @@ namespace CraftingDead
         /// Maps a tool or weapon to its material. Wooden items, and any type not listed here
         /// including non-weapons, fall through to Stone.
         /// </summary>
-        public static EWeaponMaterial GetWeaponType(EBlockType pWeapon)
+        public static EWeaponMaterial GetWeaponMaterial(EBlockType pWeapon)
         {
             switch (pWeapon)
             {

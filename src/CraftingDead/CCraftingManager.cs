@@ -101,19 +101,19 @@ namespace CraftingDead
             int position = 0;
             foreach (bool active in new[] { true, false })
             {
-                foreach (CCraftingItemComponent check in craftingItemList)
+                foreach (CCraftingItemComponent craftingItem in craftingItemList)
                 {
-                    if (CheckCraftingItem(check.Type) != active)
+                    if (CheckCraftingItem(craftingItem.Type) != active)
                     {
                         continue;
                     }
-                    check.GetComponent<Image>().sprite = active ? itemActive : itemInActive;
-                    RectTransform itemRect = (RectTransform)check.transform;
+                    craftingItem.GetComponent<Image>().sprite = active ? itemActive : itemInActive;
+                    RectTransform itemRect = (RectTransform)craftingItem.transform;
                     itemRect.SetParent(craftingTableTransform);
                     itemRect.localScale = CVector3.one;
                     itemRect.localPosition = startPos + new Vector2(0, -position*itemSpace);
                     itemRect.sizeDelta = new Vector2(craftingTableTransform.rect.width, itemRect.sizeDelta.y);
-                    check.SetActive(active, blockManager.GetItemAmount(check.Type));
+                    craftingItem.SetActive(active, blockManager.GetItemAmount(craftingItem.Type));
                     position++;
                 }
             }

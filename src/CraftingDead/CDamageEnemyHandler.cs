@@ -13,11 +13,11 @@ namespace CraftingDead
 
         public DamageSource lastDamageSource { get; private set; }
 
-        public CDamageEnemyHandler(short pHealth, short pMaxHealth, short pArmor, bool pImMortal = false)
+        public CDamageEnemyHandler(short pHealth, short pMaxHealth, short pArmor, bool pImmortal = false)
             : base(pHealth, pMaxHealth)
         {
             Armor = pArmor;
-            immortal = pImMortal;
+            immortal = pImmortal;
         }
 
         /// <summary>

@@ -8,8 +8,8 @@ namespace CraftingDead
     {
         public short Food { get; private set; }
 
-        public CDamagePlayerHandler(short pFood, short pHealth, short pMaxHealth, short pArmor, bool pImMortal = false)
-            : base(pHealth, pMaxHealth, pArmor, pImMortal)
+        public CDamagePlayerHandler(short pFood, short pHealth, short pMaxHealth, short pArmor, bool pImmortal = false)
+            : base(pHealth, pMaxHealth, pArmor, pImmortal)
         {
             Food = pFood;
         }

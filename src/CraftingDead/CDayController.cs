@@ -110,8 +110,8 @@ namespace CraftingDead {
 			nightCache = CTranslation.Instance.GetText("DayController.Night");
 
 			bool debugSettings = CConfigDebug.Instance.dayNight.enabled;
-			int realNightHours = 14;
-			int realDayHours = 24 - realNightHours;
+			int realDayHours = 14;
+			int realNightHours = 24 - realDayHours;
 			dayRealSecondsDuration = 300;
 			if (debugSettings && CConfigDebug.Instance.dayNight.quickDay) {
 				dayRealSecondsDuration = 10;
@@ -119,7 +119,7 @@ namespace CraftingDead {
 			// The real day and night lengths are chosen so that 300 real seconds of day fill
 			// exactly the 14 game hours from 07:00 to 21:00. Example: night = 300 * 10 / 14 ≈
 			// 214.3 s, total ≈ 514.3 s, so one game hour ≈ 21.4 s.
-			nightRealSecondsDuration = dayRealSecondsDuration * realDayHours / realNightHours;
+			nightRealSecondsDuration = dayRealSecondsDuration * realNightHours / realDayHours;
 			totalSeconds = dayRealSecondsDuration + nightRealSecondsDuration;
 			midnightPassed = 0;
 		}
@@ -131,36 +131,36 @@ namespace CraftingDead {
 			dayStartSeconds = totalSeconds * 7 / 24;
 			nightStartSeconds = totalSeconds * 21 / 24;
 			float startSeconds;
-			bool isDay2;
-			int dayCount2;
+			bool startIsDay;
+			int startDayCount;
 
 			if (debugSettings)
 			{
-				dayCount2 = CConfigDebug.Instance.dayNight.dayCount;
+				startDayCount = CConfigDebug.Instance.dayNight.dayCount;
 				if (CConfigDebug.Instance.dayNight.nonstopDay)
 				{
 					startSeconds = (dayStartSeconds + nightStartSeconds) / 2;
-					isDay2 = true;
+					startIsDay = true;
 				}
 				else if (CConfigDebug.Instance.dayNight.nonstopNight)
 				{
 					startSeconds = 0;
-					isDay2 = false;
+					startIsDay = false;
 				}
 				else
 				{
 					startSeconds = dayStartSeconds;
-					isDay2 = true;
+					startIsDay = true;
 				}
 			}
 			else
 			{
 				startSeconds = dayStartSeconds;
-				isDay2 = true;
-				dayCount2 = 1;
+				startIsDay = true;
+				startDayCount = 1;
 			}
 			// A loaded world's Init (CStorage.LoadWorld) came first: its clock and actions stay.
-			if (dayCount == 0) Init(startSeconds, isDay2, dayCount2, null);
+			if (dayCount == 0) Init(startSeconds, startIsDay, startDayCount, null);
 
 			// The clock stays stopped until StartTimer is called. Init has already set the scene
 			// for the starting time.
@@ -380,9 +380,9 @@ namespace CraftingDead {
 		}
 
 		private void SetMaterialColors(float delta) {
-		    Vector2 offest = GetLightMapOffset(delta);
-		    chunkMaterial.SetTextureOffset("_LightMap", offest);
-			chunkTransparentMaterial.SetTextureOffset("_LightMap", offest);
+		    Vector2 offset = GetLightMapOffset(delta);
+		    chunkMaterial.SetTextureOffset("_LightMap", offset);
+			chunkTransparentMaterial.SetTextureOffset("_LightMap", offset);
 
 			skybox.SetFloat("_Blend", delta);	
 		}

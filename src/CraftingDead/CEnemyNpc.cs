@@ -635,7 +635,7 @@ namespace CraftingDead {
         /// size.y.
         /// </summary>
         private bool CheckDestroyingBlock() {
-            int airCounter = 0;
+            int hitCounter = 0;
             for (int i = size.y; i >= 0; i--) {
                 RaycastHit hit = FindRaycastHit(i);
                 if (ExtensionForUnityObject.IsNotNull(hit.transform)) {
@@ -648,13 +648,13 @@ namespace CraftingDead {
                             return true;
                         }
                     }
-                    airCounter++;
+                    hitCounter++;
                 }
             }
 
             // For skeletons the result is true when the hit count does not match size.y; with
             // size.y+1 rows that means every row hit, or two or more rows empty.
-            return airCounter != size.y;
+            return hitCounter != size.y;
         }
 
         /// <summary>
@@ -683,9 +683,9 @@ namespace CraftingDead {
                     if(npcType != ENpcType.Skeleton) {
                         // Skeletons never break blocks, so for them a blocked front always means a
                         // detour.
-                        RaycastHit hit2 = FindRaycastHit(0, size.y, true);
-                        if (ExtensionForUnityObject.IsNotNull(hit2.collider)) {
-                            DamagedObjectInfo obstacle = CUtility.GetDamagedObjectInfo(ref hit2, CSingleton<CGameController>.Instance.world);
+                        RaycastHit frontHit = FindRaycastHit(0, size.y, true);
+                        if (ExtensionForUnityObject.IsNotNull(frontHit.collider)) {
+                            DamagedObjectInfo obstacle = CUtility.GetDamagedObjectInfo(ref frontHit, CSingleton<CGameController>.Instance.world);
                             if (!(obstacle.damageable is CEnemyNpc))
                                 SetAttackingTarget(obstacle.damageable, true);
                             else

@@ -27,7 +27,7 @@ namespace CraftingDead {
 
 		private bool isFilterActive;
 		private CWorld world;
-		private Transform playerPos;
+		private Transform playerTransform;
 
 		
 		//
@@ -37,7 +37,7 @@ namespace CraftingDead {
 		private void Awake () {
 			CAssert.AutoCheck(this);
 			world = CSingleton<CGameController>.Instance.world;
-			playerPos = CSingleton<CGameController>.Instance.playerTransform;
+			playerTransform = CSingleton<CGameController>.Instance.playerTransform;
 		}
 
 		public void Reset () {
@@ -52,7 +52,7 @@ namespace CraftingDead {
 			if (!active) return;
 			// Checks the block one unit above the player position, so the tint applies only when
 			// the head is in water.
-			var block = world.GetBlock(((CPosition3) playerPos.localPosition).Append(0, 1, 0));
+			var block = world.GetBlock(((CPosition3) playerTransform.localPosition).Append(0, 1, 0));
 			// Colour and field of view change only when the state flips, not on every frame.
 			if (!isFilterActive) {
 				if (block != null && block.type == EBlockType.Water01) {

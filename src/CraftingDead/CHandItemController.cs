@@ -135,7 +135,7 @@ namespace CraftingDead
             // Pool size of 10 must match the wrap in ShootArrow.
             for (var i = 0; i < 10; i++)
             {
-                var go = (GameObject)Instantiate(arrowPrefab);
+                var go = Instantiate(arrowPrefab);
                 // Each arrow gets the blood particle pool before it is disabled, so it can spawn
                 // hits without searching for the manager.
                 go.GetComponent<CGameObjectArrow>().BloodParticleManager = bloodParticleManager;
@@ -227,7 +227,7 @@ namespace CraftingDead
         {
             if (IsBowInHand)
             {
-                if (IsAnimationPlaying(Animations.ShootS))
+                if (IsAnimationPlaying(Animations.ShootState))
                 {
                     ResetAnimation(Animations.StartShoot);
                 }
@@ -345,9 +345,9 @@ namespace CraftingDead
                 // On a close hit the arrow is pushed a third of a unit forward before it is handed
                 // the collision.
                 actualArrow.transform.position += actualArrow.transform.forward / 3;
-                actualArrow.OnCollisionArrowEnter(hit, CConfigWeapons.GetArrowType(CConfigBlocks.GetWeaponType(weaponType)), pTransform);
+                actualArrow.OnCollisionArrowEnter(hit, CConfigWeapons.GetArrowType(CConfigBlocks.GetWeaponMaterial(weaponType)), pTransform);
             }
-            else actualArrow.Shoot(arrowForce, pTransform, CConfigWeapons.GetArrowType(CConfigBlocks.GetWeaponType(weaponType)));
+            else actualArrow.Shoot(arrowForce, pTransform, CConfigWeapons.GetArrowType(CConfigBlocks.GetWeaponMaterial(weaponType)));
 
             // Round robin over the 10 pooled arrows made in Awake, so the eleventh shot reuses the
             // first arrow even if it is still flying. The modulus must stay equal to the pool

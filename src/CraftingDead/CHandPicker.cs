@@ -963,7 +963,7 @@ namespace CraftingDead
         /// </summary>
         public bool TryShoot()
         {
-            EBlockType ammoType = CConfigWeapons.GetArrowType(CConfigBlocks.GetWeaponType(handWeapon.GetHandedWeapon()));
+            EBlockType ammoType = CConfigWeapons.GetArrowType(CConfigBlocks.GetWeaponMaterial(handWeapon.GetHandedWeapon()));
             if (playerManager.GetAmountItem(ammoType) > 0)
             {
                 playerManager.RemoveItem(ammoType, 1);
@@ -984,7 +984,7 @@ namespace CraftingDead
             if (!handWeapon.Shoot(pOffsetUV))
             {
                 //vystrelovani kamenu z praku
-                CGameController.Instance.playerManager.AddItem(CConfigWeapons.GetArrowType(CConfigBlocks.GetWeaponType(handWeapon.GetHandedWeapon())), 1, false);
+                CGameController.Instance.playerManager.AddItem(CConfigWeapons.GetArrowType(CConfigBlocks.GetWeaponMaterial(handWeapon.GetHandedWeapon())), 1, false);
             }
         }
 

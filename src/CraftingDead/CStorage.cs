@@ -193,7 +193,7 @@ namespace CraftingDead
         {
             // Reads from the saves folder only, whatever the world type.
             string dir = Path.Combine(CStorage.saveFolderName, pWorldName);
-            Dictionary<CPosition3, CSerializedChunk> list = new Dictionary<CPosition3, CSerializedChunk>(new CPosition3Comparer());
+            Dictionary<CPosition3, CSerializedChunk> chunks = new Dictionary<CPosition3, CSerializedChunk>(new CPosition3Comparer());
             if (Directory.Exists(dir))
             {
                 FileInfo[] chunkfiles = new DirectoryInfo(dir).GetFiles(pPattern);
@@ -207,16 +207,16 @@ namespace CraftingDead
                     CSerializedChunk data = CSerializedChunk.Load(file.FullName, pBinnary, pCompressionMethod);
                     // Add throws on a duplicate position; the comparer decides what counts as
                     // equal.
-                    list.Add(position, data);
+                    chunks.Add(position, data);
                 }
             }
 
-            return list;
+            return chunks;
         }
 
         public List<SFileInfo> GetSavedWorlds()
         {
-            List<SFileInfo> t = new List<SFileInfo>();
+            List<SFileInfo> worlds = new List<SFileInfo>();
 
             if (Directory.Exists(CStorage.saveFolderName))
             {
@@ -229,7 +229,7 @@ namespace CraftingDead
                         DirectoryInfo dinfo = new DirectoryInfo(name);
                         // CheckSaveValidity already confirmed "world" exists, so index 0 is
                         // present.
-                        t.Add(new SFileInfo(dinfo.Name, dinfo.GetFiles("world")[0].LastWriteTime, true));
+                        worlds.Add(new SFileInfo(dinfo.Name, dinfo.GetFiles("world")[0].LastWriteTime, true));
                     }
                     else
                     {
@@ -248,9 +248,9 @@ namespace CraftingDead
                     {
                         DirectoryInfo dinfo = new DirectoryInfo(name);
                         bool foundDup = false;
-                        for (int i = 0; i < t.Count; i++)
+                        for (int i = 0; i < worlds.Count; i++)
                         {
-                            if (t[i].name.Equals(dinfo.Name))
+                            if (worlds[i].name.Equals(dinfo.Name))
                                 foundDup = true;
                         }
                         // A save with the same name wins, and the map is left out of the list.
@@ -260,7 +260,7 @@ namespace CraftingDead
                             // and skipped, not deleted.
                             try
                             {
-                                t.Add(new SFileInfo(dinfo.Name, dinfo.GetFiles("world")[0].LastWriteTime, false));
+                                worlds.Add(new SFileInfo(dinfo.Name, dinfo.GetFiles("world")[0].LastWriteTime, false));
                             }
                             catch(Exception e)
                             {
@@ -277,7 +277,7 @@ namespace CraftingDead
                 }
             }
 
-            return t;
+            return worlds;
         }
 
         public static bool WorldExistOnDisk(string pName, bool isSave = true)

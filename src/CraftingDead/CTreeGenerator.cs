@@ -62,9 +62,9 @@ namespace CraftingDead
 			}
 			
 			// Large trees are the rest of the table, indices 8 to the last.
-			int count = treeTypes.Length - 1;
+			int lastIndex = treeTypes.Length - 1;
 
-			return treeTypes[UnityEngine.Random.Range(8, count+1)];
+			return treeTypes[UnityEngine.Random.Range(8, lastIndex+1)];
 
 		}
 

@@ -155,10 +155,10 @@ namespace CraftingDead
         /// </summary>
         public static CPosition3 Rotate2(CPosition3 pPosition, ref SDirectionInfo pDirections)
         {
-            Vector3 vector = new Vector3(pPosition.x, pPosition.y, pPosition.z);
-            vector = Quaternion.Euler(0, ConvertDirectionIntoFloat(pDirections.textureDirection), 0) * vector;
-            vector = Rotate(vector, ref pDirections);
-            return new CPosition3(Mathf.RoundToInt(vector.x), Mathf.RoundToInt(vector.y), Mathf.RoundToInt(vector.z));
+            Vector3 offset = new Vector3(pPosition.x, pPosition.y, pPosition.z);
+            offset = Quaternion.Euler(0, ConvertDirectionIntoFloat(pDirections.textureDirection), 0) * offset;
+            offset = Rotate(offset, ref pDirections);
+            return new CPosition3(Mathf.RoundToInt(offset.x), Mathf.RoundToInt(offset.y), Mathf.RoundToInt(offset.z));
         }
 
         /// <summary>

@@ -31,9 +31,9 @@ namespace CraftingDead
         /// A source counts only when the attacker, the weapon and the target are all set. The
         /// Transforms use Unity's destroyed-object check.
         /// </summary>
-        public static implicit operator bool(DamageSource exists)
+        public static implicit operator bool(DamageSource pSource)
         {
-            return exists.attacker && exists.weapon && exists.damageable != null;
+            return pSource.attacker && pSource.weapon && pSource.damageable != null;
         }
     }
 }

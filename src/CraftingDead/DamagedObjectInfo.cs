@@ -13,9 +13,9 @@ namespace CraftingDead
         /// <summary>
         /// Any one set field makes this true, unlike DamageSource, which needs all three.
         /// </summary>
-        public static implicit operator bool(DamagedObjectInfo exists)
+        public static implicit operator bool(DamagedObjectInfo pInfo)
         {
-            return exists.damageable != null || exists.damageHandler != null || exists.gameObject.IsNotNull();
+            return pInfo.damageable != null || pInfo.damageHandler != null || pInfo.gameObject.IsNotNull();
         }
 
         public override string ToString()

@@ -17,11 +17,11 @@ namespace CraftingDead
         {
             try
             {
-                using (StreamReader r2 = File.OpenText(pFilePath))
+                using (StreamReader reader = File.OpenText(pFilePath))
                 {
                     // Parse errors are logged and rethrown, so callers see the exception rather
                     // than null.
-                    return JsonUtility.FromJson<T>(r2.ReadToEnd());
+                    return JsonUtility.FromJson<T>(reader.ReadToEnd());
                 }
             }
             catch (Exception ex)
@@ -34,9 +34,9 @@ namespace CraftingDead
         protected void SaveToJson(string pFilePath)
         {
             // Creates or overwrites the file as UTF-8 text.
-            using (StreamWriter w2 = File.CreateText(pFilePath))
+            using (StreamWriter writer = File.CreateText(pFilePath))
             {
-                w2.Write(JsonUtility.ToJson(this, false));
+                writer.Write(JsonUtility.ToJson(this, false));
             }
         }
 
