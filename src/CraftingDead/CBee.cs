@@ -39,7 +39,7 @@ namespace CraftingDead
             // With room ahead it keeps flying, turning to the player unless pathfinding, and
             // returns true. Otherwise another enemy in the way makes it seek another route,
             // anything else becomes its attack target, and it returns false.
-            if (HaveSpace(0, (int) this.size.y - 1))
+            if (HaveSpace(0, this.size.y - 1))
             {
                 if (!this.isPathFindingActive)
                 {
@@ -51,7 +51,7 @@ namespace CraftingDead
             }
             else
             {
-                RaycastHit? hit = FindRaycastHit(0, (int)this.size.y - 1, true);
+                RaycastHit? hit = FindRaycastHit(0, this.size.y - 1, true);
                 var damageInfo = CUtility.GetDamagedObjectInfo(hit, CGameController.Instance.world);
 
                 if (damageInfo.damageable is CEnemyNpc)

@@ -406,10 +406,8 @@ namespace CraftingDead
         /// </summary>
         public bool GetDamage(DamageInfo pDamageInfo, bool pInstantKill = false)
         {
-            // This local hides the field of the same name; this.type is the block kind and the
-            // local is its damage category.
-            EDamageType type = CConfigBlocks.GetDamageType(this.type);
-            CGameController.Instance.playerManager.audioHandle.PlaySound(type.ConvertDamageTypeToSound(), false);
+            EDamageType damageType = CConfigBlocks.GetDamageType(this.type);
+            CGameController.Instance.playerManager.audioHandle.PlaySound(damageType.ConvertDamageTypeToSound(), false);
 
             if (pInstantKill)
             {
@@ -508,41 +506,41 @@ namespace CraftingDead
 
             // The checks assume chunks are 10 cells on each side and that a rotated offset stays a
             // single step on one axis.
-            if (pos.x >= 0 && pos.x < 10
-                && pos.y >= 0 && pos.y < 10
-                && pos.z >= 0 && pos.z < 10)
+            if (pos.x >= 0 && pos.x < CChunk.blockAxisSize
+                && pos.y >= 0 && pos.y < CChunk.blockAxisSize
+                && pos.z >= 0 && pos.z < CChunk.blockAxisSize)
             {
                 return chunk.blocks[pos.x][pos.y][pos.z];
             }
 
-            if (pos.x == 10 && chunk.neighbours.hasRight)
+            if (pos.x == CChunk.blockAxisSize && chunk.neighbours.hasRight)
             {
                 pos.x = 0;
                 return chunk.neighbours.right.blocks[pos.x][pos.y][pos.z];
             }
             if (pos.x == -1 && chunk.neighbours.hasLeft)
             {
-                pos.x = 9;
+                pos.x = CChunk.blockAxisSize - 1;
                 return chunk.neighbours.left.blocks[pos.x][pos.y][pos.z];
             }
-            if (pos.y == 10 && chunk.neighbours.hasUp)
+            if (pos.y == CChunk.blockAxisSize && chunk.neighbours.hasUp)
             {
                 pos.y = 0;
                 return chunk.neighbours.up.blocks[pos.x][pos.y][pos.z];
             }
             if (pos.y == -1 && chunk.neighbours.hasDown)
             {
-                pos.y = 9;
+                pos.y = CChunk.blockAxisSize - 1;
                 return chunk.neighbours.down.blocks[pos.x][pos.y][pos.z];
             }
-            if (pos.z == 10 && chunk.neighbours.hasForward)
+            if (pos.z == CChunk.blockAxisSize && chunk.neighbours.hasForward)
             {
                 pos.z = 0;
                 return chunk.neighbours.forward.blocks[pos.x][pos.y][pos.z];
             }
             if (pos.z == -1 && chunk.neighbours.hasBack)
             {
-                pos.z = 9;
+                pos.z = CChunk.blockAxisSize - 1;
                 return chunk.neighbours.back.blocks[pos.x][pos.y][pos.z];
             }
 
@@ -559,7 +557,7 @@ namespace CraftingDead
             bool hasMeshCollider = blockData.hasMeshCollider;
             bool empty = hasEmptySpaces;
             // Water skips the water-neighbour test, so faces between two water blocks are culled.
-            bool under_top = type != EBlockType.Water01;
+            bool isNotWater = type != EBlockType.Water01;
             CBlock otherBlock;
             Vector3 pos = new Vector3();
             pos.x = x;
@@ -579,7 +577,7 @@ namespace CraftingDead
                 rotation.quaternion = CUtility.QuaternionIdentity;
             }
 
-            if (empty || (otherBlock = GetBlockWithRotation(new CPosition3() { x = 0, y = 1, z = 0 }, ref rotation)) == null || otherBlock.type == EBlockType.None || otherBlock.hasEmptySpaces || (under_top && otherBlock.type == EBlockType.Water01))
+            if (empty || (otherBlock = GetBlockWithRotation(new CPosition3() { x = 0, y = 1, z = 0 }, ref rotation)) == null || otherBlock.type == EBlockType.None || otherBlock.hasEmptySpaces || (isNotWater && otherBlock.type == EBlockType.Water01))
             {
                 if (light < 0)
                 {
@@ -596,7 +594,7 @@ namespace CraftingDead
                     blockData.FaceDataUpCollider(pos, pMeshData, ref directions, hasMeshCollider);
                 }
             }
-            if (empty || (otherBlock = GetBlockWithRotation(new CPosition3() { x = 0, y = -1, z = 0 }, ref rotation)) == null || otherBlock.type == EBlockType.None || otherBlock.hasEmptySpaces || (under_top && otherBlock.type == EBlockType.Water01))
+            if (empty || (otherBlock = GetBlockWithRotation(new CPosition3() { x = 0, y = -1, z = 0 }, ref rotation)) == null || otherBlock.type == EBlockType.None || otherBlock.hasEmptySpaces || (isNotWater && otherBlock.type == EBlockType.Water01))
             {
                 if (light < 0)
                 {
@@ -613,7 +611,7 @@ namespace CraftingDead
                     blockData.FaceDataDownCollider(pos, pMeshData, ref directions, hasMeshCollider);
                 }
             }
-            if (empty || (otherBlock = GetBlockWithRotation(new CPosition3() { x = 0, y = 0, z = -1 }, ref rotation)) == null || otherBlock.type == EBlockType.None || otherBlock.hasEmptySpaces || (under_top && otherBlock.type == EBlockType.Water01))
+            if (empty || (otherBlock = GetBlockWithRotation(new CPosition3() { x = 0, y = 0, z = -1 }, ref rotation)) == null || otherBlock.type == EBlockType.None || otherBlock.hasEmptySpaces || (isNotWater && otherBlock.type == EBlockType.Water01))
             {
                 if (light < 0)
                 {
@@ -630,7 +628,7 @@ namespace CraftingDead
                     blockData.FaceDataNorthCollider(pos, pMeshData, ref directions, hasMeshCollider);
                 }
             }
-            if (empty || (otherBlock = GetBlockWithRotation(new CPosition3() { x = 0, y = 0, z = 1 }, ref rotation)) == null || otherBlock.type == EBlockType.None || otherBlock.hasEmptySpaces || (under_top && otherBlock.type == EBlockType.Water01))
+            if (empty || (otherBlock = GetBlockWithRotation(new CPosition3() { x = 0, y = 0, z = 1 }, ref rotation)) == null || otherBlock.type == EBlockType.None || otherBlock.hasEmptySpaces || (isNotWater && otherBlock.type == EBlockType.Water01))
             {
                 if (light < 0)
                 {
@@ -647,7 +645,7 @@ namespace CraftingDead
                     blockData.FaceDataSouthCollider(pos, pMeshData, ref directions, hasMeshCollider);
                 }
             }
-            if (empty || (otherBlock = GetBlockWithRotation(new CPosition3() { x = 1, y = 0, z = 0 }, ref rotation)) == null || otherBlock.type == EBlockType.None || otherBlock.hasEmptySpaces || (under_top && otherBlock.type == EBlockType.Water01))
+            if (empty || (otherBlock = GetBlockWithRotation(new CPosition3() { x = 1, y = 0, z = 0 }, ref rotation)) == null || otherBlock.type == EBlockType.None || otherBlock.hasEmptySpaces || (isNotWater && otherBlock.type == EBlockType.Water01))
             {
                 if (light < 0)
                 {
@@ -664,7 +662,7 @@ namespace CraftingDead
                     blockData.FaceDataEastCollider(pos, pMeshData, ref directions, hasMeshCollider);
                 }
             }
-            if (empty || (otherBlock = GetBlockWithRotation(new CPosition3() { x = -1, y = 0, z = 0 }, ref rotation)) == null || otherBlock.type == EBlockType.None || otherBlock.hasEmptySpaces || (under_top && otherBlock.type == EBlockType.Water01))
+            if (empty || (otherBlock = GetBlockWithRotation(new CPosition3() { x = -1, y = 0, z = 0 }, ref rotation)) == null || otherBlock.type == EBlockType.None || otherBlock.hasEmptySpaces || (isNotWater && otherBlock.type == EBlockType.Water01))
             {
                 if (light < 0)
                 {

@@ -64,8 +64,8 @@ namespace CraftingDead
 		{
 			CPosition2 pos2 = new CPosition2()
 			{
-				x = x / 10,
-				y = z / 10
+				x = x / CChunk.blockAxisSize,
+				y = z / CChunk.blockAxisSize
 			};
 
 			List<GeneratorStatus> list;
@@ -128,7 +128,7 @@ namespace CraftingDead
 					continue;
 				}
 
-				p.y = y * 10;
+				p.y = y * CChunk.blockAxisSize;
 
 				if (isProcessNow)
 				{
@@ -179,16 +179,14 @@ namespace CraftingDead
 
 		public bool CreateChunkContent(CPosition3 pChunkPos, ESource pSource, GeneratorStatus pGeneratorStatus)
 		{
-			// Despite the names, this is true when a save may exist, and the next one when
-			// generation is still needed.
-			bool isNotGenerated = pGeneratorStatus != GeneratorStatus.NotGenerated;
-			bool isNotProcessed = pGeneratorStatus != GeneratorStatus.Generated;
+			bool mayHaveSave = pGeneratorStatus != GeneratorStatus.NotGenerated;
+			bool needsGenerating = pGeneratorStatus != GeneratorStatus.Generated;
 			bool createdNewChunk = false;
 			CChunk loaded;
 
 			// A loaded chunk whose save has not ended holds what its file is to get: that file is not read
 			// while it is written.
-			if (isNotGenerated && !(world.GetChunkByChunkPosition(pChunkPos, out loaded) && !loaded.needsToLoad && loaded.saveState != CChunk.SaveState.Saved))
+			if (mayHaveSave && !(world.GetChunkByChunkPosition(pChunkPos, out loaded) && !loaded.needsToLoad && loaded.saveState != CChunk.SaveState.Saved))
 			{
 				try
 				{
@@ -210,7 +208,7 @@ namespace CraftingDead
 				}
 			}
 
-			if (isNotProcessed)
+			if (needsGenerating)
 			{
 				CChunk chunk = GenerateRandomChunk(pChunkPos, pSource);
 				if (chunk == null)
@@ -245,8 +243,8 @@ namespace CraftingDead
 			if (!generatorCache.TryGetValue(pNormalizedPos2, out heightMax))
 			{
 				//maximalni vyska vsech bodu v chunku
-				int xMax = pChunkPosX + 10;
-				int zMax = pChunkPosZ + 10;
+				int xMax = pChunkPosX + CChunk.blockAxisSize;
+				int zMax = pChunkPosZ + CChunk.blockAxisSize;
 				int h;
 
 				for (int x = pChunkPosX; x < xMax; x++)

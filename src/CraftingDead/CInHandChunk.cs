@@ -137,7 +137,7 @@ namespace CraftingDead
                 if (objectData.category != EBlockCategory.Weapon)
                 {
                     blockData = objectData;
-                    blockGameObject = (GameObject)Instantiate(objectData.gameObject);
+                    blockGameObject = Instantiate(objectData.gameObject);
                     blockGameObject.layer = gameObject.layer;
 
                     // Only direct children take the layer; deeper descendants keep their own
@@ -155,10 +155,10 @@ namespace CraftingDead
                     {
                         // This shifts the UV array returned by GetMesh, and SetMeshUV then
                         // receives the same offset.
-                        Vector2[] array = gameObjectComponent.GetMesh(index).uv;
-                        for (int i = 0, lenght = array.Length; i < lenght; ++i)
+                        Vector2[] uvs = gameObjectComponent.GetMesh(index).uv;
+                        for (int i = 0, lenght = uvs.Length; i < lenght; ++i)
                         {
-                            array[i] += objectData.GetUVOffset(index);
+                            uvs[i] += objectData.GetUVOffset(index);
                         }
                         gameObjectComponent.SetMeshUV(index, objectData.GetUVOffset(index));
                     }

@@ -45,8 +45,8 @@ namespace CraftingDead
         {
             get
             {
-                int l = lineChunksCount;
-                return l * l;
+                int lineCount = lineChunksCount;
+                return lineCount * lineCount;
             }
         }
         public ETerrainType generatorType { get { return terrainType; } }
@@ -212,8 +212,8 @@ namespace CraftingDead
             }
             else
             {
-                cPlainWorldSizeX = 30;
-                cPlainWorldSizeZ = 30;
+                cPlainWorldSizeX = CConfigTerrain.C_PLAIN_WORLD_SIZE;
+                cPlainWorldSizeZ = CConfigTerrain.C_PLAIN_WORLD_SIZE;
                 groundHeight = 1;
             }
             // The progress total uses only the X size and assumes a square map. With a non-square
@@ -241,12 +241,12 @@ namespace CraftingDead
         public void GeneratePlainVerticalChunks(int pChunkPosX, int pChunkPosZ, int pHeight, bool pCustomSize = false, EBlockType pInsideBlock = EBlockType.Ground, EBlockType pTopBlock = EBlockType.Grass)
         {
 
-            List<GeneratorStatus> value;
+            List<GeneratorStatus> statuses;
             // When saved data exists for the column it is loaded from storage instead of being
             // generated.
-            if (world.allChunks2D.TryGetValue(new CPosition2(pChunkPosX / CChunk.blockAxisSize, pChunkPosZ / CChunk.blockAxisSize), out value))
+            if (world.allChunks2D.TryGetValue(new CPosition2(pChunkPosX / CChunk.blockAxisSize, pChunkPosZ / CChunk.blockAxisSize), out statuses))
             {
-                CSingleton<CCraftingDead>.Instance.storage.LoadVerticalChunks(pChunkPosX, pChunkPosZ, value, world, ESource.InitWorldGenerator, world.SupportBinnarySave, world.CompressionMethod, !world.EditorLoadMap, chunkGenerator);
+                CSingleton<CCraftingDead>.Instance.storage.LoadVerticalChunks(pChunkPosX, pChunkPosZ, statuses, world, ESource.InitWorldGenerator, world.SupportBinnarySave, world.CompressionMethod, !world.EditorLoadMap, chunkGenerator);
                 return;
             }
 
@@ -259,8 +259,8 @@ namespace CraftingDead
             }
             else
             {
-                cPlainWorldSizeX = 30;
-                cPlainWorldSizeZ = 30;
+                cPlainWorldSizeX = CConfigTerrain.C_PLAIN_WORLD_SIZE;
+                cPlainWorldSizeZ = CConfigTerrain.C_PLAIN_WORLD_SIZE;
             }
 
             int minX = pChunkPosX >= -cPlainWorldSizeX ? pChunkPosX : -cPlainWorldSizeX;
@@ -431,7 +431,7 @@ namespace CraftingDead
                     {
                         // Clears the lowest 10 layers of every piece, but keeps layer 0 in the
                         // pieces at world height 0.
-                        for (var y = 0; y < 10; y++)
+                        for (var y = 0; y < CChunk.blockAxisSize; y++)
                         {
                             if (y == 0)
                             {

@@ -435,8 +435,7 @@ namespace CraftingDead
 				itemSource.ResetResource();
 			}
 
-			var energyNeeded = meltingEnergyResource.amount*meltingEnergyMultiplier;
-			energyNeededText.text = energyNeeded + "/" + (meltingEnergy*meltingProductMultiplier);
+			energyNeededText.text = meltingEnergyResource.amount*meltingEnergyMultiplier + "/" + (meltingEnergy*meltingProductMultiplier);
 		}
 
 		#endregion
@@ -903,7 +902,7 @@ namespace CraftingDead
 
 				//nastav priznak
 				tabs[(int) selectedIndex].sprite = tabsFrame[0];
-				tabs[(int) tabIndex].sprite = tabsFrame[1];
+				tabs[tabIndex].sprite = tabsFrame[1];
 
 				//nastavi ikony
 				tabsIcon[(int) selectedIndex].sprite = tabsIconNonSelected[(int) selectedIndex];

@@ -40,7 +40,7 @@ namespace CraftingDead
         /// </summary>
         private List<KeyValuePair<ENpcType, float>> probabilityTable;
         private CWorld world;
-        private SerializedNPCs serializedNpCs;
+        private SerializedNPCs serializedNpcs;
         private CDayController dayController;
         private CEnemyWaveManager waveManager;
 
@@ -115,7 +115,7 @@ namespace CraftingDead
             npcGeneratorData = new Dictionary<ENpcType, SNpcGeneratorData>(CConfigNPC.npcGeneratorData, new ENpcTypeComparer());
             npcToActivate = new MultiValueDictionary<CPosition2, CNpcBase>(new CPosition2Comparer());
             probabilityTable = new List<KeyValuePair<ENpcType, float>>();
-            serializedNpCs = new SerializedNPCs().Init();
+            serializedNpcs = new SerializedNPCs().Init();
             dayController = CGameController.Instance.dayController;
             poolManager.Init();
             waveManager = CConfigNPC.enemyWaveManager;
@@ -251,8 +251,8 @@ namespace CraftingDead
 
             // An empty list yields ENpcType.None, which GenerateNPC rejects with an error and
             // null.
-            ENpcType npcType2 = GetRandomNPC(npcsToGenerate);
-            return GenerateNPC(npcType2, pPosition, randomHorizontalRotation, CVector3.zero, pCheckDistances, pCheckDownBlocks, pFixHeight);
+            ENpcType randomNpcType = GetRandomNPC(npcsToGenerate);
+            return GenerateNPC(randomNpcType, pPosition, randomHorizontalRotation, CVector3.zero, pCheckDistances, pCheckDownBlocks, pFixHeight);
         }
 
 
@@ -309,9 +309,9 @@ namespace CraftingDead
                 Vector3 viewPortPosition = Camera.main.WorldToViewportPoint(pPosition);
                 // In view means in front of the camera and inside the 0..1 viewport square. A
                 // position behind or beside the camera may be closer than 8.
-                bool inFunstrum = (viewPortPosition.z > 0 && viewPortPosition.x > 0 && viewPortPosition.x < 1 && viewPortPosition.y > 0 && viewPortPosition.y < 1);
+                bool inFrustum = (viewPortPosition.z > 0 && viewPortPosition.x > 0 && viewPortPosition.x < 1 && viewPortPosition.y > 0 && viewPortPosition.y < 1);
 
-                if (inFunstrum && CVector3.Distance2D(pPosition, CGameController.Instance.playerTransform.position) < 8)
+                if (inFrustum && CVector3.Distance2D(pPosition, CGameController.Instance.playerTransform.position) < 8)
                 {
                     CDebug.LogWarning("Cannot generate " + pNpcType + ", it will be too close to player");
                     return null;
@@ -479,7 +479,7 @@ namespace CraftingDead
         {
             // The removal box spans 10 units along x and z from the chunk position and takes
             // everything at or above its y.
-            CPosition3 chunkPosEx = new CPosition3(pChunkPos.x + 10, pChunkPos.y + 10, pChunkPos.z + 10);
+            CPosition3 chunkPosEx = new CPosition3(pChunkPos.x + CChunk.blockAxisSize, pChunkPos.y + CChunk.blockAxisSize, pChunkPos.z + CChunk.blockAxisSize);
 
             // Walking from the end keeps unvisited indices valid if Remove drops entries from
             // npcList.
@@ -499,12 +499,12 @@ namespace CraftingDead
         public void OnChunkLoaded(CPosition3 pChunkPos)
         {
             CPosition2 pos2D = new CPosition2(pChunkPos.x, pChunkPos.z);
-            HashSet<CNpcBase> hashSet;
+            HashSet<CNpcBase> waitingNpcs;
 
             // Queued NPCs are activated first, then tested for occupied space.
-            if (npcToActivate.TryGetValue(pos2D, out hashSet))
+            if (npcToActivate.TryGetValue(pos2D, out waitingNpcs))
             {
-                foreach (CNpcBase npc in hashSet)
+                foreach (CNpcBase npc in waitingNpcs)
                 {
                     npc.gameObject.SetActive(true);
                     npcToActivate.Remove(pos2D);
@@ -642,7 +642,7 @@ namespace CraftingDead
         {
             // One SerializedNPCs is reused. Each Save clears it, so an earlier result changes with
             // the next call. Only living NPCs are written, also those waiting for their chunk.
-            serializedNpCs.npcs.Clear();
+            serializedNpcs.npcs.Clear();
             int npcsCount = npcList.Count;
 
             for (int i = 0; i < npcsCount; ++i)
@@ -651,11 +651,11 @@ namespace CraftingDead
 
                 if (npc.alive)
                 {
-                    serializedNpCs.npcs.Add(npc.Save());
+                    serializedNpcs.npcs.Add(npc.Save());
                 }
             }
 
-            return serializedNpCs;
+            return serializedNpcs;
         }
     }
 

@@ -63,7 +63,7 @@ namespace CraftingDead
             {
                 //Two bytes to store position X, two bytes to store position Y, and 2 byte to store position Z
                 //Nine bytes to store block type, block directions, block rotations and health, plus one trailing byte for the flag.
-                data = new byte[1000 * 15 + 1];
+                data = new byte[1000 * BLOCK_SIZE + 1];
             }
             else
             {
@@ -216,11 +216,11 @@ namespace CraftingDead
 
             // Fixed 10-block extent on each axis. Blocks of type None are skipped, so the file
             // holds only occupied cells.
-            for (p.x = 0; p.x < 10; ++p.x)
+            for (p.x = 0; p.x < CChunk.blockAxisSize; ++p.x)
             {
-                for (p.y = 0; p.y < 10; ++p.y)
+                for (p.y = 0; p.y < CChunk.blockAxisSize; ++p.y)
                 {
-                    for (p.z = 0; p.z < 10; ++p.z)
+                    for (p.z = 0; p.z < CChunk.blockAxisSize; ++p.z)
                     {
                         CBlock block = blocks[p.x][p.y][p.z];
                         if (block.type == EBlockType.None)
@@ -279,9 +279,9 @@ namespace CraftingDead
                 else
                 {
                     using (Stream compressionStream = CUtility.GetCompressionStream(compressionMethod, fileStream))
-                    using (BinaryWriter lzipWriter = new BinaryWriter(compressionStream))
+                    using (BinaryWriter compressionWriter = new BinaryWriter(compressionStream))
                     {
-                        lzipWriter.Write(data, 0, index);
+                        compressionWriter.Write(data, 0, index);
                     }
                 }
             }
@@ -301,11 +301,11 @@ namespace CraftingDead
             {
                 CPosition3 p = CPosition3.zero;
 
-                for (p.x = 0; p.x < 10; ++p.x)
+                for (p.x = 0; p.x < CChunk.blockAxisSize; ++p.x)
                 {
-                    for (p.y = 0; p.y < 10; ++p.y)
+                    for (p.y = 0; p.y < CChunk.blockAxisSize; ++p.y)
                     {
-                        for (p.z = 0; p.z < 10; ++p.z)
+                        for (p.z = 0; p.z < CChunk.blockAxisSize; ++p.z)
                         {
                             CBlock block = blocks[p.x][p.y][p.z];
                             if (block.type == EBlockType.None)

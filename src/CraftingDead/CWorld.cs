@@ -208,8 +208,8 @@ namespace CraftingDead
             MaxWorldSizeChunks = new CPosition3(999, 31, 999);
             // World block bounds are the chunk bounds times 10: x from -10000 to 9990, y from 0 to
             // 310, and the size is 19990 by 310 by 19990.
-            MinWorldSizeBlocks = MinWorldSizeChunks * 10;
-            MaxWorldSizeBlocks = MaxWorldSizeChunks * 10;
+            MinWorldSizeBlocks = MinWorldSizeChunks * CChunk.blockAxisSize;
+            MaxWorldSizeBlocks = MaxWorldSizeChunks * CChunk.blockAxisSize;
             WorldSizeBlocks = MaxWorldSizeBlocks - MinWorldSizeBlocks;
 
             //editor & generator editor map
@@ -226,7 +226,7 @@ namespace CraftingDead
             SupportBinnarySave = CConfigGame.SupportBinnarySave(chunkVersion);
             CompressionMethod = CConfigGame.GetCompressionMethod(chunkVersion);
 
-            chunkSize = 10;
+            chunkSize = CChunk.blockAxisSize;
             EditorMapSize = new CPosition3(30, 1, 30);
 
             serializedWorld = new CSerializedWorld().Init();
@@ -254,7 +254,7 @@ namespace CraftingDead
             EditorMapSize = save.mapSize;
 
             // A chunk size of 0 in the save is taken as 10.
-            chunkSize = save.chunkSize == 0 ? 10 : save.chunkSize;
+            chunkSize = save.chunkSize == 0 ? CChunk.blockAxisSize : save.chunkSize;
 
             // World bounds from the save are used only from version 7 on and when the max y is
             // positive; otherwise the defaults from Awake stay.
@@ -523,7 +523,7 @@ namespace CraftingDead
 
         private void LoadClosestChunkFromQueue()
         {
-            Vector3 dPos = playerTransform.position;
+            Vector3 playerPos = playerTransform.position;
             SolvoTix.Tuple<CPosition3, ESource> closestChunk = null;
             float closestDistance = float.MaxValue;
 
@@ -531,7 +531,7 @@ namespace CraftingDead
             // offset of +5, the middle of a 10-block chunk.
             foreach (var chunk in chunksToLoad)
             {
-                float distance = CVector3.Distance3D(dPos, new Vector3(chunk.Item1.x + 5, chunk.Item1.y + 5, chunk.Item1.z + 5));
+                float distance = CVector3.Distance3D(playerPos, new Vector3(chunk.Item1.x + 5, chunk.Item1.y + 5, chunk.Item1.z + 5));
                 if (distance < closestDistance)
                 {
                     closestDistance = distance;
@@ -557,7 +557,7 @@ namespace CraftingDead
 
         private bool GenerateClosestChunkFromQueue()
         {
-            Vector3 dPos = playerTransform.position;
+            Vector3 playerPos = playerTransform.position;
             int closestIndex = -1;
             float closestDistance = float.MaxValue;
             Vector3 curr;
@@ -578,7 +578,7 @@ namespace CraftingDead
                 // the player is above the chunk centre, so chunks below the player rank later and
                 // chunks above rank sooner. The +5 puts the point at the centre of a 10-block
                 // chunk.
-                float d = CVector3.Distance2D(dPos, curr) + (1.5f * (dPos.y - curr.y));
+                float d = CVector3.Distance2D(playerPos, curr) + (1.5f * (playerPos.y - curr.y));
                 if (d < closestDistance)
                 {
                     // Chunks that are more than 10 units away and that have a full or
@@ -592,7 +592,7 @@ namespace CraftingDead
                             // chunk it hits is full or not created, the chunk is treated as
                             // buried: it is taken out of the queue and only given an empty chunk
                             // with a box collider.
-                            if (Physics.Raycast(curr, dPos - curr, out hit, 2.0f * d, LayerMasks.Chunk, QueryTriggerInteraction.Collide))
+                            if (Physics.Raycast(curr, playerPos - curr, out hit, 2.0f * d, LayerMasks.Chunk, QueryTriggerInteraction.Collide))
                             {
                                 closestGOChunk = hit.transform.gameObject.GetComponent<CChunk>();
                                 if (closestGOChunk.full || closestGOChunk.notCreated)
@@ -629,8 +629,8 @@ namespace CraftingDead
                     // Queue entries that are not closer than the best so far are dropped once they
                     // lie beyond the recycler's visible range on x or z. Entries that beat the
                     // current best are never pruned on this pass.
-                    if (curr.x - dPos.x > chunkRecycler.lastVisibleChunkPos || curr.x - dPos.x < -chunkRecycler.lastVisibleChunkPos ||
-                        curr.z - dPos.z > chunkRecycler.lastVisibleChunkPos || curr.z - dPos.z < -chunkRecycler.lastVisibleChunkPos)
+                    if (curr.x - playerPos.x > chunkRecycler.lastVisibleChunkPos || curr.x - playerPos.x < -chunkRecycler.lastVisibleChunkPos ||
+                        curr.z - playerPos.z > chunkRecycler.lastVisibleChunkPos || curr.z - playerPos.z < -chunkRecycler.lastVisibleChunkPos)
                     {
                         chunksToGenerateList.RemoveAt(i);
                         chunksToGenerateHashSet.Remove(chunk.position);
@@ -774,7 +774,7 @@ namespace CraftingDead
             // Floor rounds toward negative infinity, so -1 gives -10 and 9 gives 0. That keeps
             // every chunk origin a multiple of 10 on both sides of zero, which plain integer
             // division would not.
-            return (int)System.Math.Floor(val / C_CHUNK_SIZE_D) * 10;
+            return (int)System.Math.Floor(val / C_CHUNK_SIZE_D) * CChunk.blockAxisSize;
         }
 
         /// <summary>
@@ -786,7 +786,7 @@ namespace CraftingDead
         {
             // The int is divided by a double, so the division is in floating point and floors
             // correctly for negative values; -15 gives -20.
-            return (int)System.Math.Floor(val / C_CHUNK_SIZE_D) * 10;
+            return (int)System.Math.Floor(val / C_CHUNK_SIZE_D) * CChunk.blockAxisSize;
         }
 
         /// <summary>
@@ -800,9 +800,9 @@ namespace CraftingDead
         {
             return new CPosition3
             {
-                x = (int)System.Math.Floor(x / C_CHUNK_SIZE_D) * 10,
-                y = (int)System.Math.Floor(y / C_CHUNK_SIZE_D) * 10,
-                z = (int)System.Math.Floor(z / C_CHUNK_SIZE_D) * 10,
+                x = (int)System.Math.Floor(x / C_CHUNK_SIZE_D) * CChunk.blockAxisSize,
+                y = (int)System.Math.Floor(y / C_CHUNK_SIZE_D) * CChunk.blockAxisSize,
+                z = (int)System.Math.Floor(z / C_CHUNK_SIZE_D) * CChunk.blockAxisSize,
             };
         }
 
@@ -815,9 +815,9 @@ namespace CraftingDead
         {
             return new CPosition3
             {
-                x = (int)System.Math.Floor(pPosition.x / C_CHUNK_SIZE_D) * 10,
-                y = (int)System.Math.Floor(pPosition.y / C_CHUNK_SIZE_D) * 10,
-                z = (int)System.Math.Floor(pPosition.z / C_CHUNK_SIZE_D) * 10,
+                x = (int)System.Math.Floor(pPosition.x / C_CHUNK_SIZE_D) * CChunk.blockAxisSize,
+                y = (int)System.Math.Floor(pPosition.y / C_CHUNK_SIZE_D) * CChunk.blockAxisSize,
+                z = (int)System.Math.Floor(pPosition.z / C_CHUNK_SIZE_D) * CChunk.blockAxisSize,
             };
         }
 
@@ -830,9 +830,9 @@ namespace CraftingDead
         {
             return new CPosition3
             {
-                x = (int)System.Math.Floor(pPosition.x / C_CHUNK_SIZE_D) * 10,
-                y = (int)System.Math.Floor(pPosition.y / C_CHUNK_SIZE_D) * 10,
-                z = (int)System.Math.Floor(pPosition.z / C_CHUNK_SIZE_D) * 10,
+                x = (int)System.Math.Floor(pPosition.x / C_CHUNK_SIZE_D) * CChunk.blockAxisSize,
+                y = (int)System.Math.Floor(pPosition.y / C_CHUNK_SIZE_D) * CChunk.blockAxisSize,
+                z = (int)System.Math.Floor(pPosition.z / C_CHUNK_SIZE_D) * CChunk.blockAxisSize,
             };
         }
 
@@ -844,7 +844,7 @@ namespace CraftingDead
                 chunk = GetChunkByWorldPosition(pPos);
                 // This walks down one chunk, 10 blocks, at a time from the starting height and
                 // stops at the first loaded chunk or once y drops below 0.
-                pPos.y -= 10;
+                pPos.y -= CChunk.blockAxisSize;
             }
             while (chunk == null && pPos.y >= 0);
 
@@ -880,9 +880,9 @@ namespace CraftingDead
         {
             // The argument has to be a chunk origin, a multiple of 10, not a block position,
             // because the division truncates.
-            pPos.x /= 10;
-            pPos.y /= 10;
-            pPos.z /= 10;
+            pPos.x /= CChunk.blockAxisSize;
+            pPos.y /= CChunk.blockAxisSize;
+            pPos.z /= CChunk.blockAxisSize;
 
             if (currentChunks.TryGetValue(pPos, out CChunk chunk))
                 return chunk;
@@ -910,9 +910,9 @@ namespace CraftingDead
             // Dictionary keys are chunk indices. This division truncates toward zero, so it is
             // only right for positions that are already multiples of 10: -10 gives -1, but -5
             // would give 0.
-            pPos.x /= 10;
-            pPos.y /= 10;
-            pPos.z /= 10;
+            pPos.x /= CChunk.blockAxisSize;
+            pPos.y /= CChunk.blockAxisSize;
+            pPos.z /= CChunk.blockAxisSize;
 
             if (currentChunks.TryGetValue(pPos, out CChunk chunk))
             {
@@ -924,9 +924,9 @@ namespace CraftingDead
 
         public bool ExistsChunkByChunkPosition(CPosition3 pPos)
         {
-            pPos.x /= 10;
-            pPos.y /= 10;
-            pPos.z /= 10;
+            pPos.x /= CChunk.blockAxisSize;
+            pPos.y /= CChunk.blockAxisSize;
+            pPos.z /= CChunk.blockAxisSize;
 
             return currentChunks.ContainsKey(pPos);
         }
@@ -946,9 +946,9 @@ namespace CraftingDead
                 }
             }
 
-            pPos.x /= 10;
-            pPos.y /= 10;
-            pPos.z /= 10;
+            pPos.x /= CChunk.blockAxisSize;
+            pPos.y /= CChunk.blockAxisSize;
+            pPos.z /= CChunk.blockAxisSize;
 
             if (currentChunks.TryGetValue(pPos, out pChunk))
             {
@@ -962,9 +962,9 @@ namespace CraftingDead
         {
             // The offset is added in chunk units after the division, so an offset of up (0, 1, 0)
             // on position (0, 20, 0) looks up the key (0, 3, 0).
-            pPos.x = pPos.x / 10 + pOffset.x;
-            pPos.y = pPos.y / 10 + pOffset.y;
-            pPos.z = pPos.z / 10 + pOffset.z;
+            pPos.x = pPos.x / CChunk.blockAxisSize + pOffset.x;
+            pPos.y = pPos.y / CChunk.blockAxisSize + pOffset.y;
+            pPos.z = pPos.z / CChunk.blockAxisSize + pOffset.z;
 
             currentChunks.TryGetValue(pPos, out CChunk chunk);
             return chunk;
@@ -972,9 +972,9 @@ namespace CraftingDead
 
         public bool GetChunkByChunkPosition(CPosition3 pPos, CPosition3 pOffset, out CChunk pChunk)
         {
-            pPos.x = pPos.x / 10 + pOffset.x;
-            pPos.y = pPos.y / 10 + pOffset.y;
-            pPos.z = pPos.z / 10 + pOffset.z;
+            pPos.x = pPos.x / CChunk.blockAxisSize + pOffset.x;
+            pPos.y = pPos.y / CChunk.blockAxisSize + pOffset.y;
+            pPos.z = pPos.z / CChunk.blockAxisSize + pOffset.z;
 
             return currentChunks.TryGetValue(pPos, out pChunk);
         }
@@ -1206,8 +1206,7 @@ namespace CraftingDead
         /// <param name="pSource">zdroj vytvárania bloku</param>
         private void OnMultiBlocksSucceded(CBlock pParentBlock, ESource pSource)
         {
-            var type = pParentBlock.type;
-            switch (type)
+            switch (pParentBlock.type)
             {
                 case EBlockType.DoorIron:
                 case EBlockType.DoorWood:
@@ -1379,12 +1378,12 @@ namespace CraftingDead
                 }
                 else
                 {
-                    if (allChunks2D.TryGetValue(new CPosition2(chunkPos.x / 10, chunkPos.z / 10), out var c))
+                    if (allChunks2D.TryGetValue(new CPosition2(chunkPos.x / CChunk.blockAxisSize, chunkPos.z / CChunk.blockAxisSize), out var statuses))
                     {
                         // The status list for the column is indexed by y divided by chunkSize,
                         // while the other status methods divide by 10. The two agree only when
                         // chunkSize is 10.
-                        GeneratorStatus status = CUtility.SafeGet(c, chunkPos.y / chunkSize);
+                        GeneratorStatus status = CUtility.SafeGet(statuses, chunkPos.y / chunkSize);
                         // A slot above the column's list (None) has no chunk yet either.
                         if (status == GeneratorStatus.NotGenerated || status == GeneratorStatus.None)
                         {
@@ -1440,8 +1439,8 @@ namespace CraftingDead
                         chunk.RemoveBlock(lPos, pSource);
                         break;
                     case ESource.PoiTerrainGenerator:
-                        var d = chunk.GetBlock(lPos, false, false);
-                        if (CConfigBlocks.IsBlockPlantOrMushroom(d.type))
+                        var existingBlock = chunk.GetBlock(lPos, false, false);
+                        if (CConfigBlocks.IsBlockPlantOrMushroom(existingBlock.type))
                         {
                             chunk.RemoveBlock(lPos, pSource);
                         }
@@ -1478,27 +1477,27 @@ namespace CraftingDead
         {
             // Generator status is kept per 2D column of chunk indices, listed by vertical chunk
             // index. For example, chunk (20, 30, -10) maps to column (2, -1) and slot 3.
-            CPosition2 convertedChunkPosition = new CPosition2(pChunkPos.x / 10, pChunkPos.z / 10);
-            int y = pChunkPos.y / 10;
-            if (allChunks2D.TryGetValue(convertedChunkPosition, out var c))
+            CPosition2 convertedChunkPosition = new CPosition2(pChunkPos.x / CChunk.blockAxisSize, pChunkPos.z / CChunk.blockAxisSize);
+            int y = pChunkPos.y / CChunk.blockAxisSize;
+            if (allChunks2D.TryGetValue(convertedChunkPosition, out var statuses))
             {
-                CUtility.SafeSet(c, y, pValue);
+                CUtility.SafeSet(statuses, y, pValue);
             }
             else
             {
-                c = new List<GeneratorStatus>();
-                CUtility.SafeSet(c, y, pValue);
-                allChunks2D.Add(convertedChunkPosition, c);
+                statuses = new List<GeneratorStatus>();
+                CUtility.SafeSet(statuses, y, pValue);
+                allChunks2D.Add(convertedChunkPosition, statuses);
             }
         }
         public bool TryRemoveChunkGeneratorStatus(CPosition3 pChunkPos)
         {
-            CPosition2 convertedChunkPosition = new CPosition2(pChunkPos.x / 10, pChunkPos.z / 10);
-            if (allChunks2D.TryGetValue(convertedChunkPosition, out var c))
+            CPosition2 convertedChunkPosition = new CPosition2(pChunkPos.x / CChunk.blockAxisSize, pChunkPos.z / CChunk.blockAxisSize);
+            if (allChunks2D.TryGetValue(convertedChunkPosition, out var statuses))
             {
-                int lastIndex = c.Count - 1;
+                int lastIndex = statuses.Count - 1;
 
-                int y = pChunkPos.y / 10;
+                int y = pChunkPos.y / CChunk.blockAxisSize;
                 // Only the topmost status slot can be removed, so the list never gets holes. A
                 // chunk lower down in the column reports false, and a chunk above the list, or a
                 // column that does not exist, reports true.
@@ -1507,7 +1506,7 @@ namespace CraftingDead
 
                 if (y == lastIndex)
                 {
-                    c.RemoveAt(y);
+                    statuses.RemoveAt(y);
                 }
             }
             return true;
@@ -1516,12 +1515,12 @@ namespace CraftingDead
 
         public GeneratorStatus GetChunkGeneratorStatus(CPosition3 pChunkPos)
         {
-            CPosition2 chunkPos2D = new CPosition2(pChunkPos.x / 10, pChunkPos.z / 10);
-            int y = pChunkPos.y / 10;
+            CPosition2 chunkPos2D = new CPosition2(pChunkPos.x / CChunk.blockAxisSize, pChunkPos.z / CChunk.blockAxisSize);
+            int y = pChunkPos.y / CChunk.blockAxisSize;
             // Heights beyond the stored list count as NotGenerated.
-            if (allChunks2D.TryGetValue(chunkPos2D, out var c) && y < c.Count)
+            if (allChunks2D.TryGetValue(chunkPos2D, out var statuses) && y < statuses.Count)
             {
-                return CUtility.SafeGet(c, y);
+                return CUtility.SafeGet(statuses, y);
             }
             return GeneratorStatus.NotGenerated;
         }
@@ -1531,7 +1530,7 @@ namespace CraftingDead
         {
             // Local coordinates 0 and 9 are the faces of a 10-block chunk; each matching face
             // updates the loaded neighbour whose index is one step away in that direction.
-            pChunkPos = pChunkPos / 10;
+            pChunkPos = pChunkPos / CChunk.blockAxisSize;
             if (pBlockPos.x == 0)
             {
                 currentChunks.TryGetValue(pChunkPos + CPosition3.left, out CChunk l);
@@ -1602,7 +1601,7 @@ namespace CraftingDead
 
             // The dictionary key is the chunk index, the position divided by 10. NPCs in the chunk
             // are removed before it goes back to the pool.
-            CPosition3 chunkPos = pChunk.position / 10;
+            CPosition3 chunkPos = pChunk.position / CChunk.blockAxisSize;
             currentChunks.Remove(chunkPos);
             chunkRecycler.AddChunkToPool(pChunk);
         }
